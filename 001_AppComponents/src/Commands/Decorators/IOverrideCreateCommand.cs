@@ -1,0 +1,7 @@
+namespace AppComponents.Commands.Decorators
+{
+	public interface IOverrideCreateCommand<T>
+	{
+		void OverrideCreateCommandWith(System.Func<T, T> commandDecorator);
+	}
+}

@@ -1,0 +1,7 @@
+namespace AppComponents.Configuration
+{
+    public enum Components
+    {
+        AdvancedMeasurement,
+    }
+}

@@ -1,0 +1,10 @@
+namespace AppComponents.Configuration
+{
+    public enum DeepLearningFlags
+    {
+        HandLabeling,
+        Learning,
+        ApplyNetwork,
+        InteractiveTraining,
+    }
+}

@@ -1,0 +1,9 @@
+namespace AppComponents.Configuration
+{
+    public enum EfiFlags
+    {
+        Support2D,
+        Support3D,
+        SupportOneTouchEfi,
+    }
+}

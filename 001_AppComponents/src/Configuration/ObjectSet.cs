@@ -1,0 +1,16 @@
+using System.Collections;
+using System.Collections.Generic;
+
+namespace AppComponents.Configuration
+{
+    class ObjectSet<T, TO> : IObjectSet<T, TO> where TO : class
+    {
+        private readonly IEnumerable<TO> _objects;
+
+        public ObjectSet(IEnumerable<TO> objects) => _objects = objects;
+
+        public IEnumerator<TO> GetEnumerator() => _objects.GetEnumerator();
+
+        IEnumerator IEnumerable.GetEnumerator() => _objects.GetEnumerator();
+    }
+}

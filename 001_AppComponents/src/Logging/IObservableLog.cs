@@ -1,0 +1,9 @@
+using System;
+
+namespace AppComponents.Logging
+{
+    public interface IObservableLog
+    {
+        IObservable<LogMessage> Messages { get; }
+    }
+}

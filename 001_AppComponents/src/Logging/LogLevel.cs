@@ -1,0 +1,10 @@
+namespace AppComponents.Logging
+{
+    public enum LogLevel
+    {
+        Debug,
+        Error,
+        Info,
+        Warning
+    }
+}

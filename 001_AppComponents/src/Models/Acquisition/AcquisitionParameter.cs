@@ -1,0 +1,11 @@
+using UnitsNet.Units;
+
+namespace AppComponents.Models.Acquisition
+{
+    public struct AcquisitionParameter<T>
+    {
+        public T Minimum;
+        public T Maximum;
+        public T Value;
+    }
+}

@@ -1,0 +1,10 @@
+using Galsafen.Acquisition;
+using System;
+
+namespace AppComponents.Models.Acquisition
+{
+    public interface IFocusIndicator
+    {
+        IObservable<FocusInfo> FocusInfos { get; }
+    }
+}

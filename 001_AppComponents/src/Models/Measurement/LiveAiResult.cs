@@ -1,0 +1,29 @@
+using System;
+using System.Windows.Media;
+
+namespace AppComponents.Models.Measurement
+{
+    public readonly struct LiveAiResult
+    {
+        public SolidColorBrush Color { get; }
+
+        public int? Count { get; }
+
+        public int Index { get; }
+
+        public bool? IsVisible { get; }
+
+        public string Name { get; }
+
+        public double? Percent { get; }
+
+        public bool Equals(LiveAiResult other)
+        {
+            return other.Name != null
+                   && other.Color != null
+                   && Color != null
+                   && Color.Equals(other.Color)
+                   && string.Equals(Name, other.Name);
+        }
+    }
+}

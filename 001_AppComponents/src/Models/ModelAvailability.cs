@@ -1,0 +1,9 @@
+namespace AppComponents.Models
+{
+    public enum ModelAvailability
+    {
+        Unavailable,
+        Readonly,
+        Modifiable
+    }
+}

@@ -1,0 +1,31 @@
+namespace b
+{
+    using System;
+    using System.Runtime.Serialization;
+    using System.Security;
+    using System.Security.Permissions;
+
+    [Serializable]
+    internal class ModuleLoadException : Exception
+    {
+        // Methods
+        protected ModuleLoadException(SerializationInfo info, StreamingContext context) : base(info, context)
+        {
+
+        }
+
+        public ModuleLoadException(string message, Exception innerException) : base(message, innerException)
+        {
+
+        }
+
+        public ModuleLoadException(string message) : base(message)
+        {
+
+        }
+
+
+        // Fields
+        public const string Nested = "A nested exception occurred after the primary exception that caused the C++ module to fail to load.\n";
+    }
+}

@@ -1,0 +1,11 @@
+namespace Galsafen.Doc.Drawings
+{
+    public enum DashStyle
+    {
+        Solid,
+        Dash,
+        Dot,
+        DashDot,
+        DashDotDot
+    }
+}

@@ -1,0 +1,9 @@
+namespace Galsafen.Doc.Drawings
+{
+    public enum FontType
+    {
+        TrueType,
+        Raster,
+        Device
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace Galsafen.Doc.Drawings
+{
+    public interface ITwips
+    {
+        UInt32 Value { get; }
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace Galsafen.Doc.Drawings
+{
+    public interface IUIContext
+    {
+        IObservable<IUIState> InteractiveSelection { get; }
+    }
+}

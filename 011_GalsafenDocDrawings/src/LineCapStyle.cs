@@ -1,0 +1,13 @@
+namespace Galsafen.Doc.Drawings
+{
+    public enum LineCapStyle
+    {
+        Flat,
+        FilledArrow,
+        OpenArrow,
+        StealthArrow,
+        Line,
+        Circle,
+        Diamond
+    }
+}

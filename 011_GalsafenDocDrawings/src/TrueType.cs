@@ -1,0 +1,9 @@
+namespace Galsafen.Doc.Drawings
+{
+    public enum TrueType
+    {
+        PostScript_OpenType,
+        TrueType_OpenType,
+        Type1
+    }
+}

@@ -1,0 +1,14 @@
+namespace Galsafen.Doc.Drawings
+{
+    public enum VisualProperty
+    {
+        LineColor,
+        LineWidth,
+        LineDashStyle,
+        LineStartCap,
+        LineEndCap,
+        Fill,
+
+        Last
+    }
+}

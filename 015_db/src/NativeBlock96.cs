@@ -1,0 +1,10 @@
+using System.Runtime.CompilerServices;
+using System.Runtime.InteropServices;
+
+[StructLayout(LayoutKind.Sequential, Size = 96)]
+[UnsafeValueType]
+[NativeCppClass]
+internal struct NativeBlock96
+{
+	private long first;
+}

@@ -1,0 +1,31 @@
+namespace db.data.sfr
+{
+	public class CRebuildDatabase
+	{
+		public static unsafe int StartRebuild()
+		{
+
+			if (Module1.g_pInitModule == null)
+				Module1.g_pInitModule = Module1.InitInstance();
+			
+			int res = Module1.BeginRebuild(Module1.g_pInitModule);
+			
+			if (Module1.g_pInitModule == null)
+				Module1.g_pInitModule = Module1.InitInstance();
+			
+			Module1.AfterRebuild(Module1.g_pInitModule);
+
+			return res;
+		}
+
+		public static unsafe int StopRebuild()
+		{
+			if (Module1.g_pInitModule == null)
+				Module1.g_pInitModule = Module1.InitInstance();
+			
+			Module1.StopRebuild(Module1.g_pInitModule);
+
+			return 1;
+		}
+	}
+}
