@@ -1,0 +1,8 @@
+using System;
+
+namespace Galsafen.General
+{
+    public interface IModalContextScope : IDisposable
+    {
+    }
+}

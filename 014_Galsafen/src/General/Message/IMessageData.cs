@@ -1,0 +1,6 @@
+namespace Galsafen.General.Message
+{
+    public interface IMessageData
+    {
+    }
+}

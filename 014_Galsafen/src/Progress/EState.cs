@@ -1,0 +1,14 @@
+namespace Galsafen.Progress
+{
+    public enum EState
+    {
+        Running,
+        Indeterminate,
+        Paused,
+        Resumed,
+        Canceling,
+        Canceled,
+        Completed,
+        Failed
+    }
+}
