@@ -264,12 +264,30 @@ namespace bridge
     /// </summary>
     internal class UIStateSignalLink : SignalLink
     {
+        /// <summary>
+        /// Links the observer to the native provider: new states go through the Binder to deleg,
+        /// completion and errors to the observer. The delegates live as long as this link.
+        /// </summary>
+        public unsafe UIStateSignalLink(System.IObserver<Galsafen.Doc.Drawings.IUIState> observer, std.ge* provider, OnNextDelegate deleg)
+        {
+            Binder binder = new Binder(deleg, observer);
+            m_delegate = binder.OnNext;
+            m_compDeleg = binder.OnCompleted;
+            m_errorDeleg = new SignalLink.Binder(binder.OnError).OnError;
+            m_nativeLink = Module1.link_ui_state(provider, Marshal.GetFunctionPointerForDelegate(m_delegate), Marshal.GetFunctionPointerForDelegate(m_compDeleg), Marshal.GetFunctionPointerForDelegate(m_errorDeleg));
+        }
+
         private class Binder
         {
             public Binder(OnNextDelegate onNext, System.IObserver<Galsafen.Doc.Drawings.IUIState> observer)
             {
                 m_onNext = onNext;
                 m_observer = observer;
+            }
+
+            public unsafe void OnNext(std.UIStateEvent* state)
+            {
+                this.m_onNext(this.m_observer, state);
             }
 
             /// <summary>
@@ -388,12 +406,26 @@ namespace bridge
         /// </summary>
         public unsafe delegate void OnNextDelegate(System.IObserver<Galsafen.Doc.Drawings.ISelection> observer, img.vector.Selection* sbuf);
 
+        public unsafe SelectionObserverLink(System.IObserver<Galsafen.Doc.Drawings.ISelection> observer, std.hw* provider, OnNextDelegate deleg)
+        {
+            Binder binder = new Binder(deleg, observer);
+            m_delegate = binder.OnNext;
+            m_compDeleg = binder.OnCompleted;
+            m_errorDeleg = new SelectionSignalLink.Binder(binder.OnError).OnError;
+            m_nativeLink = Module1.link_selection(provider, Marshal.GetFunctionPointerForDelegate(m_delegate), Marshal.GetFunctionPointerForDelegate(m_compDeleg), Marshal.GetFunctionPointerForDelegate(m_errorDeleg));
+        }
+
         private class Binder
         {
             public Binder(OnNextDelegate onNext, System.IObserver<Galsafen.Doc.Drawings.ISelection> observer)
             {
                 m_onNext = onNext;
                 m_observer = observer;
+            }
+
+            public unsafe void OnNext(img.vector.Selection* selection)
+            {
+                this.m_onNext(this.m_observer, selection);
             }
 
             /// <summary>

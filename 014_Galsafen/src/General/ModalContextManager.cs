@@ -141,7 +141,26 @@ namespace Galsafen.General
 		wkfCoatingMeasurement,
 		zoomOnRoi,
 		zCalibrationCheck,
-		undefined
+		undefined,
+		Acquisition,
+		AreaMapping,
+		WellScan,
+		POICEntry,
+		AlignmentSetupWithMarkSelection,
+		AlignmentSetupWithMarkSelectionRectArea,
+		AlignmentSetupWithMarkSelectionRoundArea,
+		AlignmentSetupWithMarkSelectionWithCenterAlignmentNarrowSize,
+		AlignmentSetupWithMarkSelectionWithCenterAlignmentMiddleSize,
+		AlignmentSetupWithMarkSelectionWithCenterAlignmentLargeSize,
+		AlignmentSetupWithMarkSelectionWithCenterAlignmentMediumSize,
+		MulitiPositionRepetition,
+		FilterChange,
+		Stim,
+		Frap,
+		IntelliInit,
+		IntelliFocus,
+		Calibration,
+		ZStackSetup
 	}
 
 	public interface IModalContextManager

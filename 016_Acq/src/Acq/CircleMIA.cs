@@ -15,6 +15,13 @@ namespace Acq
         /// </summary>
         public virtual System.IObservable<double> Diameter => (System.IObservable<double>)new bridge.ObservablePropertyAdapter<double>(new bridge.ObservablePropertyAdapter<double>.SubscribeToObservable(m_signalHandler.Subscribe));
 
+        internal unsafe CircleMIA(NativeLayouts.NativeBlock41* A_0) : base((NativeLayouts.NativeBlock49*)A_0)
+        {
+            m_spNativeInstance = global::Module1.CopyCircleMIAPtr(A_0);
+            m_signalHandler = new CircleMIA_SignalHandler(m_spNativeInstance);
+            System.GC.KeepAlive(this);
+        }
+
         private void RequestDestructor()
         {
             Dispose_nativeptr();

@@ -13,7 +13,6 @@ using System.Runtime;
 using System.Runtime.InteropServices;
 using System.Collections.Generic;
 using msclr;
-using GeoMI;
 
 namespace Acq
 {
@@ -126,6 +125,18 @@ namespace Acq
             finally
             {
                 ((System.IDisposable)l).Dispose();
+            }
+        }
+
+        /// <summary>The first subscriber adds a link and connects the handler to the domain root.</summary>
+        public unsafe IDisposable Subscribe(IObserver<double> observer)
+        {
+            using (new msclr.@lock(this.m_signalSync))
+            {
+                DiameterObservableAdapter adapter = new DiameterObservableAdapter(observer, (NativeBlock64_17*)global::Module1.Signal(m_instance, 0), OnDiameterNext);
+                if (m_DiameterObserverAdapter.Count == 0) { ++m_links; ConnectInstanceToRoot(); }
+                m_DiameterObserverAdapter.Add(adapter);
+                return new bridge.Unsubscriber(() => Unsubscribe(adapter));
             }
         }
 

@@ -30,7 +30,7 @@ namespace Acq
       unsafe public MacroImageModel(NativeLayouts.NativeBlock43* A_0) : base()
       {
          m_spNativeInstance = global::Module1.CopyMacroImageModelPtr(A_0);
-         bridge.NativeRoot* root = bridge.NativeResourceHolder.Get();
+         bridge.NativeResource* root = bridge.NativeResourceHolder.Get();
          // Looked up with the caller's A_0, so a handler already registered for that native object
          // is found and shared.
          m_signalHandler = global::Module1.FindMacroImageSignalHandler(root, A_0);

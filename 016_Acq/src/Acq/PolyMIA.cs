@@ -6,6 +6,11 @@ namespace Acq
 	{
 		private NativeLayouts.NativeBlock45* m_spNativeInstance;
 
+		internal PolyMIA(NativeLayouts.NativeBlock45* nativeObject) : base((NativeLayouts.NativeBlock49*)nativeObject)
+		{
+			m_spNativeInstance = global::NativeMethods.CopyNativeInstance(nativeObject);
+		}
+
 		private void ReleaseNativeInstance()
 		{
 			global::NativeMethods.ReleaseNativeInstance(m_spNativeInstance);

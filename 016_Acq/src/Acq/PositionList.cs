@@ -146,6 +146,23 @@ namespace Acq
 
 
 		#endregion
+
+        /// <summary>Converts a stage object to another type; the task faults when the engine refuses.</summary>
+        public virtual unsafe global::System.Threading.Tasks.Task ConvertObjectTo(int id, global::Galsafen.Acquisition.StageObjectType type)
+        {
+            switch (global::Module1.ConvertObjectTo(this.m_spNativeInstance, id, (int)type))
+            {
+                case 0: return global::System.Threading.Tasks.Task.CompletedTask;
+                case 2: return global::System.Threading.Tasks.Task.FromException(new global::System.InvalidOperationException("The position list is locked for edition."));
+                default: return global::System.Threading.Tasks.Task.FromException(new global::System.ArgumentException("No stage object has the id " + id + ".", nameof(id)));
+            }
+        }
+
+        public virtual unsafe void SetMustAcquire(global::System.Collections.Generic.IReadOnlyList<int> ids, bool mustAcquire)
+        {
+            int[] array = global::System.Linq.Enumerable.ToArray(ids);
+            global::Module1.SetMustAcquire(this.m_spNativeInstance, array, array.Length, mustAcquire ? 1 : 0);
+        }
         #endregion
         #region IBridgeWrapper Members
 

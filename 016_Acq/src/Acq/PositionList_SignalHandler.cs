@@ -141,6 +141,53 @@ namespace Acq
          }
       }
 
+      // Signals of the native list: 0 stage objects, 1 selection, 2 edition disabled. The first
+      // subscriber of a signal adds a link and connects the handler to the registry.
+      unsafe public System.IDisposable Subscribe(System.IObserver<System.Collections.Generic.IReadOnlyList<IStageObject>> observer)
+      {
+         using (new msclr.@lock(m_signalSync))
+         {
+            StageObjectsObservableAdapter adapter = new StageObjectsObservableAdapter(observer, (NativeLayouts.NativeBlock64_22*)global::Module1.Signal(m_instance, 0), OnStageObjectsNext);
+            if (m_StageObjectsObserverAdapter.Count == 0) { ++m_links; ConnectInstanceToRoot(); }
+            m_StageObjectsObserverAdapter.Add(adapter);
+            return new Unsubscriber(() => Unsubscribe(adapter));
+         }
+      }
+      unsafe public System.IDisposable Subscribe(System.IObserver<System.Collections.Generic.IReadOnlyList<System.Int32>> observer)
+      {
+         using (new msclr.@lock(m_signalSync))
+         {
+            SelectionObservableAdapter adapter = new SelectionObservableAdapter(observer, (NativeLayouts.NativeBlock64_21*)global::Module1.Signal(m_instance, 1), OnSelectionNext);
+            if (m_SelectionObserverAdapter.Count == 0) { ++m_links; ConnectInstanceToRoot(); }
+            m_SelectionObserverAdapter.Add(adapter);
+            return new Unsubscriber(() => Unsubscribe(adapter));
+         }
+      }
+      unsafe public System.IDisposable Subscribe(System.IObserver<System.Boolean> observer)
+      {
+         using (new msclr.@lock(m_signalSync))
+         {
+            EditionDisabledObservableAdapter adapter = new EditionDisabledObservableAdapter(observer, (NativeLayouts.NativeBlock64_16*)global::Module1.Signal(m_instance, 2), OnEditionDisabledNext);
+            if (m_EditionDisabledObserverAdapter.Count == 0) { ++m_links; ConnectInstanceToRoot(); }
+            m_EditionDisabledObserverAdapter.Add(adapter);
+            return new Unsubscriber(() => Unsubscribe(adapter));
+         }
+      }
+
+      unsafe private void OnStageObjectsNext(System.IObserver<System.Collections.Generic.IReadOnlyList<IStageObject>> A_0, NativeLayouts.NativeBlock49* A_1, int A_2)
+      {
+         // Each item is a smart pointer of the native array; the wrapper of a known object is reused.
+         System.Collections.Generic.List<IStageObject> items = new System.Collections.Generic.List<IStageObject>(A_2);
+         for (int i = 0; i < A_2; i++)
+         {
+            items.Add(StageObject.typemap__GetWrapper(new System.IntPtr(A_1 + i)));
+         }
+         A_0.OnNext(items);
+      }
+      private void OnSelectionNext(System.IObserver<System.Collections.Generic.IReadOnlyList<System.Int32>> A_0, System.Collections.Generic.IReadOnlyList<System.Int32> A_1)
+      {
+         A_0.OnNext(A_1);
+      }
       private void OnEditionDisabledNext(System.IObserver<System.Boolean> A_0, System.Boolean A_1)
       {
          // Forwards an edition-disabled value straight to one observer. No lock is taken, so

@@ -9,7 +9,6 @@
 using System;
 using NativeLayouts;
 using System.Runtime;
-using stgNavMI;
 
 namespace Acq
 {
@@ -102,6 +101,8 @@ namespace Acq
         protected virtual void bridge__PassIntoNativeCode()
         {
         }
+
+        public virtual unsafe int ID => global::Module1.StageObjectId(m_spNativeInstance);
 
         [System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptions]
         protected virtual void Dispose([global::System.Runtime.InteropServices.MarshalAsAttribute(global::System.Runtime.InteropServices.UnmanagedType.U1)] bool disposing)

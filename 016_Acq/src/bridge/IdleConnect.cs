@@ -17,6 +17,15 @@ namespace bridge
         private unsafe NativeBlock64_13* m_callback;
         System.Windows.Threading.DispatcherTimer m_timer;
 
+        /// <summary>Runs the native callback on each idle tick of the dispatcher.</summary>
+        public unsafe IdleConnect(NativeBlock64_13* callback)
+        {
+            m_callback = callback;
+            m_timer = new System.Windows.Threading.DispatcherTimer(System.Windows.Threading.DispatcherPriority.ApplicationIdle);
+            m_timer.Tick += Cleanup;
+            m_timer.Start();
+        }
+
         private void Cleanup()
         {
             try
@@ -34,7 +43,7 @@ namespace bridge
             {
                 // Stopping first means no further ticks are raised while the native block below is
                 // being freed.
-                m_timer.Stop();
+                m_timer?.Stop();
                 {
                     // The as-cast disposes the timer only if it implements IDisposable; otherwise
                     // this step is skipped.

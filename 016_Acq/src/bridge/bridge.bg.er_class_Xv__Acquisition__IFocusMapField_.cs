@@ -15,6 +15,15 @@ namespace bridge
         public bg.CommonSignalLinkHelper.NativeErrorDelegate m_errorDeleg;
         public unsafe bg.NativeSignalBindingHandle* m_nativeLink;
 
+        /// <summary>Links the callbacks to a native signal; the fields keep the delegates alive.</summary>
+        protected unsafe void Link(void* provider, bg.SignalBindingDelegates.Delegate next, CompleteDelegate complete, bg.CommonSignalLinkHelper.ErrorDelegate error)
+        {
+            m_delegate = next;
+            m_compDeleg = complete;
+            m_errorDeleg = new Binder(error).OnError;
+            m_nativeLink = (bg.NativeSignalBindingHandle*)global::Module1.Connect(provider, m_delegate, m_compDeleg, m_errorDeleg);
+        }
+
         private void RequestDestructor()
         {
             Dispose_nativeptr();
@@ -79,6 +88,12 @@ namespace bridge
         /// </summary>
         public unsafe delegate void OnNextDelegate(System.IObserver<Galsafen.Acquisition.IFocusMapDensityState> A_0, NativeAcquisition.FocusMapDensityState* A_1);
 
+        public unsafe StateObservableBase(System.IObserver<Galsafen.Acquisition.IFocusMapDensityState> observer, NativeLayouts.NativeBlock64_14* provider, OnNextDelegate deleg)
+        {
+            Binder binder = new Binder(deleg, observer);
+            Link(provider, (data, count) => binder.OnNext((NativeAcquisition.FocusMapDensityState*)data), binder.OnCompleted, binder.OnError);
+        }
+
         private class Binder
         {
             private StateObservableBase.OnNextDelegate m_onNext;
@@ -90,6 +105,11 @@ namespace bridge
             {
                 m_onNext = onNext;
                 m_observer = observer;
+            }
+
+            public unsafe void OnNext(NativeAcquisition.FocusMapDensityState* state)
+            {
+                m_onNext(m_observer, state);
             }
 
             /// <summary>

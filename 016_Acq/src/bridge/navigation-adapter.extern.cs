@@ -29,6 +29,13 @@ namespace bridge
 		public bh.CommonSignalLinkHelper.NativeErrorDelegate m_errorDeleg;
 		public bh.NativeSignalLink* m_nativeLink;
 
+		/// <summary> Links a property-changed callback to a native signal; the field keeps it alive </summary>
+		public SignalLinkHandle(NativeLayouts.NativeBlock64_18* provider, MacroImageSignals.PropertyChangedProvider.Delegate deleg)
+		{
+			m_delegate = (data, count) => deleg(new System.ComponentModel.PropertyChangedEventArgs(System.Runtime.InteropServices.Marshal.PtrToStringAnsi((IntPtr)data)));
+			m_nativeLink = (bh.NativeSignalLink*)Module1.Connect(provider, m_delegate, null, null);
+		}
+
 		private void ReleaseNativeLink()
 		{
 			NativeMethods.ReleaseNativeSignalLink(m_nativeLink);
@@ -57,6 +64,15 @@ namespace bridge
 		public CompleteDelegate m_compDeleg;
 		public be.CommonSignalLinkHelper.NativeErrorDelegate m_errorDeleg;
 		public be.NativeSignalLinkHandle* m_nativeLink;
+
+		/// <summary> Links the callbacks to a native signal; the fields keep the delegates alive </summary>
+		protected void Link(void* provider, be.MapScanningCallbacks.Delegate next, CompleteDelegate complete, be.CommonSignalLinkHelper.ErrorDelegate error)
+		{
+			m_delegate = next;
+			m_compDeleg = complete;
+			m_errorDeleg = new Binder(error).OnError;
+			m_nativeLink = (be.NativeSignalLinkHandle*)Module1.Connect(provider, m_delegate, m_compDeleg, m_errorDeleg);
+		}
 
 		private void ReleaseNativeLink()
 		{
@@ -110,6 +126,11 @@ namespace bridge
 				m_observer = observer;
 			}
 
+			public void OnNext(acq.MapScanningState* state)
+			{
+				m_onNext(m_observer, state);
+			}
+
 			public void OnCompleted()
 			{
 				m_observer.OnCompleted();
@@ -122,5 +143,11 @@ namespace bridge
 		}
 
 		public delegate void OnNextDelegate(IObserver<Galsafen.Acquisition.IMapScanningState> observer, acq.MapScanningState* state);
+
+		public MapScanningObservable(IObserver<Galsafen.Acquisition.IMapScanningState> observer, NativeLayouts.NativeBlock64_15* provider, OnNextDelegate deleg)
+		{
+			Binder binder = new Binder(deleg, observer);
+			Link(provider, (data, count) => binder.OnNext((acq.MapScanningState*)data), binder.OnCompleted, binder.OnError);
+		}
 	}
 }

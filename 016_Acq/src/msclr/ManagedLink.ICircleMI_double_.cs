@@ -34,6 +34,15 @@ namespace bridge
         public bd.CommonSignalLinkHelper.NativeErrorDelegate m_errorDeleg;
         public unsafe bd.NativeSignalLinkHandle* m_nativeLink;
 
+        /// <summary>Links the callbacks to a native signal; the fields keep the delegates alive.</summary>
+        protected unsafe void Link(void* provider, bd.SignalLinkDelegates.Delegate next, CompleteDelegate complete, bd.CommonSignalLinkHelper.ErrorDelegate error)
+        {
+            m_delegate = next;
+            m_compDeleg = complete;
+            m_errorDeleg = new Binder(error).OnError;
+            m_nativeLink = (bd.NativeSignalLinkHandle*)global::Module1.Connect(provider, m_delegate, m_compDeleg, m_errorDeleg);
+        }
+
         private void RequestDestructor()
         {
             Dispose_nativeptr();
@@ -94,6 +103,12 @@ namespace bridge
     internal class DiameterObservableBase : NativeSignalLink
     {
         public delegate void OnNextDelegate(System.IObserver<double> A_0, double A_1);
+
+        public unsafe DiameterObservableBase(System.IObserver<double> observer, NativeLayouts.NativeBlock64_17* provider, OnNextDelegate deleg)
+        {
+            Binder binder = new Binder(deleg, observer);
+            Link(provider, (data, count) => binder.OnNext(*(double*)data), binder.OnCompleted, binder.OnError);
+        }
 
         private class Binder
         {

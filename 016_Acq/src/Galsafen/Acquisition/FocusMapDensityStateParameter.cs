@@ -64,6 +64,10 @@ namespace Galsafen.Acquisition
             return __retval;
         }
 
+        public virtual unsafe FocusMapDensity Value => (FocusMapDensity)global::Module1.FocusMapDensityValue(m_pNativeInstance);
+
+        public virtual unsafe bool IsActive => global::Module1.FocusMapActive(m_pNativeInstance) != 0;
+
         [System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptions]
         protected virtual void Dispose([global::System.Runtime.InteropServices.MarshalAsAttribute(global::System.Runtime.InteropServices.UnmanagedType.U1)] bool disposing)
         {

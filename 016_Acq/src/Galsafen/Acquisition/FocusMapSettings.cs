@@ -25,7 +25,7 @@ namespace Galsafen.Acquisition
             {
                 // A handler built locally uses this stored pointer, not the raw argument.
                 this.m_spNativeInstance = global::Module1.cth((global::NativeLayouts.NativeBlock42*)(global::NativeLayouts.NativeBlock42*)nativeSettings);
-                bridge.FocusMapSettingsRoot* unmanaged;
+                global::NativeStateHandle* unmanaged;
                 unmanaged = bridge.NativeStateHolder2.Get();
                 this.m_signalHandler = global::Module1.ctg(unmanaged, (NativeBlock42*)(NativeBlock42*)nativeSettings);
                 // A null result means ctg returned no handler, so this wrapper builds its own from
@@ -121,6 +121,52 @@ namespace Galsafen.Acquisition
                 // Each read creates a new adapter holding only a delegate to the handler's
                 // Subscribe, so all adapters feed the same handler.
                 return new global::bridge.ObservablePropertyAdapter<Galsafen.Acquisition.IFocusMapDensityState>(m_signalHandler.Subscribe);
+            }
+        }
+
+        public virtual unsafe System.Threading.Tasks.Task ActivateAsync(bool active)
+        {
+            galsafen.concurrency.FocusMapDensityFuture future;
+            global::Module1.ActivateFocusMap(m_spNativeInstance, active ? 1 : 0, &future);
+            return WaitFor(&future);
+        }
+
+        public virtual unsafe System.Threading.Tasks.Task SetDensityAsync(FocusMapDensity focusMapDensity)
+        {
+            galsafen.concurrency.FocusMapDensityFuture future;
+            global::Module1.SetFocusMapDensity(m_spNativeInstance, (int)focusMapDensity, &future);
+            return WaitFor(&future);
+        }
+
+        /// <summary>A task that ends with the native future: completed, or faulted with its exception.</summary>
+        private static unsafe System.Threading.Tasks.Task WaitFor(galsafen.concurrency.FocusMapDensityFuture* future)
+        {
+            try
+            {
+                return new bridge.detail.FutureSignalWaiter(future, SetResult).Task();
+            }
+            finally
+            {
+                galsafen.concurrency.FocusMapDensityFuture.op_Destructor(future);
+            }
+        }
+
+        private static unsafe void SetResult(System.Threading.Tasks.TaskCompletionSource<bool> completionSource, galsafen.concurrency.FocusMapDensityFuture* future)
+        {
+            if (global::Module1.FutureFailed(future) == 0)
+            {
+                completionSource.SetResult(true);
+                return;
+            }
+            exception_ptr error;
+            global::Module1.FutureError(future, &error);
+            try
+            {
+                completionSource.SetException(global::Module1.cpu(&error));
+            }
+            finally
+            {
+                exception_ptr.DestroyPtr(&error);
             }
         }
 

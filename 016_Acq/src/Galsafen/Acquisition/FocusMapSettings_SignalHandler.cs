@@ -126,6 +126,23 @@ namespace Galsafen.Acquisition
             }
         }
 
+        /// <summary>The first subscriber adds a link and connects the handler to its root.</summary>
+        public unsafe IDisposable Subscribe(IObserver<Galsafen.Acquisition.IFocusMapDensityState> observer)
+        {
+            using (new msclr.@lock(this.m_signalSync))
+            {
+                StateObservableAdapter adapter = new StateObservableAdapter(observer, (NativeBlock64_14*)global::Module1.Signal(m_instance, 0), OnStateNext);
+                if (m_StateObserverAdapter.Count == 0) { ++m_links; ConnectInstanceToRoot(); }
+                m_StateObserverAdapter.Add(adapter);
+                return new bridge.Unsubscriber(() => Unsubscribe(adapter));
+            }
+        }
+
+        private unsafe void OnStateNext(IObserver<Galsafen.Acquisition.IFocusMapDensityState> observer, global::NativeAcquisition.FocusMapDensityState* state)
+        {
+            observer.OnNext(new FocusMapDensityState(new IntPtr(state)));
+        }
+
         private unsafe void OnLinkRemoved()
         {
             try

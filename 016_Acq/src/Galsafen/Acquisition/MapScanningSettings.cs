@@ -29,7 +29,7 @@ namespace Galsafen.Acquisition
       unsafe public MapScanningSettings(NativeLayouts.NativeBlock44* A_0) : base()
       {
          m_spNativeInstance = global::Module1.CopyMapScanningSettingsPtr(A_0);
-         bridge.NativeSettingsRoot* root = bridge.PlatformResourceHolder.Get();
+         bridge.PlatformResource* root = bridge.PlatformResourceHolder.Get();
          // The lookup uses the caller's pointer, so wrappers of one native object share one
          // handler and its subscriptions.
          m_signalHandler = global::Module1.FindMapScanningSignalHandler(root, A_0);
@@ -126,6 +126,16 @@ namespace Galsafen.Acquisition
             // object over the same shared handler.
             return new bridge.ObservablePropertyAdapter<IMapScanningState>(new bridge.ObservablePropertyAdapter<IMapScanningState>.SubscribeToObservable(m_signalHandler.Subscribe));
          }
+      }
+
+      /// <summary>Sets the map-scanning position; the task faults when the engine does not define it.</summary>
+      unsafe public virtual System.Threading.Tasks.Task SetPositionAsync(MapScanningType mapPosition)
+      {
+         if (global::Module1.SetMapScanningPosition(m_spNativeInstance, (int)mapPosition) == 0)
+         {
+            return System.Threading.Tasks.Task.CompletedTask;
+         }
+         return System.Threading.Tasks.Task.FromException(new System.ArgumentOutOfRangeException(nameof(mapPosition), mapPosition, "The map-scanning position is not defined."));
       }
 
       virtual protected void bridge__PassIntoNativeCode()

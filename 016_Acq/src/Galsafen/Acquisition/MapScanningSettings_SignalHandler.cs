@@ -87,6 +87,23 @@ namespace Galsafen.Acquisition
          }
       }
 
+      /// <summary>The first subscriber adds a link and connects the handler to the platform root.</summary>
+      unsafe public System.IDisposable Subscribe(System.IObserver<IMapScanningState> observer)
+      {
+         using (new msclr.@lock(m_signalSync))
+         {
+            StateObservableAdapter adapter = new StateObservableAdapter(observer, (NativeLayouts.NativeBlock64_15*)global::Module1.Signal(m_instance, 0), OnStateNext);
+            if (m_StateObserverAdapter.Count == 0) { ++m_links; ConnectInstanceToRoot(); }
+            m_StateObserverAdapter.Add(adapter);
+            return new Unsubscriber(() => Unsubscribe(adapter));
+         }
+      }
+
+      unsafe private void OnStateNext(System.IObserver<IMapScanningState> observer, acq.MapScanningState* state)
+      {
+         observer.OnNext(new MapScanningState(new System.IntPtr(state)));
+      }
+
       private unsafe void OnLinkRemoved()
       {
          // The caller holds m_signalSync. Example: with one live link, val becomes 0 and the

@@ -42,6 +42,9 @@ namespace Galsafen.Acquisition
          return retval;
       }
 
+      /// <summary>A new parameter wrapper, cloned from the position held at the start of the state.</summary>
+      unsafe public virtual IMapScanningStateParameter Position => new MapScanningStateParameter(new System.IntPtr(m_pNativeInstance));
+
       [HandleProcessCorruptedStateExceptions]
       protected virtual void Dispose(bool A_0)
       {

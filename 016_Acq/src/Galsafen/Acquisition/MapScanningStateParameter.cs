@@ -43,6 +43,22 @@ namespace Galsafen.Acquisition
          return retval;
       }
 
+      unsafe public virtual MapScanningType Value => (MapScanningType)global::Module1.MapScanningValue(m_pNativeInstance);
+
+      unsafe public virtual System.Collections.Generic.IReadOnlyList<MapScanningType> Definition
+      {
+         get
+         {
+            int count = global::Module1.MapScanningDefinitionCount(m_pNativeInstance);
+            MapScanningType[] types = new MapScanningType[count];
+            for (int i = 0; i < count; i++)
+            {
+               types[i] = (MapScanningType)global::Module1.MapScanningDefinition(m_pNativeInstance, i);
+            }
+            return types;
+         }
+      }
+
       [HandleProcessCorruptedStateExceptions]
       protected virtual void Dispose(bool A_0)
       {

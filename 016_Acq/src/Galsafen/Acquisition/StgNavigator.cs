@@ -92,6 +92,24 @@ namespace Galsafen.Acquisition
             }
         }
         #endregion
+        public virtual global::Galsafen.Acquisition.IFocusMapSettings FocusMapSettings => this.Child(0, global::Galsafen.Acquisition.FocusMapSettings.typemap__GetWrapper);
+
+        public virtual global::Galsafen.Acquisition.IMapScanningSettings MapScanningSettings => this.Child(1, global::Galsafen.Acquisition.MapScanningSettings.typemap__GetWrapper);
+
+        /// <summary>Wraps one of the navigator's native settings objects (0 focus map, 1 map scanning).</summary>
+        private unsafe T Child<T>(int which, global::System.Func<global::System.IntPtr, T> wrap)
+        {
+            void* child = global::Module1.NavigatorChild(this.m_spNativeInstance, which);
+            try
+            {
+                return wrap(new global::System.IntPtr(child));
+            }
+            finally
+            {
+                global::Module1.SpRelease(child);
+            }
+        }
+
         #region IBridgeWrapper Members
 
         /// <summary>

@@ -45,6 +45,28 @@ namespace Galsafen.Doc.Drawings
             return new IntPtr(m_pNativeInstance);
         }
 
+        public unsafe uint ARGB
+        {
+            get
+            {
+                uint argb = global::Module1.Color_ARGB(m_pNativeInstance);
+                GC.KeepAlive(this);
+                return argb;
+            }
+        }
+
+        public byte A => (byte)(ARGB >> 24);
+
+        public byte R => (byte)(ARGB >> 16);
+
+        public byte G => (byte)(ARGB >> 8);
+
+        public byte B => (byte)ARGB;
+
+        public bool IsOpaque => A == 255;
+
+        public bool IsFullyTransparent => A == 0;
+
         [return: MarshalAs(UnmanagedType.U1)]
         public override unsafe bool Equals(object A_0)
         {

@@ -40,6 +40,37 @@ namespace Galsafen.Doc.Drawings
             return new IntPtr(m_pNativeInstance);
         }
 
+        public unsafe string Name
+        {
+            get
+            {
+                string name = Marshal.PtrToStringAnsi(global::Module1.FontInfo_Name(m_pNativeInstance));
+                GC.KeepAlive(this);
+                return name;
+            }
+        }
+
+        public unsafe FontType Type
+        {
+            get
+            {
+                FontType type = (FontType)global::Module1.FontInfo_Type(m_pNativeInstance);
+                GC.KeepAlive(this);
+                return type;
+            }
+        }
+
+        //! The TrueType flavour, or null for raster and device fonts.
+        public unsafe TrueType? TrueType
+        {
+            get
+            {
+                int trueType = global::Module1.FontInfo_TrueType(m_pNativeInstance);
+                GC.KeepAlive(this);
+                return trueType < 0 ? (TrueType?)null : (TrueType)trueType;
+            }
+        }
+
         [HandleProcessCorruptedStateExceptions]
         protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool A_0)
         {

@@ -6,6 +6,7 @@
  * hook. Disposal hands the pointer to Module1.aiw.
  */
 using System;
+using System.Collections.Generic;
 using System.Runtime.ExceptionServices;
 using System.Runtime.InteropServices;
 
@@ -66,6 +67,35 @@ namespace Galsafen.Doc.Drawings
                 global::Module1.aij((std.cs*)A_1.ToPointer(), wrapper.m_spNativeInstance);
                 wrapper.bridge__PassIntoNativeCode();
             }
+        }
+
+        public unsafe IReadOnlyList<IFontInfo> Families
+        {
+            get
+            {
+                List<IFontInfo> families = new List<IFontInfo>();
+                doc.drawings.FontInfo* family;
+                while ((family = global::Module1.InstalledFonts_Family(m_spNativeInstance, families.Count)) != null)
+                {
+                    families.Add(new FontInfo(new IntPtr(family)));
+                }
+                GC.KeepAlive(this);
+                return families;
+            }
+        }
+
+        //! The sizes a raster family comes in; none for a scalable or unknown family.
+        public unsafe IReadOnlyList<ITwips> GetFixedFontSizes(string fontFamily)
+        {
+            uint* sizes = stackalloc uint[64];
+            int count = global::Module1.InstalledFonts_FixedSizes(m_spNativeInstance, fontFamily, sizes, 64);
+            List<ITwips> result = new List<ITwips>();
+            for (int i = 0; i < count; i++)
+            {
+                result.Add(new Twips(sizes[i]));
+            }
+            GC.KeepAlive(this);
+            return result;
         }
 
         protected virtual void bridge__PassIntoNativeCode()

@@ -45,6 +45,18 @@ namespace Galsafen.Doc.Drawings
             return new IntPtr(m_pNativeInstance);
         }
 
+        public unsafe ulong Size
+        {
+            get
+            {
+                ulong size = global::Module1.Selection_Size(m_pNativeInstance);
+                GC.KeepAlive(this);
+                return size;
+            }
+        }
+
+        public bool Empty => Size == 0;
+
         /// <summary>
         /// Both branches end in ReleaseNativeInstance: true arrives from the public Dispose via
         /// Destroy, false from the finalizer, which runs only when Dispose was never called.

@@ -58,6 +58,16 @@ namespace Galsafen.Doc.Drawings
             return new IntPtr(m_pNativeInstance);
         }
 
+        public unsafe uint Value
+        {
+            get
+            {
+                uint value = global::Module1.Twips_Value(m_pNativeInstance);
+                GC.KeepAlive(this);
+                return value;
+            }
+        }
+
         [HandleProcessCorruptedStateExceptions]
         protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool A_0)
         {

@@ -66,6 +66,34 @@ namespace Galsafen.Doc.Drawings
             GC.KeepAlive(this);
         }
 
+        public unsafe IDisposable Subscribe(IObserver<IUIState> observer)
+        {
+            using (new msclr.@lock(m_signalSync))
+            {
+                // The first observer raises the link count, which puts the handler in the registry.
+                if (m_InteractiveSelectionObserverAdapter.Count == 0)
+                {
+                    OnLinkAdded();
+                }
+                InteractiveSelectionObservableAdapter adapter = new InteractiveSelectionObservableAdapter(observer, (std.ge*)m_instance, OnInteractiveSelectionNext);
+                m_InteractiveSelectionObserverAdapter.Add(adapter);
+                GC.KeepAlive(this);
+                return new bridge.Unsubscriber(() => Unsubscribe(adapter));
+            }
+        }
+
+        private unsafe void OnInteractiveSelectionNext(IObserver<IUIState> A_0, std.UIStateEvent* A_1)
+        {
+            A_0.OnNext(new UIState(new IntPtr(A_1)));
+            GC.KeepAlive(this);
+        }
+
+        private void OnLinkAdded()
+        {
+            m_links++;
+            ConnectInstanceToRoot();
+        }
+
         [return: MarshalAs(UnmanagedType.U1)]
         public bool IsConnected()
         {

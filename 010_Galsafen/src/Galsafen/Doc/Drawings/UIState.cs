@@ -44,10 +44,23 @@ public unsafe UIState(IntPtr A_0) {
 
 public virtual unsafe global::Galsafen.Doc.Drawings.ISelection InteractiveSelection {
     get {
-        // Each read hands this object's native pointer to a new Selection, whose constructor
-        // passes it to Module1.akh, so every read returns a separate IDisposable wrapper.
-        System.IntPtr _A_0 = new System.IntPtr(((void*)m_pNativeInstance));
-        return new global::Galsafen.Doc.Drawings.Selection(_A_0);
+        // Each read asks the engine for this state's selection and wraps a copy of it, so every
+        // read returns a separate IDisposable wrapper.
+        global::img.vector.Selection* selection = global::Module1.UIState_InteractiveSelection(m_pNativeInstance);
+        try {
+            return new global::Galsafen.Doc.Drawings.Selection(new System.IntPtr(selection));
+        } finally {
+            global::img.vector.Selection.Destroy(selection);
+        }
+    }
+}
+
+public virtual unsafe global::Galsafen.Doc.Drawings.IApi CreateApi() {
+    global::doc.drawings.Api* api = global::Module1.UIState_CreateApi(m_pNativeInstance);
+    try {
+        return new global::Galsafen.Doc.Drawings.Api(new System.IntPtr(api));
+    } finally {
+        global::Module1.afk(api);
     }
 }
 
@@ -56,6 +69,21 @@ public virtual global::System.IObservable<global::Galsafen.Doc.Drawings.ISelecti
         // Builds a new adapter per read, holding Subscribe as its callback.
         return new bridge.ObservablePropertyAdapter<global::Galsafen.Doc.Drawings.ISelection>(new bridge.ObservablePropertyAdapter<global::Galsafen.Doc.Drawings.ISelection>.SubscribeToObservable(Subscribe));
     }
+}
+
+private unsafe System.IDisposable Subscribe(System.IObserver<global::Galsafen.Doc.Drawings.ISelection> A_0) {
+    using (new msclr.@lock(m_signalSync)) {
+        if (m_SelectionElementsChangedObserverAdapter.Count == 0)
+            OnLinkAdded(m_pNativeInstance);
+        SelectionElementsChangedObservableAdapter adapter = new SelectionElementsChangedObservableAdapter(A_0, (global::std.hw*)m_pNativeInstance, OnSelectionElementsChangedNext);
+        m_SelectionElementsChangedObserverAdapter.Add(adapter);
+        return new bridge.Unsubscriber(() => Unsubscribe(adapter));
+    }
+}
+
+private unsafe void OnSelectionElementsChangedNext(System.IObserver<global::Galsafen.Doc.Drawings.ISelection> A_0, global::img.vector.Selection* A_1) {
+    A_0.OnNext(new global::Galsafen.Doc.Drawings.Selection(new System.IntPtr(A_1)));
+    global::System.GC.KeepAlive(this);
 }
 
 private unsafe void OnLinkAdded(global::doc.drawings.UIState* A_0) {

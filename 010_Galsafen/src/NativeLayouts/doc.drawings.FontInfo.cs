@@ -1,0 +1,12 @@
+using System.Runtime.CompilerServices;
+using System.Runtime.InteropServices;
+
+namespace doc.drawings
+{
+    [StructLayout(LayoutKind.Sequential)]
+    [NativeCppClass]
+    internal struct FontInfo
+    {
+        private long first;
+    }
+}

@@ -1,0 +1,12 @@
+using System.Runtime.CompilerServices;
+using System.Runtime.InteropServices;
+
+namespace std
+{
+    [StructLayout(LayoutKind.Sequential)]
+    [NativeCppClass]
+    internal struct fe
+    {
+        private long first;
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace Acq
+{
+    public interface ICircleMIA : IStageObject
+    {
+        IObservable<double> Diameter { get; }
+    }
+}

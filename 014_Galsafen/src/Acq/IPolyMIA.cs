@@ -1,0 +1,6 @@
+namespace Acq
+{
+    public interface IPolyMIA : IStageObject
+    {
+    }
+}

@@ -1,0 +1,7 @@
+namespace Acq
+{
+    public interface IStageObject
+    {
+        int ID { get; }
+    }
+}

@@ -1,0 +1,8 @@
+using System.ComponentModel;
+
+namespace Acq
+{
+    public interface IZStackModel : INotifyPropertyChanged
+    {
+    }
+}

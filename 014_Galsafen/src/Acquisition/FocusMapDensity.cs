@@ -1,0 +1,10 @@
+namespace Galsafen.Acquisition
+{
+    public enum FocusMapDensity
+    {
+        ThreePoints,
+        Low,
+        Medium,
+        High
+    }
+}

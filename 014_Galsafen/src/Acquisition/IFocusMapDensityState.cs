@@ -1,0 +1,7 @@
+namespace Galsafen.Acquisition
+{
+    public interface IFocusMapDensityState
+    {
+        IFocusMapDensityStateParameter Density { get; }
+    }
+}

@@ -1,0 +1,8 @@
+namespace Galsafen.Acquisition
+{
+    public interface IFocusMapDensityStateParameter
+    {
+        FocusMapDensity Value { get; }
+        bool IsActive { get; }
+    }
+}

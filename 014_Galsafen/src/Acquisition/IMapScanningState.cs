@@ -1,0 +1,7 @@
+namespace Galsafen.Acquisition
+{
+    public interface IMapScanningState
+    {
+        IMapScanningStateParameter Position { get; }
+    }
+}

@@ -1,0 +1,10 @@
+using System.Collections.Generic;
+
+namespace Galsafen.Acquisition
+{
+    public interface IMapScanningStateParameter
+    {
+        MapScanningType Value { get; }
+        IReadOnlyList<MapScanningType> Definition { get; }
+    }
+}

@@ -1,0 +1,8 @@
+namespace Galsafen.Acquisition
+{
+    public interface IStgNavigator
+    {
+        IFocusMapSettings FocusMapSettings { get; }
+        IMapScanningSettings MapScanningSettings { get; }
+    }
+}

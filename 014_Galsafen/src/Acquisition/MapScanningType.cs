@@ -1,0 +1,8 @@
+namespace Galsafen.Acquisition
+{
+    public enum MapScanningType
+    {
+        CurrentPosition,
+        WholeArea
+    }
+}

@@ -1,0 +1,10 @@
+namespace Galsafen.Acquisition
+{
+    public enum StageObjectType
+    {
+        SinglePosition,
+        Rectangle,
+        Circle,
+        Polygon
+    }
+}

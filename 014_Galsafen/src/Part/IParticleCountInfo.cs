@@ -1,0 +1,7 @@
+namespace Galsafen.Part
+{
+    public interface IParticleCountInfo
+    {
+        uint totalCount { get; }
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace Galsafen.Part
+{
+    public interface IResultManager
+    {
+        IObservable<IParticleCountInfo> ParticleCountInfo { get; }
+    }
+}

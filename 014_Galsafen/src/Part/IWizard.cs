@@ -1,0 +1,10 @@
+using System;
+using System.Collections.Generic;
+
+namespace Galsafen.Part
+{
+    public interface IWizard
+    {
+        IObservable<IReadOnlyList<IWizardStep>> WizardSteps { get; }
+    }
+}

@@ -1,0 +1,6 @@
+namespace Galsafen.Part
+{
+    public interface IWizardStep
+    {
+    }
+}

@@ -1,0 +1,7 @@
+// Opaque native layout of the acquisition engine (32 bytes).
+[global::System.Runtime.CompilerServices.NativeCppClass]
+[global::System.Runtime.InteropServices.StructLayout(global::System.Runtime.InteropServices.LayoutKind.Sequential, Size = 32)]
+internal unsafe struct NativeDomainState
+{
+    private long _dummy;
+}
