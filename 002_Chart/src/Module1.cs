@@ -1,5 +1,6 @@
 using System;
 using System.Drawing;
+using System.Runtime.InteropServices;
 using Chart;
 using Iocomp.Instrumentation.Plotting;
 using Iocomp.Licensing;
@@ -7,6 +8,66 @@ using Iocomp.Types;
 
 internal class Module1
 {
+	// the native chart (CChartCtrlImpl and its sliders and lines)
+	internal const string Library = "chartctrl";
+
+	[DllImport(Library, CallingConvention = CallingConvention.Cdecl)]
+	internal unsafe static extern void cty(CChartCtrlImpl.ChartColors* target, CChartCtrlImpl.ChartColors* value);
+
+	//! Mouse move at x, y.
+	[DllImport(Library, CallingConvention = CallingConvention.Cdecl)]
+	internal unsafe static extern void bfo(CChartCtrlImpl* chart, int flags, int x, int y);
+
+	[DllImport(Library, CallingConvention = CallingConvention.Cdecl, EntryPoint = "bfo")]
+	internal unsafe static extern void Shortcut_MouseMove(CChartCtrlImpl* chart, int flags, int x, int y);
+
+	//! Mouse button (1 left, 2 right) down at x, y, with the key flags.
+	[DllImport(Library, CallingConvention = CallingConvention.Cdecl)]
+	internal unsafe static extern void bfn(CChartCtrlImpl* chart, int button, short keyFlags, int x, int y);
+
+	[DllImport(Library, CallingConvention = CallingConvention.Cdecl, EntryPoint = "bfn")]
+	internal unsafe static extern void Shortcut_MouseDown(CChartCtrlImpl* chart, int button, short keyFlags, int x, int y);
+
+	[DllImport(Library, CallingConvention = CallingConvention.Cdecl)]
+	internal unsafe static extern void bfp(CChartCtrlImpl* chart, int button, short keyFlags, int x, int y);
+
+	//! The plot scrolled.
+	[DllImport(Library, CallingConvention = CallingConvention.Cdecl)]
+	internal unsafe static extern void beq(CChartCtrlImpl* chart);
+
+	//! The range of an axis (0 x, 1 y) changed.
+	[DllImport(Library, CallingConvention = CallingConvention.Cdecl)]
+	internal unsafe static extern void ScaleRangeChanged(CChartCtrlImpl* chart, int axis, double min, double span);
+
+	//! Resets a shared slider or line pointer.
+	[DllImport(Library, CallingConvention = CallingConvention.Cdecl)]
+	internal unsafe static extern void boc(boost.SliderPointer* slider);
+
+	[DllImport(Library, CallingConvention = CallingConvention.Cdecl)]
+	internal unsafe static extern void bno(boost.LinePointer* line);
+
+	[DllImport(Library, CallingConvention = CallingConvention.Cdecl)]
+	internal unsafe static extern void delete(void* p, ulong size);
+
+	[DllImport(Library, CallingConvention = CallingConvention.Cdecl)]
+	internal unsafe static extern void IChartSlider_SetValue(IChartSlider* slider, double value, [MarshalAs(UnmanagedType.U1)] bool click);
+
+	[DllImport(Library, CallingConvention = CallingConvention.Cdecl)]
+	internal unsafe static extern void IChartLine_SetPoints(IChartLine* line, double x1, double y1, double x2, double y2, [MarshalAs(UnmanagedType.U1)] bool click);
+
+	[DllImport("user32", CallingConvention = CallingConvention.Winapi)]
+	internal static extern short GetKeyState(int virtualKey);
+
+	//! Hands a changed axis range to the native chart; other senders change nothing there.
+	internal unsafe static void bem(CChartCtrlImpl* chart, object sender, Iocomp.Classes.PropertyChangedEventArgs e)
+	{
+		Iocomp.Classes.PlotAxis axis = sender as Iocomp.Classes.PlotAxis;
+		if (axis != null)
+		{
+			ScaleRangeChanged(chart, axis is Iocomp.Classes.PlotYAxis ? 1 : 0, axis.Min, axis.Span);
+		}
+	}
+
 	[return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
 	internal static bool AreNearlyEqual(double left, double right, double epsilon)
 	{

@@ -559,7 +559,8 @@ namespace galsafen.db.fr
       {
         if (mockOnly)
         {
-          return fileTransferMock.DownloadFile(databaseGuid, entryGuid, srcFileName, dstFilePath);
+          return asZip ? fileTransferMock.DownloadFileAsZip(databaseGuid, entryGuid, dstFilePath) :
+                         fileTransferMock.DownloadFile(databaseGuid, entryGuid, srcFileName, dstFilePath);
         }
 
         string dir = Path.GetDirectoryName(dstFilePath);
@@ -602,6 +603,8 @@ namespace galsafen.db.fr
 
             writer.Write(data, 0, (int)bytesToRead);
             readFileOffset += bytesToRead;
+
+            RemoteFileTransfer.ProgressManager.ReportProgress(RemoteFileTransfer.Method.DownloadFile, entryGuid, readFileOffset, total);
           }
         }
 

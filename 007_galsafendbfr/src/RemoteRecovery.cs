@@ -58,7 +58,7 @@ namespace galsafen.db.fr
         /// <param name="fe"></param>
         private void LogFaultException(string methodName, System.ServiceModel.FaultException<RecoveryServiceFault> fe)
         {
-            LogAnyException(methodName, fe.Detail.Message, "Caught fault exception", "IWS-Code", fe.Detail.IWS_Code.ToString());
+            LogAnyException(methodName, fe.Detail.Message, "Caught fault exception", fe.Detail.IWS_Code.ToString(), "IWS-Code");
         }
 
         /// <summary>

@@ -41,7 +41,7 @@ namespace galsafen.db.fr
 
         private void LogFaultException(string methodName, FaultException<RegistryServiceFault> fe)
         {
-            LogAnyException(methodName, fe.Detail.Message, "Caught fault exception", "IWS-Code", fe.Detail.IWS_Code.ToString());
+            LogAnyException(methodName, fe.Detail.Message, "Caught fault exception", fe.Detail.IWS_Code.ToString(), "IWS-Code");
         }
 
         private void LogException(string methodName, Exception ex)

@@ -1,6 +1,3 @@
-using Communication;
-
-
 namespace galsafen.db.fr
 {
     //##################################################

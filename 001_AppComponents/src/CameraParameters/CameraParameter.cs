@@ -111,7 +111,7 @@ namespace AppComponents.CameraParameters
 			.Where(p => p != null)
 			.Select(p => Definition.Create<TDefinition, TValue>(_definitionPropertyInfo.GetValue(p)));
 
-		public IObservable<(TValue value, TDefinition definition)> Changes => ParameterSets
+		public IObservable<(TValue Value, TDefinition Definition)> Changes => ParameterSets
 			.Select(Selector)
 			.Where(p => p != null)
 			.Select(p => (

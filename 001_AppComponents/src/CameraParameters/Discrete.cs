@@ -54,7 +54,7 @@ namespace AppComponents.CameraParameters {
             Infos = tuples.Select(t => (t.Item1, t.Item2)).ToList();
         }
 
-        public IReadOnlyList<(TValue value, TInfo info)> Infos { get; }
+        public IReadOnlyList<(TValue Value, TInfo Info)> Infos { get; }
 
         public override bool Equals(object obj) {
             Discrete<TValue, TInfo> discrete = obj as Discrete<TValue, TInfo>;

@@ -32,3 +32,20 @@ namespace AppComponents.CameraParameters
         TValue Stepping { get; }
     }
 }
+
+namespace AppComponents.CameraParameters
+{
+    public interface IDefinition
+    {
+    }
+
+    public interface IDefinition<TValue> : IDefinition
+    {
+    }
+
+    public interface ICameraParameter
+    {
+        CameraParameterId Id { get; }
+        IObservable<bool> IsExistings { get; }
+    }
+}

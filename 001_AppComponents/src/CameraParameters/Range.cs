@@ -14,6 +14,14 @@ namespace AppComponents.CameraParameters {
             Min = min;
         }
 
+        public Range(object definition)
+            : this(Read(definition, "Minimum"), Read(definition, "Maximum")) {
+        }
+
+        protected static TValue Read(object definition, string name) {
+            return (TValue)System.Convert.ChangeType(definition.GetType().GetProperty(name).GetValue(definition), typeof(TValue));
+        }
+
         public TValue Max { get; }
         public TValue Min { get; }
 
@@ -49,6 +57,10 @@ namespace AppComponents.CameraParameters {
     public class SteppedRange<TValue> :  Range<TValue>, ISteppedRange<TValue> where TValue : struct {
         public SteppedRange(TValue min, TValue max, TValue stepping) : base(min, max) {
             Stepping = stepping;
+        }
+
+        public SteppedRange(object definition)
+            : this(Read(definition, "Minimum"), Read(definition, "Maximum"), Read(definition, "Stepping")) {
         }
 
         public TValue Stepping { get; }

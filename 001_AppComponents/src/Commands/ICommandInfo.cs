@@ -20,3 +20,14 @@ namespace AppComponents.Commands
         IObservable<CommandState> States { get; }
     }
 }
+
+namespace AppComponents.Commands
+{
+    public interface ICommandLogic<TCommand> : ICommandLogic, ICommandHandler<TCommand>
+    {
+    }
+
+    public interface ICommandInfo<TCommand> : ICommandInfo, ICommandLogic<TCommand>
+    {
+    }
+}

@@ -14,3 +14,10 @@ namespace AppComponents.Configuration
         IEnumerator IEnumerable.GetEnumerator() => _objects.GetEnumerator();
     }
 }
+
+namespace AppComponents.Configuration
+{
+    public interface IObjectSet<T, TO> : IEnumerable<TO> where TO : class
+    {
+    }
+}

@@ -13,7 +13,7 @@ namespace AppComponents.Extensions
         /// <returns>A bool value read from status storage, or <i>defaultValue</i> if not found.</returns>
         public static bool GetValueOr(this IStatusStorage statusStorage, string section, string key, bool defaultValue)
         {
-            return statusStorage.TryGetValue(section, key, out var retrievedValue) ? retrievedValue : defaultValue;
+            return statusStorage.TryGetValue(section, key, out bool retrievedValue) ? retrievedValue : defaultValue;
         }
 
         /// <summary>Get the value of the property identified by section and key, or, if not found, the default value.</summary>
@@ -24,7 +24,7 @@ namespace AppComponents.Extensions
         /// <returns>A double value read from status storage, or <i>defaultValue</i> if not found.</returns>
         public static double GetValueOr(this IStatusStorage statusStorage, string section, string key, double defaultValue)
         {
-            return statusStorage.TryGetValue(section, key, out var retrievedValue) ? retrievedValue : defaultValue;
+            return statusStorage.TryGetValue(section, key, out double retrievedValue) ? retrievedValue : defaultValue;
         }
 
         /// <summary>Get the value of the property identified by section and key, or, if not found, the default value.</summary>
@@ -35,7 +35,7 @@ namespace AppComponents.Extensions
         /// <returns>An int value read from status storage, or <i>defaultValue</i> if not found.</returns>
         public static int GetValueOr(this IStatusStorage statusStorage, string section, string key, int defaultValue)
         {
-            return statusStorage.TryGetValue(section, key, out var retrievedValue) ? retrievedValue : defaultValue;
+            return statusStorage.TryGetValue(section, key, out int retrievedValue) ? retrievedValue : defaultValue;
         }
 
         /// <summary>Get the value of the property identified by section and key, or, if not found, the default value.</summary>
@@ -46,7 +46,7 @@ namespace AppComponents.Extensions
         /// <returns>A string value read from status storage, or <i>defaultValue</i> if not found.</returns>
         public static string GetValueOr(this IStatusStorage statusStorage, string section, string key, string defaultValue)
         {
-            return statusStorage.TryGetValue(section, key, out var retrievedValue) ? retrievedValue : defaultValue;
+            return statusStorage.TryGetValue(section, key, out string retrievedValue) ? retrievedValue : defaultValue;
         }
     }
 

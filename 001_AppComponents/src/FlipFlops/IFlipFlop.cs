@@ -15,3 +15,10 @@ namespace AppComponents.FlipFlops
         IShortcutKey ShortcutKey { get; }
     }
 }
+
+namespace AppComponents.FlipFlops
+{
+    public interface IFlipFlop<T> : IFlipFlop
+    {
+    }
+}

@@ -17,7 +17,7 @@ namespace AppComponents.Help
             _tagProvider = helpTagProvider ?? throw new ArgumentNullException("helpTagProvider", "helpTagProvider is null.");
             _topics = helpTopics ?? throw new ArgumentNullException("helpTopics", "helpTopics is null.");
             if (messageRouter == null) { throw new ArgumentNullException("messageRouter"); }
-            _messageSubscription = messageRouter.Messages.Subscribe((message) => { if (message.MessageId == MessageId.Help) { Show(); } });
+            _messageSubscription = messageRouter.Messages.Subscribe((message) => { if (message.MessageId == MessageId.requestShowHelp) { Show(); } });
         }
 
         public void Dispose()

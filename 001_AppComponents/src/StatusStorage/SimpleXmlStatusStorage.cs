@@ -95,7 +95,7 @@ namespace AppComponents.StatusStorage
         public void Set(string section, string key, string value) {
             Check( section, key );
 
-            using ( var config = new XmlConfigFile( _fileName, writeAccess: true ) ) {
+            using ( var config = new XmlConfigFile( _fileName, write: true ) ) {
                 var mainElement = config.MainElement;
                 var sectionElement = mainElement.Elements( section ).FirstOrDefault();
                 if ( sectionElement == null ) {
@@ -221,7 +221,7 @@ namespace AppComponents.StatusStorage
         /// Value may not contain any newline character.
         /// </remarks>
         public bool TryGetValue(string section, string key, out string value) {
-            using ( var configFile = new XmlConfigFile( _fileName, writeAccess: false ) ) {
+            using ( var configFile = new XmlConfigFile( _fileName, write: false ) ) {
                 var mainElement = configFile.MainElement;
                 var sectionElement = mainElement.Elements( section ).FirstOrDefault();
                 if ( sectionElement == null ) {
@@ -300,7 +300,7 @@ namespace AppComponents.StatusStorage
         #region Private fields
 
         private readonly string _fileName;
-        readonly static Regex s_keyCharsRegex = new Regex( @"^[A-Za-z][A-Za-z0-9\.-_ ]*$" );
+        readonly static Regex s_keyCharsRegex = new Regex( @"^[A-Za-z][A-Za-z0-9\.\-_ ]*$" );
 
         #endregion
     }

@@ -58,7 +58,7 @@ namespace AppComponents.Switches
 
             _switchFunction =
                 ( bool toOn ) => {
-                    var sw = toOn ? Switch.SwitchOn : Switch.SwitchOff;
+                    var sw = toOn ? Switch.On : Switch.Off;
                     return switchHandler.SwitchAsync( sw );
                 };
 

@@ -17,7 +17,7 @@ namespace AppComponents.Util
 
                 var scaledQuantity = index < 0
                         ? quantity
-                        : Math.Abs(quantity.Value) < 1
+                        : Math.Abs((double)quantity.Value) < 1
                           ? AutoScaleUp(quantity, scalingOrder, index) ?? quantity
                           : AutoScaleDown(quantity, scalingOrder, index) ?? quantity;
                 return scaledQuantity;
@@ -36,7 +36,7 @@ namespace AppComponents.Util
             while (--index >= 0)
             {
                 var converted = quantity.ToUnit(scalingOrder[index]);
-                if (Math.Abs(converted.Value) >= 1)
+                if (Math.Abs((double)converted.Value) >= 1)
                     lastGoodQuantity = converted;
                 else
                 {
@@ -50,7 +50,7 @@ namespace AppComponents.Util
         private static IQuantity? AutoScaleUp(IQuantity quantity, IReadOnlyList<Enum> scalingOrder, int index)
         {
             IQuantity? lastGoodQuantity = quantity;
-            while (++index < scalingOrder.Count && Math.Abs(lastGoodQuantity.Value) < 1)
+            while (++index < scalingOrder.Count && Math.Abs((double)lastGoodQuantity.Value) < 1)
                 lastGoodQuantity = quantity.ToUnit(scalingOrder[index]);
             return lastGoodQuantity;
         }

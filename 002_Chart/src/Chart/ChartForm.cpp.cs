@@ -14,6 +14,20 @@ namespace Chart
         unsafe private Cursor m_pMouseCursorSingle3DMeasure;
         unsafe private Cursor m_pMouseCursorMultiMeasureMeasure;
         unsafe private CChartCtrlImpl* m_pChartCtrlImpl;
+
+        public unsafe LabelMouseHandler(CChartCtrlImpl* chart, Cursor move, Cursor moving, Cursor singleMeasure, Cursor single3DMeasure, Cursor multiMeasure)
+        {
+            m_pChartCtrlImpl = chart;
+            m_pMouseCursor = move;
+            m_pMouseCursorMove = move;
+            m_pMouseCursorMoving = moving;
+            m_pMouseCursorSingleMeasure = singleMeasure;
+            m_pMouseCursorSingle3DMeasure = single3DMeasure;
+            m_pMouseCursorMultiMeasureMeasure = multiMeasure;
+            ObjectMouseMove += MouseMove;
+            ObjectMouseDown += HandleMouseDown;
+            ObjectMouseUp += HandleMouseUp;
+        }
         unsafe private void MouseMove(object sender, MouseEventArgs e)
         {
             Module1.bfo(m_pChartCtrlImpl, 0, e.X, e.Y);
@@ -40,6 +54,20 @@ namespace Chart
         unsafe private Cursor m_pMouseCursorSingle3DMeasure;
         unsafe private Cursor m_pMouseCursorMultiMeasureMeasure;
         unsafe private CChartCtrlImpl* m_pChartCtrlImpl;
+
+        public unsafe DataViewMouseHandler(CChartCtrlImpl* chart, Cursor move, Cursor moving, Cursor singleMeasure, Cursor single3DMeasure, Cursor multiMeasure)
+        {
+            m_pChartCtrlImpl = chart;
+            m_pMouseCursor = move;
+            m_pMouseCursorMove = move;
+            m_pMouseCursorMoving = moving;
+            m_pMouseCursorSingleMeasure = singleMeasure;
+            m_pMouseCursorSingle3DMeasure = single3DMeasure;
+            m_pMouseCursorMultiMeasureMeasure = multiMeasure;
+            ObjectMouseMove += MouseMove;
+            ObjectMouseDown += HandleMouseDown;
+            ObjectMouseUp += HandleMouseUp;
+        }
         unsafe private void MouseMove(object sender, MouseEventArgs e)
         {
             Module1.bfo(m_pChartCtrlImpl, 0, e.X, e.Y);

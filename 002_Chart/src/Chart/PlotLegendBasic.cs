@@ -22,6 +22,20 @@ namespace Chart
         private Cursor m_pMouseCursorSingle3DMeasure;
         private Cursor m_pMouseCursorMultiMeasureMeasure;
 
+        public unsafe PlotLegendMouseHandler(CChartCtrlImpl* chart, Cursor move, Cursor moving, Cursor singleMeasure, Cursor single3DMeasure, Cursor multiMeasure)
+        {
+            m_pChartCtrlImpl = chart;
+            m_pMouseCursor = move;
+            m_pMouseCursorMove = move;
+            m_pMouseCursorMoving = moving;
+            m_pMouseCursorSingleMeasure = singleMeasure;
+            m_pMouseCursorSingle3DMeasure = single3DMeasure;
+            m_pMouseCursorMultiMeasureMeasure = multiMeasure;
+            ObjectMouseMove += MouseMove;
+            ObjectMouseDown += HandleMouseDown;
+            ObjectMouseUp += HandleMouseUp;
+        }
+
         private void MouseMove(object sender, System.Windows.Forms.MouseEventArgs e)
         {
             CChartCtrlImpl* chartCtrlImpl = m_pChartCtrlImpl;
@@ -55,6 +69,20 @@ namespace Chart
         private Cursor m_pMouseCursorSingle3DMeasure;
         private Cursor m_pMouseCursorMultiMeasureMeasure;
 
+        public unsafe PlotYAxisMouseHandler(CChartCtrlImpl* chart, Cursor move, Cursor moving, Cursor singleMeasure, Cursor single3DMeasure, Cursor multiMeasure)
+        {
+            m_pChartCtrlImpl = chart;
+            m_pMouseCursor = move;
+            m_pMouseCursorMove = move;
+            m_pMouseCursorMoving = moving;
+            m_pMouseCursorSingleMeasure = singleMeasure;
+            m_pMouseCursorSingle3DMeasure = single3DMeasure;
+            m_pMouseCursorMultiMeasureMeasure = multiMeasure;
+            ObjectMouseMove += MouseMove;
+            ObjectMouseDown += HandleMouseDown;
+            ObjectMouseUp += HandleMouseUp;
+        }
+
         private void MouseMove(object sender, System.Windows.Forms.MouseEventArgs e)
         {
             CChartCtrlImpl* chartCtrlImpl = m_pChartCtrlImpl;
@@ -87,6 +115,20 @@ namespace Chart
         private Cursor m_pMouseCursorSingleMeasure;
         private Cursor m_pMouseCursorSingle3DMeasure;
         private Cursor m_pMouseCursorMultiMeasureMeasure;
+
+        public unsafe PlotXAxisMouseHandler(CChartCtrlImpl* chart, Cursor move, Cursor moving, Cursor singleMeasure, Cursor single3DMeasure, Cursor multiMeasure)
+        {
+            m_pChartCtrlImpl = chart;
+            m_pMouseCursor = move;
+            m_pMouseCursorMove = move;
+            m_pMouseCursorMoving = moving;
+            m_pMouseCursorSingleMeasure = singleMeasure;
+            m_pMouseCursorSingle3DMeasure = single3DMeasure;
+            m_pMouseCursorMultiMeasureMeasure = multiMeasure;
+            ObjectMouseMove += MouseMove;
+            ObjectMouseDown += HandleMouseDown;
+            ObjectMouseUp += HandleMouseUp;
+        }
 
         private void MouseMove(object sender, System.Windows.Forms.MouseEventArgs e)
         {
@@ -122,6 +164,20 @@ namespace Chart
         private Cursor m_pMouseCursorSingle3DMeasure;
         private Cursor m_pMouseCursorMultiMeasureMeasure;
 
+        public unsafe PlotChannelBarMouseHandler(CChartCtrlImpl* chart, Cursor move, Cursor moving, Cursor singleMeasure, Cursor single3DMeasure, Cursor multiMeasure)
+        {
+            m_pChartCtrlImpl = chart;
+            m_pMouseCursor = move;
+            m_pMouseCursorMove = move;
+            m_pMouseCursorMoving = moving;
+            m_pMouseCursorSingleMeasure = singleMeasure;
+            m_pMouseCursorSingle3DMeasure = single3DMeasure;
+            m_pMouseCursorMultiMeasureMeasure = multiMeasure;
+            ObjectMouseMove += MouseMove;
+            ObjectMouseDown += HandleMouseDown;
+            ObjectMouseUp += HandleMouseUp;
+        }
+
         private void MouseMove(object sender, System.Windows.Forms.MouseEventArgs e)
         {
             CChartCtrlImpl* chartCtrlImpl = m_pChartCtrlImpl;
@@ -156,6 +212,20 @@ namespace Chart
         private Cursor m_pMouseCursorSingle3DMeasure;
         private Cursor m_pMouseCursorMultiMeasureMeasure;
 
+        public unsafe PlotChannelTraceXYMouseHandler(CChartCtrlImpl* chart, Cursor move, Cursor moving, Cursor singleMeasure, Cursor single3DMeasure, Cursor multiMeasure)
+        {
+            m_pChartCtrlImpl = chart;
+            m_pMouseCursor = move;
+            m_pMouseCursorMove = move;
+            m_pMouseCursorMoving = moving;
+            m_pMouseCursorSingleMeasure = singleMeasure;
+            m_pMouseCursorSingle3DMeasure = single3DMeasure;
+            m_pMouseCursorMultiMeasureMeasure = multiMeasure;
+            ObjectMouseMove += MouseMove;
+            ObjectMouseDown += HandleMouseDown;
+            ObjectMouseUp += HandleMouseUp;
+        }
+
         private void MouseMove(object sender, System.Windows.Forms.MouseEventArgs e)
         {
             CChartCtrlImpl* chartCtrlImpl = m_pChartCtrlImpl;
@@ -189,6 +259,20 @@ namespace Chart
         private Cursor m_pMouseCursorSingle3DMeasure;
         private Cursor m_pMouseCursorMultiMeasureMeasure;
 
+        public unsafe PlotLimitLineYMouseHandler(CChartCtrlImpl* chart, Cursor move, Cursor moving, Cursor singleMeasure, Cursor single3DMeasure, Cursor multiMeasure)
+        {
+            m_pChartCtrlImpl = chart;
+            m_pMouseCursor = move;
+            m_pMouseCursorMove = move;
+            m_pMouseCursorMoving = moving;
+            m_pMouseCursorSingleMeasure = singleMeasure;
+            m_pMouseCursorSingle3DMeasure = single3DMeasure;
+            m_pMouseCursorMultiMeasureMeasure = multiMeasure;
+            ObjectMouseMove += MouseMove;
+            ObjectMouseDown += HandleMouseDown;
+            ObjectMouseUp += HandleMouseUp;
+        }
+
         private void MouseMove(object sender, System.Windows.Forms.MouseEventArgs e)
         {
             CChartCtrlImpl* chartCtrlImpl = m_pChartCtrlImpl;
@@ -216,6 +300,24 @@ namespace Chart
         readonly Wrappers.SliderWrapper m_pChartSlider;
 
         CChartCtrlImpl* m_pChartCtrlImpl;
+
+        public unsafe LimitLineSliderMouseHandler(CChartCtrlImpl* chart, boost.SliderPointer* slider, Cursor move, Cursor moving, Cursor singleMeasure, Cursor single3DMeasure, Cursor multiMeasure)
+            : base(chart, move, moving, singleMeasure, single3DMeasure, multiMeasure)
+        {
+            // the base constructor sets the base's own chart pointer, which the inherited
+            // MouseMove uses
+            m_pChartCtrlImpl = chart;
+            m_pChartSlider = new Wrappers.SliderWrapper(slider);
+            ObjectMouseDown += MouseEvent;
+            PropertyChanged += LimitChanged;
+        }
+
+        //! Pushes the limit line's position to the native slider; click tells a mouse click from a change.
+        private void SetValueToSlider(object sender, bool click)
+        {
+            Module1.IChartSlider_SetValue(Wrappers.SliderWrapper.op_MemberSelection(m_pChartSlider), ((PlotLimitLineY)sender).Position, click);
+            GC.KeepAlive(this);
+        }
 
         private void ResetSlider()
         {
@@ -281,6 +383,24 @@ namespace Chart
 
         CChartCtrlImpl* m_pChartCtrlImpl;
 
+        public unsafe SliderMouseHandler(CChartCtrlImpl* chart, boost.SliderPointer* slider, Cursor move, Cursor moving, Cursor singleMeasure, Cursor single3DMeasure, Cursor multiMeasure)
+            : base(chart, move, moving, singleMeasure, single3DMeasure, multiMeasure)
+        {
+            // the base constructor sets the base's own chart pointer, which the inherited
+            // MouseMove uses
+            m_pChartCtrlImpl = chart;
+            m_pChartSlider = new Wrappers.SliderWrapper(slider);
+            ObjectMouseDown += MouseEvent;
+            PropertyChanged += LimitChanged;
+        }
+
+        //! Pushes the limit line's position to the native slider; click tells a mouse click from a change.
+        private void SetValueToSlider(object sender, bool click)
+        {
+            Module1.IChartSlider_SetValue(Wrappers.SliderWrapper.op_MemberSelection(m_pChartSlider), ((PlotLimitLineX)sender).Position, click);
+            GC.KeepAlive(this);
+        }
+
         private void ResetSlider()
         {
             m_pChartSlider.reset();
@@ -344,6 +464,22 @@ namespace Chart
         readonly Wrappers.LineWrapper m_pChartLine;
 
         CChartCtrlImpl* m_pChartCtrlImpl;
+
+        public LineMouseHandler(CChartCtrlImpl* chart, boost.LinePointer* line)
+        {
+            m_pChartCtrlImpl = chart;
+            m_pChartLine = new Wrappers.LineWrapper(line);
+            ObjectMouseDown += MouseEvent;
+            PropertyChanged += PointsChanged;
+        }
+
+        //! Pushes the line's points to the native line; click tells a mouse click from a change.
+        private void SetValueToLine(object sender, bool click)
+        {
+            PlotLineBase line = (PlotLineBase)sender;
+            Module1.IChartLine_SetPoints(Wrappers.LineWrapper.op_MemberSelection(m_pChartLine), line.X1, line.Y1, line.X2, line.Y2, click);
+            GC.KeepAlive(this);
+        }
 
         private void ResetLine()
         {

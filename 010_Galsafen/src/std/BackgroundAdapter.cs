@@ -221,6 +221,12 @@ namespace bridge
 
         public unsafe bridge.f.NativeLinkHandle* m_nativeLink;
 
+        /// <summary>
+        /// Holds this link, and so its delegates, for the native link that calls them, until the
+        /// native link is released.
+        /// </summary>
+        protected GCHandle m_root;
+
         private void delete_dtor()
         {
             ReleaseNativeLink();
@@ -234,6 +240,10 @@ namespace bridge
         {
             Module1.unlink_and_delete(m_nativeLink);
             m_nativeLink = null;
+            if (m_root.IsAllocated)
+            {
+                m_root.Free();
+            }
             System.GC.KeepAlive(this);
         }
 
@@ -274,6 +284,7 @@ namespace bridge
             m_delegate = binder.OnNext;
             m_compDeleg = binder.OnCompleted;
             m_errorDeleg = new SignalLink.Binder(binder.OnError).OnError;
+            m_root = GCHandle.Alloc(this);
             m_nativeLink = Module1.link_ui_state(provider, Marshal.GetFunctionPointerForDelegate(m_delegate), Marshal.GetFunctionPointerForDelegate(m_compDeleg), Marshal.GetFunctionPointerForDelegate(m_errorDeleg));
         }
 
@@ -361,6 +372,8 @@ namespace bridge
 
         public unsafe bridge.g.NativeSignalLink* m_nativeLink;
 
+        protected GCHandle m_root;
+
         private void delete_dtor()
         {
             ReleaseNativeLink();
@@ -371,6 +384,10 @@ namespace bridge
             // The pointer is nulled after the unlink so it does not keep pointing at freed memory.
             Module1.unlink_and_delete_selection(m_nativeLink);
             m_nativeLink = null;
+            if (m_root.IsAllocated)
+            {
+                m_root.Free();
+            }
             System.GC.KeepAlive(this);
         }
 
@@ -412,6 +429,7 @@ namespace bridge
             m_delegate = binder.OnNext;
             m_compDeleg = binder.OnCompleted;
             m_errorDeleg = new SelectionSignalLink.Binder(binder.OnError).OnError;
+            m_root = GCHandle.Alloc(this);
             m_nativeLink = Module1.link_selection(provider, Marshal.GetFunctionPointerForDelegate(m_delegate), Marshal.GetFunctionPointerForDelegate(m_compDeleg), Marshal.GetFunctionPointerForDelegate(m_errorDeleg));
         }
 

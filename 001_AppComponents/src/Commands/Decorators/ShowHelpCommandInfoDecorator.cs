@@ -1,7 +1,7 @@
 using System;
 using System.Threading.Tasks;
 using Xv.Commands;
-using Xv.Help;
+using Galsafen.Help;
 
 namespace AppComponents.Commands.Decorators
 {

@@ -45,8 +45,8 @@ namespace AppComponents.Models.Acquisition
 						.Select(s => s.IsHeightMapAvailable)
 						.DistinctUntilChanged(),
 					(stage, isHeightMapAvailable) => new ZStackAvailabilityState(
-						isZPieAvailable: stage?.DriveType == DriveType.ZPie,
-						isZZeissAvailable: stage?.DriveType == DriveType.ZZeiss,
+						isMotorizedZStageAvailable: stage?.DriveType == DriveType.ZPie,
+						isEncodedZStageAvailable: stage?.DriveType == DriveType.ZZeiss,
 						isHeightMapAvailable: isHeightMapAvailable))
 				.DistinctUntilChanged();
 
@@ -365,7 +365,7 @@ namespace AppComponents.Models.Acquisition
         /// <summary>
         /// Parameter Controller interface providing methods to control z-stack settings
         /// </summary>
-        private IZStackParameterController? ParameterController { get; set; }
+        private Galsafen.Acquisition.IZStackParameterController? ParameterController { get; set; }
 
 		private ZStackMode CurrentZStackMode { get; set; }
 

@@ -1,9 +1,6 @@
 using System;
 using System.Windows.Media;
-using AppComponents.Helper;
-using Reactive.EventAggregator;
 using Galsafen.Doc.Drawings;
-using Galsafen.Framework.Logging;
 using System.Reactive.Linq;
 using System.Reactive.Disposables;
 using System.Reactive.Subjects;

@@ -1,10 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using AppComponents.Helper;
-using Reactive.EventAggregator;
 using Galsafen.Doc.Drawings;
-using Galsafen.Framework.Logging;
 using System.Reactive.Subjects;
 
 namespace AppComponents.Models.Annotation

@@ -1,3 +1,5 @@
+using Galsafen.Doc.Drawings;
+
 namespace AppComponents.Models.Annotation
 {
     public readonly struct FontInfo

@@ -1,8 +1,5 @@
 using System;
-using AppComponents.Helper;
-using Reactive.EventAggregator;
 using Galsafen.Doc.Drawings;
-using Galsafen.Framework.Logging;
 using System.Reactive.Subjects;
 using System.Reactive.Disposables;
 
@@ -92,14 +89,14 @@ namespace AppComponents.Models.Annotation
                 if (dash != null)
                     dashStyle = (DashStyle)dash.Value;
 
-                canSetLineStyle = _api.SupportsVisualProperty(selection, VisualProperty.LineStyle);
+                canSetLineStyle = _api.SupportsVisualProperty(selection, VisualProperty.LineDashStyle);
                 if (capStyle != null
-                    && _api.SupportsVisualProperty(selection, VisualProperty.LineCapBegin)
-                    && _api.SupportsVisualProperty(selection, VisualProperty.LineCapEnd))
+                    && _api.SupportsVisualProperty(selection, VisualProperty.LineStartCap)
+                    && _api.SupportsVisualProperty(selection, VisualProperty.LineEndCap))
                     lineCapStyle = new LineCapSetting((LineCapStyle)capStyle.Item1, (LineCapStyle)capStyle.Item2);
 
-                canSetLineCapStyle = _api.SupportsVisualProperty(selection, VisualProperty.LineCapBegin)
-                                     && _api.SupportsVisualProperty(selection, VisualProperty.LineCapEnd);
+                canSetLineCapStyle = _api.SupportsVisualProperty(selection, VisualProperty.LineStartCap)
+                                     && _api.SupportsVisualProperty(selection, VisualProperty.LineEndCap);
             }
 
             _lineSettings.OnNext(new LineInfo(width, dashStyle, lineCapStyle, canSetLineWidth, canSetLineStyle, canSetLineCapStyle));

@@ -1,8 +1,5 @@
 using System;
-using AppComponents.Helper;
-using Reactive.EventAggregator;
 using Galsafen.Doc.Drawings;
-using Galsafen.Framework.Logging;
 using System.Reactive.Subjects;
 using System.Reactive.Linq;
 

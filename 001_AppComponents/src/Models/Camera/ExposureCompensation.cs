@@ -29,8 +29,8 @@ namespace AppComponents.Models.Camera
                 var availability = !isAvailable
                         ? ModelAvailability.Unavailable
                         : isWritable
-                            ? ModelAvailability.Available
-                            : ModelAvailability.ReadOnly;
+                            ? ModelAvailability.Modifiable
+                            : ModelAvailability.Readonly;
                 var maximum = Math.Max(0, combined.change.Item2.Values.Count() - 1);
                 _infos = combined.isExisting
                     ? combined.change.Item2.Infos

@@ -26,8 +26,8 @@ namespace AppComponents.Models.Camera
                     var availability = !isAvailable
                         ? ModelAvailability.Unavailable
                         : isWritable
-                            ? ModelAvailability.Available
-                            : ModelAvailability.ReadOnly;
+                            ? ModelAvailability.Modifiable
+                            : ModelAvailability.Readonly;
 
                     _states.OnNext(new ExposureTargetValueState(availability, combined.change.Item2.Max, combined.change.Item2.Min, combined.change.Item1));
                 });

@@ -1,6 +1,5 @@
 using System;
 using System.Threading.Tasks;
-using AppComponents.Devices.Contracts;
 using Xv.Device;
 
 namespace AppComponents.Models.Device

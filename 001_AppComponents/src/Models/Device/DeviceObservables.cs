@@ -1,4 +1,4 @@
-using Galsafen.Device;
+using Xv.Device;
 using System;
 using System.Linq;
 using System.Reactive.Linq;
@@ -90,7 +90,7 @@ namespace AppComponents.Models.Device
                 .Select(s => s.ActiveConfiguration.ReflectedAperture.FirstOrDefault(
                     device => device.Match(
                         multiposition => multiposition,
-                        apertureStop => null as IMultiPosition)?.UnitMainId == 27_606))
+                        apertureStop => null as IMultiPosition)?.UnitMainId == (Dev.MainId)27_606))
                 .DistinctUntilChanged()
                 .Select(union => union?.Match(
                     multiposition => new ContrastEnhancementChanger(multiposition),
@@ -103,7 +103,7 @@ namespace AppComponents.Models.Device
                 .Select(s => s.ActiveConfiguration.ReflectedAperture.FirstOrDefault(
                     device => device.Match(
                         multiposition => multiposition,
-                        apertureStop => null as IMultiPosition)?.UnitMainId == 27_606))
+                        apertureStop => null as IMultiPosition)?.UnitMainId == (Dev.MainId)27_606))
                 .DistinctUntilChanged()
                 .Select(union => union?.Match(
                     multiposition => new ObliquePositionChanger(multiposition),
@@ -116,7 +116,7 @@ namespace AppComponents.Models.Device
                 .Select(s => s.ActiveConfiguration.ReflectedAperture.FirstOrDefault(
                     device => device.Match(
                         multiposition => multiposition,
-                        apertureStop => null as IMultiPosition)?.UnitMainId == 27_610))
+                        apertureStop => null as IMultiPosition)?.UnitMainId == (Dev.MainId)27_610))
                 .DistinctUntilChanged()
                 .Select(union => union?.Match(
                     multiposition => new DepthOfFocusChanger(multiposition),
@@ -143,7 +143,7 @@ namespace AppComponents.Models.Device
                 .Select(s => s.ActiveConfiguration.TransmittedAperture)
                 .DistinctUntilChanged()
                 .Select(union => union?.Match(
-                    multiposition => null as IApertureStop,
+                    multiposition => null as Xv.Device.IApertureStop,
                     apertureStop => apertureStop))
                 .Replay(1)
                 .AutoConnect();
@@ -153,7 +153,7 @@ namespace AppComponents.Models.Device
                 .Select(s => s.ActiveConfiguration.ReflectedAperture.FirstOrDefault())
                 .DistinctUntilChanged()
                 .Select(union => union?.Match(
-                    multiposition => null as IApertureStop,
+                    multiposition => null as Xv.Device.IApertureStop,
                     apertureStop => apertureStop))
                 .Replay(1)
                 .AutoConnect();
@@ -168,13 +168,13 @@ namespace AppComponents.Models.Device
 
         public IObservable<INosepiece> Nosepieces { get; }
 
-        public IObservable<ILamp> ReflectedLamps { get; }
+        public IObservable<Xv.Device.ILamp> ReflectedLamps { get; }
 
-        public IObservable<ILamp> TransmittedLamps { get; }
+        public IObservable<Xv.Device.ILamp> TransmittedLamps { get; }
 
         public IObservable<IRotoLamp> RotationalLightSources { get; }
 
-        public IObservable<IMagnificationChanger> MagnificationChangers { get; }
+        public IObservable<Xv.Device.IMagnificationChanger> MagnificationChangers { get; }
 
         public IObservable<IDICSlider> DICSliders { get; }
 
@@ -196,10 +196,10 @@ namespace AppComponents.Models.Device
 
         public IObservable<IFilterwheel> ReflectedFilterWheels { get; }
 
-        public IObservable<IApertureStop> TransmittedAperture { get; }
+        public IObservable<Xv.Device.IApertureStop> TransmittedAperture { get; }
 
-        public IObservable<IApertureStop> ReflectedAperture { get; }
+        public IObservable<Xv.Device.IApertureStop> ReflectedAperture { get; }
 
-        public IObservable<ICorrectionCollar> CollectionCollar { get; } 
+        public IObservable<Xv.Device.ICorrectionCollar> CollectionCollar { get; } 
     }
 }

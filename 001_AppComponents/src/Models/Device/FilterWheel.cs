@@ -3,7 +3,7 @@ using System.Reactive.Linq;
 using System.Reactive.Disposables;
 using System.Reactive.Subjects;
 using System.Threading.Tasks;
-using Galsafen.Device;
+using Xv.Device;
 
 namespace AppComponents.Models.Device
 {
@@ -38,7 +38,7 @@ namespace AppComponents.Models.Device
                 {
                     _states.OnNext(_model.States.Select(s => new FilterWheelState(
                         s.Position.Definition, s.Position.Value,
-                        _model == null ? ModelAvailability.Locked : (_model.DriveType == DriveType.Automatic || s.ActionState == ActionState.Clicking) ? ModelAvailability.Locked : _model.DriveType == DriveType.SemiAutomatic || s.ActionState == ActionState.Inactive ? ModelAvailability.Modifiable : ModelAvailability.Readonly, _model.UnitName)));
+                        _model == null ? ModelAvailability.Readonly : (_model.DriveType == DriveType.Automatic || s.ActionState == ActionState.Clicking) ? ModelAvailability.Readonly : _model.DriveType == DriveType.SemiAutomatic || s.ActionState == ActionState.Inactive ? ModelAvailability.Modifiable : ModelAvailability.Readonly, _model.UnitName)));
                 }
             }));
             _disposables.Add(_states);

@@ -45,8 +45,8 @@ namespace AppComponents.Models.Device
                             _model == null || _model.DriveType == DriveType.SerialSynchronous || s.ActionState == ActionState.NotAvailable
                                  ? ModelAvailability.Unavailable
                                  : _model.DriveType == DriveType.Fpga || s.ActionState == ActionState.ReadOnly
-                                     ? ModelAvailability.ReadOnly
-                                     : ModelAvailability.Available
+                                     ? ModelAvailability.Readonly
+                                     : ModelAvailability.Modifiable
                        , _intensities?.Count > 0
                        , _intensities
                        , _intensities?.Count > s.Intensity?.Value
@@ -54,10 +54,10 @@ namespace AppComponents.Models.Device
                            : .0
                        , s.On != null
                        , s.On ?? false
-                       , Hysteresis: 0
-                       , NoiseSuppression: 0
+                       , minimum: 0
+                       , maximum: 0
                        , _intensities?.Count > 0 && _intensities[_intensities.Count() - 1] == 100 ? "%" : ""
-                       , Comment: _model?.UnitName);
+                       , labelText: _model?.UnitName);
                    }));
                 }
             }));

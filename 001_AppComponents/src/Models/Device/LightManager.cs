@@ -1,8 +1,8 @@
 using System;
 using System.Reactive.Linq;
 using System.Threading.Tasks;
-using Galsafen.Device;
-using ILightManager = Galsafen.Device.ILightManager;
+using Xv.Device;
+using ILightManager = Xv.Device.ILightManager;
 
 namespace AppComponents.Models.Device
 {
@@ -10,13 +10,13 @@ namespace AppComponents.Models.Device
     {
         #region DataMembers
 
-        readonly ILightManager _lightManager;
+        readonly Xv.Device.ILightManager _lightManager;
 
         #endregion //DataMembers
 
         #region Constructors
 
-        public LightManager(ILightManager lightManager)
+        public LightManager(Xv.Device.ILightManager lightManager)
         {
             _lightManager = lightManager ?? throw new ArgumentNullException(nameof(lightManager));
             States = _lightManager.States.Select(state => new LightManagerState(state.ActiveTableId, state.CanEnableEpi, state.CanEnableDia, state.Locked, state.EpiEnabled, state.DiaEnabled, state.Tables)).Replay(1).AutoConnect();

@@ -1,4 +1,4 @@
-using Galsafen.Device;
+using Xv.Device;
 using System.Collections.Generic;
 
 namespace AppComponents.Models.Device

@@ -1,7 +1,7 @@
 using System;
 using System.Reactive.Subjects;
 using System.Threading.Tasks;
-using Galsafen.Device;
+using Xv.Device;
 
 namespace AppComponents.Models.Device
 {

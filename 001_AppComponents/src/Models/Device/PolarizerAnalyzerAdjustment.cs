@@ -4,7 +4,7 @@ using System.Linq;
 using System.Reactive.Subjects;
 using System.Threading.Tasks;
 using Galsafen;
-using Galsafen.Device;
+using Xv.Device;
 
 namespace AppComponents.Models.Device
 {

@@ -2,7 +2,7 @@ using System;
 using System.Reactive.Linq;
 using System.Collections.Generic;
 
-using Galsafen.Device;
+using Xv.Device;
 
 namespace AppComponents.Models.Device
 {

@@ -3,7 +3,7 @@ using System.Linq;
 using System.Reactive.Linq;
 using System.Collections.Generic;
 
-using Galsafen.Device;
+using Xv.Device;
 
 namespace AppComponents.Models.Device
 {

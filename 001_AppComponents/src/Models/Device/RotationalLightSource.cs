@@ -6,7 +6,7 @@ using System.Reactive.Linq;
 using System.Reactive.Subjects;
 using System.Threading.Tasks;
 
-using Galsafen.Device;
+using Xv.Device;
 
 namespace AppComponents.Models.Device
 {
@@ -35,10 +35,10 @@ namespace AppComponents.Models.Device
                         _states.OnNext(_model.States.Select(
                             s => new RotationalLightSourceState(
                                 _model == null ?
-                                    ModelAvailability.Invisible :
-                                    _model.DriveType == DriveType.Interlock || s.ActionState == ActionState.Absent ? ModelAvailability.Invisible :
-                                    _model.DriveType == DriveType.Supervisor || s.ActionState == ActionState.Locked || !s.Inserted ? ModelAvailability.Visible :
-                                        ModelAvailability.Enabled,
+                                    ModelAvailability.Unavailable :
+                                    _model.DriveType == DriveType.Interlock || s.ActionState == ActionState.Absent ? ModelAvailability.Unavailable :
+                                    _model.DriveType == DriveType.Supervisor || s.ActionState == ActionState.Locked || !s.Inserted ? ModelAvailability.Readonly :
+                                        ModelAvailability.Modifiable,
                         s,
                                 _labelText)));
                     }

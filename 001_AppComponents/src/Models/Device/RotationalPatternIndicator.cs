@@ -2,7 +2,7 @@ using System;
 using System.Linq;
 using System.Collections;
 using System.Reactive.Linq;
-using Galsafen.Device;
+using Xv.Device;
 
 namespace AppComponents.Models.Device
 {

@@ -5,7 +5,7 @@ using System.Threading.Tasks;
 
 using System.Windows.Threading;
 
-using Galsafen.Device;
+using Xv.Device;
 
 namespace AppComponents.Models.Device
 {

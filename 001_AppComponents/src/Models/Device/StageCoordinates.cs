@@ -1,7 +1,7 @@
 using System;
 using System.Reactive.Disposables;
 
-using Galsafen.Device;
+using Xv.Device;
 
 namespace AppComponents.Models.Device
 {

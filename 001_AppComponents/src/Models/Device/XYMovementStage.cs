@@ -4,7 +4,7 @@ using System.Reactive.Linq;
 using System.Collections.Generic;
 using System.Windows;
 using System.Threading.Tasks;
-using Galsafen.Device;
+using Xv.Device;
 
 namespace AppComponents.Models.Device
 {

@@ -1,5 +1,5 @@
 using System;
-using Galsafen.Device;
+using Xv.Device;
 
 namespace AppComponents.Models.Device
 {

@@ -1,10 +1,8 @@
 using System;
 using System.Reactive.Disposables;
 using System.Reactive.Linq;
-using AppComponents.Devices.Contracts;
 using System.Reactive.Subjects;
 using Xv.Device;
-using IDevice = Xv.Device.IDevice;
 
 namespace AppComponents.Models.Device
 {

@@ -1,7 +1,5 @@
 using System;
 using System.Reactive.Linq;
-using AppComponents.Helper;
-using Reactive.EventAggregator;
 using Galsafen.Doc;
 
 namespace AppComponents.Models.Imaging

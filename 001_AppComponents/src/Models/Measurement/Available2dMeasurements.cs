@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using AppComponents.Commands;
 using AppComponents.Switches;
-using Galsafen.Commands;
+using Xv.Commands;
 
 namespace AppComponents.Models.Measurement
 {

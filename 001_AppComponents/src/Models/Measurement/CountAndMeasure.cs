@@ -1,5 +1,4 @@
 using System;
-using Reactive.EventAggregator;
 using Galsafen.Part;
 
 namespace AppComponents.Models.Measurement

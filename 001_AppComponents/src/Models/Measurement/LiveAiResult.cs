@@ -5,6 +5,16 @@ namespace AppComponents.Models.Measurement
 {
     public readonly struct LiveAiResult
     {
+        public LiveAiResult(SolidColorBrush color, int? count, int index, bool? isVisible, string name, double? percent)
+        {
+            Color = color;
+            Count = count;
+            Index = index;
+            IsVisible = isVisible;
+            Name = name;
+            Percent = percent;
+        }
+
         public SolidColorBrush Color { get; }
 
         public int? Count { get; }

@@ -1,0 +1,10 @@
+using System;
+using Galsafen.Acquisition;
+
+namespace AppComponents.Models.Camera
+{
+    public interface ICameraName
+    {
+        IObservable<string> CameraNames { get; }
+    }
+}

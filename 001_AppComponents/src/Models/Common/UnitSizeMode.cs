@@ -1,0 +1,6 @@
+namespace AppComponents.Models.Common
+{
+    public enum UnitSizeMode
+    {
+    }
+}

@@ -1,0 +1,10 @@
+using System;
+
+namespace AppComponents.Models.Device
+{
+    public interface IStageStepSize
+    {
+        IObservable<StepSizeState> StepSizeStates { get; }
+        void SetStepSize(double value);
+    }
+}

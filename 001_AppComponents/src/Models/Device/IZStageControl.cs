@@ -1,0 +1,11 @@
+using System;
+using Xv.Device;
+
+namespace AppComponents.Models.Device
+{
+    public interface IZStageControl
+    {
+        IObservable<IZStage> ZStage { get; }
+        IZMovement ZMovement { get; }
+    }
+}

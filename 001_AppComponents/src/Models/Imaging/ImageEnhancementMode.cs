@@ -1,0 +1,7 @@
+namespace AppComponents.Models.Imaging
+{
+    public enum ImageEnhancementMode
+    {
+        Off
+    }
+}

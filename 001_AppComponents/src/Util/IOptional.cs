@@ -1,0 +1,8 @@
+namespace AppComponents.Util
+{
+    public interface IOptional<T>
+    {
+        bool HasValue { get; }
+        T? Value { get; }
+    }
+}

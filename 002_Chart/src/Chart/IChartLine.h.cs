@@ -1,0 +1,12 @@
+using System.Runtime.CompilerServices;
+using System.Runtime.InteropServices;
+
+namespace Chart
+{
+    [StructLayout(LayoutKind.Sequential)]
+    [NativeCppClass]
+    internal struct IChartLine
+    {
+        private long first;
+    }
+}

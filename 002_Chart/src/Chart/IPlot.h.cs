@@ -1,0 +1,12 @@
+namespace Chart
+{
+    internal struct IPlot
+    {
+        internal enum LineStyle
+        {
+            LineStyleNone,
+            LineStyleSolid,
+            LineStyleDashed
+        }
+    }
+}

@@ -1,0 +1,12 @@
+namespace Chart
+{
+    internal struct IStyleCallback
+    {
+        internal enum BrushStyle
+        {
+            BrushStyleNone,
+            BrushStyleSolid,
+            BrushStyleInterlacedDense
+        }
+    }
+}
