@@ -1,8 +1,9 @@
 // Stand-in for the file-transfer service (native RemoteFile* functions). An entry's files lie in the entry's
-// folder of the store (see RegistryService); opened files, and an entry opened as a zip of all its files (kept under the entry's folder), are
-// read and written at the positions asked until they are closed. Calls answer Windows error codes; a call on
-// an entry that is not registered gets a FileTransferServiceFault with an IWS code, a size asked of a
-// missing file one with a Windows code.
+// folder of the store (see RegistryService). Opened files, and an entry opened as a zip of all its files (kept
+// under the entry's folder name), are read and written at the positions asked until they are closed. Calls
+// answer Windows error codes; a call on an entry that is not registered gets a FileTransferServiceFault with
+// an IWS code, a size asked of a missing file one with a Windows code.
+using System;
 using System.Collections.Generic;
 using System.IO;
 using System.IO.Compression;
@@ -38,6 +39,7 @@ namespace FrServer
             return folder;
         }
 
+        // the path of an entry's file, which is also its key among the open files
         private static string Key(string databaseGuid, string entryGuid, string fileName)
         {
             return Path.Combine(EntryFolder(databaseGuid, entryGuid), fileName);
@@ -57,12 +59,12 @@ namespace FrServer
             return zip;
         }
 
-        private static uint Open(string key, Stream stream)
+        private static uint Open(string key, Func<Stream> open)
         {
             lock (openFiles)
             {
                 Close(key);
-                openFiles[key] = stream;
+                openFiles[key] = open();
             }
 
             return Success;
@@ -119,7 +121,7 @@ namespace FrServer
             string path = Key(databaseGuid, entryGuid, fileName);
             if ((accessMode & (uint)FileAccessModeEnum.GenericWrite) != 0)
             {
-                return Open(path, new FileStream(path, FileMode.Create, FileAccess.ReadWrite));
+                return Open(path, () => new FileStream(path, FileMode.Create, FileAccess.ReadWrite));
             }
 
             if ((accessMode & (uint)FileAccessModeEnum.GenericRead) == 0)
@@ -127,13 +129,13 @@ namespace FrServer
                 return (uint)WIN_ERR.INVALID_PARAMETER;
             }
 
-            return File.Exists(path) ? Open(path, File.OpenRead(path)) : ErrorFileNotFound;
+            return File.Exists(path) ? Open(path, () => File.OpenRead(path)) : ErrorFileNotFound;
         }
 
         public uint OpenFileAsZip(string databaseGuid, string entryGuid)
         {
             string folder = EntryFolder(databaseGuid, entryGuid);
-            return Open(folder, Zip(folder));
+            return Open(folder, () => Zip(folder));
         }
 
         public uint CloseFile(string databaseGuid, string entryGuid, string fileName)

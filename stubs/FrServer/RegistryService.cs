@@ -41,20 +41,26 @@ namespace FrServer
             return Path.Combine(StoreFolder, databaseGuid, "registry.xml");
         }
 
+        private static string RegisteredFile(string databaseGuid)
+        {
+            string file = RegistryFile(databaseGuid);
+            if (!File.Exists(file))
+            {
+                string message = "database " + databaseGuid + " is not registered";
+                LogManager.GetServiceLogger("FrServer.RegistryService").Error(message);
+                throw new FaultException<RegistryServiceFault>(
+                    new RegistryServiceFault { Message = message, IWS_Code = (int)IWS_ERR.DB_ENTRY_INVALID }, message);
+            }
+
+            return file;
+        }
+
         // runs a change on the registrations of a registered database and saves them
         private static int Change(string databaseGuid, Func<XElement, int> change)
         {
             lock (storeLock)
             {
-                string file = RegistryFile(databaseGuid);
-                if (!File.Exists(file))
-                {
-                    string message = "database " + databaseGuid + " is not registered";
-                    LogManager.GetServiceLogger("FrServer.RegistryService").Error(message);
-                    throw new FaultException<RegistryServiceFault>(
-                        new RegistryServiceFault { Message = message, IWS_Code = (int)IWS_ERR.DB_ENTRY_INVALID }, message);
-                }
-
+                string file = RegisteredFile(databaseGuid);
                 XElement registry = XElement.Load(file);
                 int result = change(registry);
                 registry.Save(file);
@@ -117,10 +123,9 @@ namespace FrServer
 
         public int UnregisterDatabase(string databaseGuid)
         {
-            Change(databaseGuid, registry => Success);
             lock (storeLock)
             {
-                Directory.Delete(Path.Combine(StoreFolder, databaseGuid), true);
+                Directory.Delete(Path.GetDirectoryName(RegisteredFile(databaseGuid)), true);
             }
 
             return Success;
