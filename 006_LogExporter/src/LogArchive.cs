@@ -69,8 +69,8 @@ namespace LogExporter
 						var extraPart = FindUniqueFolderName(item1.Item1, item2.Item1);
 						if (!string.IsNullOrEmpty(extraPart))
 						{
-							var filename = Path.GetFileNameWithoutExtension(item2.Item1);
-							var extension = Path.GetExtension(item2.Item1);
+							var filename = Path.Combine(Path.GetDirectoryName(item2.Item2), Path.GetFileNameWithoutExtension(item2.Item2));
+							var extension = Path.GetExtension(item2.Item2);
 							var listItem2Redefined = Tuple.Create(item2.Item1, filename + "_" + extraPart + extension);
 							list[j] = listItem2Redefined;
 						}

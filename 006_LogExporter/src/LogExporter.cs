@@ -531,11 +531,12 @@ namespace LogExporter
 
             if (filename.StartsWith("MITALIA_") || filename.StartsWith("CALREFEN_"))
             {
-                if (filename.Length == 13)
+                int start = filename.IndexOf('_') + 1;
+                if (filename.Length == start + 8)
                 {
                     // E.g. MITALIA_20191103 is the date from which the logs of 2019-11-03 onwards are stored.
                     DateTime date;
-                    if (DateTime.TryParseExact(filename.Substring(5, 8), "yyyyMMdd",
+                    if (DateTime.TryParseExact(filename.Substring(start, 8), "yyyyMMdd",
                         System.Globalization.CultureInfo.InvariantCulture,
                         System.Globalization.DateTimeStyles.None, out date) == true)
                     {
@@ -544,9 +545,9 @@ namespace LogExporter
                     else
                     {
                         int year, month, day;
-                        if (int.TryParse(filename.Substring(5, 4), out year) == true &&
-                            int.TryParse(filename.Substring(9, 2), out month) == true &&
-                            int.TryParse(filename.Substring(11, 2), out day) == true)
+                        if (int.TryParse(filename.Substring(start, 4), out year) == true &&
+                            int.TryParse(filename.Substring(start + 4, 2), out month) == true &&
+                            int.TryParse(filename.Substring(start + 6, 2), out day) == true)
                         {
                             return new DateTime(year, month, day);
                         }

@@ -25,6 +25,7 @@ namespace LogExporter
             if (_pageRecoveryMode == null)
             {
                 _pageRecoveryMode = new PageRecoveryMode();
+                _pageRecoveryMode.DataContext = DataContext;
                 _pageRecoveryMode.SomethingHappened += pageRecoveryMode_SomethingHappened;
                 _pageRecoveryMode.Title = Title;
             }
@@ -35,6 +36,7 @@ namespace LogExporter
             if (_pageSelectFiles == null)
             {
                 _pageSelectFiles = new PageSelectFiles();
+                _pageSelectFiles.DataContext = DataContext;
                 _pageSelectFiles.SomethingHappened += pageSelectFiles_SomethingHappened;
                 _pageSelectFiles.Title = Title;
             }
@@ -45,6 +47,7 @@ namespace LogExporter
             if (_pageSelectDateTime == null)
             {
                 _pageSelectDateTime = new PageSelectDateTime();
+                _pageSelectDateTime.DataContext = DataContext;
                 _pageSelectDateTime.SomethingHappened += pageSelectDateTime_SomethingHappened;
             }
         }

@@ -104,6 +104,16 @@ internal class ParticleCountInfoObserverLink : ParticleCountInfoLink
 
 #pragma warning restore 1591
 
+  unsafe public ParticleCountInfoObserverLink(IObserver<Galsafen.Part.IParticleCountInfo> observer, std.Record64Slot17* provider, OnNextDelegate deleg)
+  {
+    Binder binder = new Binder(deleg, observer);
+    m_delegate = binder.OnNext;
+    m_compDeleg = binder.OnCompleted;
+    m_errorDeleg = new ParticleCountInfoLink.Binder(binder.OnError).OnError;
+    m_nativeLink = PrtRoot.ParticleCountInfoSignal___Create(provider, m_delegate, m_compDeleg, m_errorDeleg);
+    System.GC.KeepAlive(this);
+  }
+
   // Handles converting native events to the delegate
   public delegate void OnNextDelegate(IObserver<Galsafen.Part.IParticleCountInfo> observer, part.ParticleCountInfo value);
 }

@@ -76,8 +76,8 @@ internal class WizardStepsLink : System.IDisposable
 internal class WizardStepsObserverLink : WizardStepsLink
 {
   /// <summary>
-  /// This Binder has no OnNext. Step values arrive through OnNextDelegate, which takes a native
-  /// pointer rather than a value.
+  /// Step lists arrive through OnNextDelegate, which takes a pointer to the native vector rather
+  /// than a value.
   /// </summary>
   private class Binder
   {
@@ -88,6 +88,11 @@ internal class WizardStepsObserverLink : WizardStepsLink
     {
       m_onNext = onNext;
       m_observer = observer;
+    }
+
+    unsafe public void OnNext(global::std.NativeBlock24H* steps)
+    {
+      m_onNext(m_observer, steps);
     }
 
     public void OnCompleted()
@@ -102,6 +107,16 @@ internal class WizardStepsObserverLink : WizardStepsLink
   }
 
 #pragma warning restore 1591
+
+  unsafe public WizardStepsObserverLink(IObserver<System.Collections.Generic.IReadOnlyList<Galsafen.Part.IWizardStep>> observer, std.Record64Slot18* provider, OnNextDelegate deleg)
+  {
+    Binder binder = new Binder(deleg, observer);
+    m_delegate = binder.OnNext;
+    m_compDeleg = binder.OnCompleted;
+    m_errorDeleg = new WizardStepsLink.Binder(binder.OnError).OnError;
+    m_nativeLink = PrtRoot.WizardStepsSignal___Create(provider, m_delegate, m_compDeleg, m_errorDeleg);
+    System.GC.KeepAlive(this);
+  }
 
   // Handles converting native events to the delegate
   unsafe public delegate void OnNextDelegate(IObserver<System.Collections.Generic.IReadOnlyList<Galsafen.Part.IWizardStep>> observer, global::std.NativeBlock24H* steps);

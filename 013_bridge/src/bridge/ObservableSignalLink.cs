@@ -43,6 +43,11 @@ namespace bridge
                 this.m_observer = observer;
             }
 
+            public unsafe void OnNext(std.NativeBlock16_106* param)
+            {
+                this.m_onNext(this.m_observer, param);
+            }
+
             /// <summary>
             /// public method bridge::ObservableSignalLink::Binder::OnCompleted;
             /// </summary>
@@ -61,6 +66,18 @@ namespace bridge
                 // done by SignalLinkBase.Binder.
                 this.m_observer.OnError(exc);
             }
+        }
+
+        public unsafe ObservableSignalLink(System.IObserver<Galsafen.Progress.IProgressSignaler> observer,
+                                           std.NativeBlock64_58* provider,
+                                           bridge.ObservableSignalLink.OnNextDelegate deleg)
+        {
+            bridge.ObservableSignalLink.Binder binder = new bridge.ObservableSignalLink.Binder(deleg, observer);
+            this.m_delegate = binder.OnNext;
+            this.m_compDeleg = binder.OnCompleted;
+            this.m_errorDeleg = new bridge.SignalLinkBase.Binder(binder.OnError).OnError;
+            this.m_nativeLink = Module1.Processes_Connect(provider, this.m_delegate, this.m_compDeleg, this.m_errorDeleg);
+            System.GC.KeepAlive(this);
         }
 
         /// <summary>

@@ -74,6 +74,18 @@ namespace bridge
             }
         }
 
+        public unsafe ObserverAdapter(System.IObserver<Galsafen.General.EModalContext> observer,
+                                      std.NativeBlock64_57* provider,
+                                      ObserverAdapter.OnNextDelegate deleg)
+        {
+            ObserverAdapter.Binder binder = new ObserverAdapter.Binder(deleg, observer);
+            this.m_delegate = binder.OnNext;
+            this.m_compDeleg = binder.OnCompleted;
+            this.m_errorDeleg = new bridge.SignalLinkAlt.Binder(binder.OnError).OnError;
+            this.m_nativeLink = Module1.ModalContexts_Connect(provider, this.m_delegate, this.m_compDeleg, this.m_errorDeleg);
+            System.GC.KeepAlive(this);
+        }
+
         /// <summary>
         /// Function type OnNextDelegate
         /// </summary>

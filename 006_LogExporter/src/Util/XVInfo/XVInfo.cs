@@ -187,7 +187,7 @@ namespace LogExporter.Util.XVInfo
 
             foreach (string item in tList)
             {
-                len = GetPrivateProfileString(item, "MaximumStoragePeriodInDays", "28", sb, 512, tIniFile);
+                len = GetPrivateProfileString(item, "MaximumStoragePeriodInDays", "", sb, 512, tIniFile);
                 if (len > 0 && len < 510)
                 {
                     string tPeriod = new string(sb, 0, len);

@@ -95,6 +95,30 @@ internal class ResultManager_SignalHandler : System.IDisposable
 
   }
 
+  unsafe public IDisposable Subscribe(IObserver<IParticleCountInfo> observer)
+  {
+    ParticleCountInfoObservableAdapter adapter = new ParticleCountInfoObservableAdapter(observer, PrtRoot.ResultManager_SignalHandler__ParticleCountInfo(m_instance), OnParticleCountInfoNext);
+    using (var lck = new @lock(m_signalSync))
+    {
+      // The first adapter raises the link count and connects the handler to the signal table.
+      if (m_ParticleCountInfoObserverAdapter.Count == 0)
+      {
+        m_links += 1;
+        ConnectInstanceToRoot();
+      }
+      m_ParticleCountInfoObserverAdapter.Add(adapter);
+    }
+    System.GC.KeepAlive(this);
+    return new Unsubscriber(() => Unsubscribe(adapter));
+  }
+
+  unsafe void OnParticleCountInfoNext(IObserver<IParticleCountInfo> observer, part.ParticleCountInfo value)
+  {
+    // The wrapper copies the native record, so the value may go once this call returns.
+    observer.OnNext(new ParticleCountInfo((System.IntPtr)(&value)));
+    System.GC.KeepAlive(this);
+  }
+
   void Unsubscribe(ParticleCountInfoObservableAdapter observableAdapter)
   {
     // Holds m_signalSync for the whole block, so the removal, the link bookkeeping and the

@@ -90,6 +90,37 @@ internal class Wizard_SignalHandler : System.IDisposable
 
   }
 
+  unsafe public IDisposable Subscribe(IObserver<System.Collections.Generic.IReadOnlyList<IWizardStep>> observer)
+  {
+    WizardStepsObservableAdapter adapter = new WizardStepsObservableAdapter(observer, PrtRoot.Wizard_SignalHandler__WizardSteps(m_instance), OnWizardStepsNext);
+    using (var lck = new @lock(m_signalSync))
+    {
+      // The first adapter raises the link count and connects the handler to the signal table.
+      if (m_WizardStepsObserverAdapter.Count == 0)
+      {
+        m_links += 1;
+        ConnectInstanceToRoot();
+      }
+      m_WizardStepsObserverAdapter.Add(adapter);
+    }
+    System.GC.KeepAlive(this);
+    return new Unsubscriber(() => Unsubscribe(adapter));
+  }
+
+  unsafe void OnWizardStepsNext(IObserver<System.Collections.Generic.IReadOnlyList<IWizardStep>> observer, std.NativeBlock24H* steps)
+  {
+    // A std::vector starts with its begin and end pointers; each element is a step's shared_ptr.
+    byte* begin = ((byte**)steps)[0];
+    byte* end = ((byte**)steps)[1];
+    var list = new List<IWizardStep>();
+    for (byte* step = begin; step < end; step += sizeof(std.PublicBlock16C))
+    {
+      list.Add(WizardStep.typemap__GetWrapper((System.IntPtr)step));
+    }
+    observer.OnNext(list.AsReadOnly());
+    System.GC.KeepAlive(this);
+  }
+
   void Unsubscribe(WizardStepsObservableAdapter observableAdapter)
   {
     // The set update, the change to the link count and the adapter's disposal all happen while

@@ -110,6 +110,30 @@ namespace Galsafen.Concurrency
             return this.m_ProcessesObserverAdapter.Count != 0;
         }
 
+        public unsafe System.IDisposable Subscribe(System.IObserver<Galsafen.Progress.IProgressSignaler> A_0)
+        {
+            ProcessMonitor_SignalHandler.ProcessesObservableAdapter adapter = new ProcessMonitor_SignalHandler.ProcessesObservableAdapter(A_0, Module1.ProcessMonitor_SignalHandler_Processes(this.m_instance), this.OnProcessesNext);
+            lock (this.m_signalSync)
+            {
+                // The first adapter raises the link count and connects the handler to the signal
+                // root.
+                if (this.m_ProcessesObserverAdapter.Count == 0)
+                {
+                    this.m_links += 1u;
+                    this.ConnectInstanceToRoot();
+                }
+                this.m_ProcessesObserverAdapter.Add(adapter);
+            }
+            System.GC.KeepAlive(this);
+            return new bridge.Unsubscriber(() => this.Unsubscribe(adapter));
+        }
+
+        private unsafe void OnProcessesNext(System.IObserver<Galsafen.Progress.IProgressSignaler> A_0, std.NativeBlock16_106* A_1)
+        {
+            A_0.OnNext(new Galsafen.Progress.ProgressSignaler(A_1));
+            System.GC.KeepAlive(this);
+        }
+
         /// <summary>
         /// private method Galsafen::Concurrency::ProcessMonitor_SignalHandler::Unsubscribe;
         /// </summary>

@@ -83,6 +83,15 @@ namespace Galsafen.General {
         return new bridge.ObservablePropertyAdapter<EModalContext>(m_signalHandler.Subscribe);
       }
     }
+    public virtual unsafe IModalContextScope EnterModalContext(EModalContext modalContext)
+    {
+      // The native manager hands the new scope over as a shared_ptr, which the wrapper copies.
+      std.NativeBlock16_94* scope = Module1.ModalContextManager_EnterModalContext(this.m_spNativeInstance, (int)modalContext);
+      IModalContextScope wrapper = ModalContextScope.typemap__Wrap((System.IntPtr)scope);
+      Module1.bnp(scope);
+      GC.KeepAlive(this);
+      return wrapper;
+    }
     protected virtual void bridge__PassIntoNativeCode()
     {
       this.m_signalHandler.ConnectInstanceToRoot();
@@ -113,7 +122,7 @@ namespace Galsafen.General {
     /// </summary>
     private unsafe std.NativeBlock16_117* m_instance;
     /// <summary>
-    /// Starts at zero. It is tested by ConnectInstanceToRoot and lowered by OnLinkRemoved.
+    /// Starts at zero. It is raised by Subscribe, tested by ConnectInstanceToRoot and lowered by OnLinkRemoved.
     /// </summary>
     private uint m_links;
     /// <summary>
@@ -155,6 +164,22 @@ namespace Galsafen.General {
     {
       // Depends only on the adapter count, not on m_links.
       return (this.m_ModalContextsObserverAdapter.Count != 0);
+    }
+    public unsafe System.IDisposable Subscribe(System.IObserver<EModalContext> A_0)
+    {
+      ModalContextsObservableAdapter adapter = new ModalContextsObservableAdapter(A_0, Module1.ModalContextManager_SignalHandler_ModalContexts(this.m_instance), this.OnModalContextsNext);
+      using (msclr.@lock sync_ = new msclr.@lock(this.m_signalSync))
+      {
+        // The first adapter raises the link count and connects the handler to the root bridge.
+        if ((this.m_ModalContextsObserverAdapter.Count == 0))
+        {
+          this.m_links += 1;
+          this.ConnectInstanceToRoot();
+        }
+        this.m_ModalContextsObserverAdapter.Add(adapter);
+      }
+      GC.KeepAlive(this);
+      return new bridge.Unsubscriber(() => this.Unsubscribe(adapter));
     }
     private void Unsubscribe(ModalContextsObservableAdapter A_0)
     {

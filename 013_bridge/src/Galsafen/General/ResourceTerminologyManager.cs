@@ -104,6 +104,30 @@ namespace Galsafen.General
             }
         }
 
+        internal delegate void EntryDelegate(System.IntPtr id, System.IntPtr text);
+
+        public virtual unsafe uint GetLanguageId()
+        {
+            uint langId = Module1.ResourceTerminologyManager_GetLanguageId(this.m_spNativeInstance);
+            System.GC.KeepAlive(this);
+            return langId;
+        }
+
+        public virtual unsafe string LoadStdString(string source, string sId)
+        {
+            string text = Module1.String(Module1.ResourceTerminologyManager_LoadStdString(this.m_spNativeInstance, source, sId));
+            System.GC.KeepAlive(this);
+            return text;
+        }
+
+        public virtual unsafe System.Collections.Generic.IReadOnlyDictionary<string, string> LoadDictionary(string assemblyName)
+        {
+            var dictionary = new System.Collections.Generic.Dictionary<string, string>();
+            Module1.ResourceTerminologyManager_LoadDictionary(this.m_spNativeInstance, assemblyName, (id, text) => dictionary[Module1.String(id)] = Module1.String(text));
+            System.GC.KeepAlive(this);
+            return dictionary;
+        }
+
         /// <summary>
         /// protected virtual method Galsafen::General::ResourceTerminologyManager::bridge__PassIntoNativeCode;
         /// </summary>

@@ -51,6 +51,16 @@ namespace Galsafen.General.Message {
         return (MessageId)(*((int*)this.m_pNativeInstance));
       }
     }
+    public virtual unsafe IMessageData MessageData
+    {
+      get
+      {
+        // The message data is the shared_ptr that the native message holds.
+        IMessageData data = global::Galsafen.General.Message.MessageData.typemap__GetWrapper((System.IntPtr)Module1.Message_MessageData(this.m_pNativeInstance));
+        GC.KeepAlive(this);
+        return data;
+      }
+    }
     [HandleProcessCorruptedStateExceptions]
     protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool A_0)
     {

@@ -68,6 +68,26 @@ namespace Galsafen.General.Message {
       // Depends only on the adapter set, not on m_links.
       return (this.m_MessagesObserverAdapter.Count != 0);
     }
+    public unsafe System.IDisposable Subscribe(System.IObserver<Galsafen.General.Message.IMessage> A_0)
+    {
+      MessagesObservableAdapter adapter = new MessagesObservableAdapter(A_0, Module1.MessageRouter_SignalHandler_Messages(this.m_instance), this.OnMessagesNext);
+      using (msclr.@lock sync_ = new msclr.@lock(this.m_signalSync))
+      {
+        // The first adapter raises the link count and connects the handler to the root bridge.
+        if ((this.m_MessagesObserverAdapter.Count == 0))
+        {
+          this.m_links += 1;
+          this.ConnectInstanceToRoot();
+        }
+        this.m_MessagesObserverAdapter.Add(adapter);
+      }
+      GC.KeepAlive(this);
+      return new bridge.Unsubscriber(() => this.Unsubscribe(adapter));
+    }
+    private unsafe void OnMessagesNext(System.IObserver<Galsafen.General.Message.IMessage> A_0, xv.general.message.Message* A_1)
+    {
+      A_0.OnNext(new Message((System.IntPtr)A_1)); GC.KeepAlive(this);
+    }
     private void Unsubscribe(MessagesObservableAdapter A_0)
     {
       // The removal, the empty check, the link decrement and the disposal all run inside this
@@ -331,6 +351,15 @@ namespace bridge {
   internal partial class MessagesObservableLink : SignalLink
   {
     public unsafe delegate void OnNextDelegate(System.IObserver<Galsafen.General.Message.IMessage> A_0, xv.general.message.Message* A_1);
+    public unsafe MessagesObservableLink(System.IObserver<Galsafen.General.Message.IMessage> observer, std.NativeBlock64_59* provider, OnNextDelegate deleg)
+    {
+      Binder binder = new Binder(deleg, observer);
+      this.m_delegate = binder.OnNext;
+      this.m_compDeleg = binder.OnCompleted;
+      this.m_errorDeleg = new SignalLink.Binder(binder.OnError).OnError;
+      this.m_nativeLink = Module1.Messages_Connect(provider, this.m_delegate, this.m_compDeleg, this.m_errorDeleg);
+      GC.KeepAlive(this);
+    }
     /// <summary>
     /// Forwards OnCompleted and OnError unchanged to the stored observer.
     /// </summary>
@@ -342,6 +371,10 @@ namespace bridge {
       {
         this.m_onNext = onNext;
         this.m_observer = observer;
+      }
+      public unsafe void OnNext(xv.general.message.Message* param)
+      {
+        this.m_onNext(this.m_observer, param);
       }
       public void OnCompleted()
       {

@@ -116,6 +116,34 @@ namespace Galsafen.General.Session
             }
         }
 
+        public virtual unsafe bool IsFeatureEnabled(string feature)
+        {
+            bool enabled = Module1.PackageDefinition_IsFeatureEnabled(this.m_spNativeInstance, feature) != 0;
+            System.GC.KeepAlive(this);
+            return enabled;
+        }
+
+        public virtual unsafe string GetValue(string valueFeature)
+        {
+            string value = Module1.String(Module1.PackageDefinition_GetValue(this.m_spNativeInstance, valueFeature));
+            System.GC.KeepAlive(this);
+            return value;
+        }
+
+        public virtual unsafe int? GetValueAsInt(string valueFeature)
+        {
+            int? value = Module1.PackageDefinition_GetValueAsInt(this.m_spNativeInstance, valueFeature, out int v) != 0 ? v : (int?)null;
+            System.GC.KeepAlive(this);
+            return value;
+        }
+
+        public virtual unsafe double? GetValueAsDouble(string valueFeature)
+        {
+            double? value = Module1.PackageDefinition_GetValueAsDouble(this.m_spNativeInstance, valueFeature, out double v) != 0 ? v : (double?)null;
+            System.GC.KeepAlive(this);
+            return value;
+        }
+
         /// <summary>
         /// protected virtual method Galsafen::General::Session::PackageDefinition::bridge__PassIntoNativeCode;
         /// </summary>

@@ -105,6 +105,31 @@ namespace Galsafen.General.Session
             }
         }
 
+        public virtual string CommonAppDataDirectory => this.String(0);
+
+        public virtual string UserAppDataDirectory => this.String(1);
+
+        public virtual string ApplicationName => this.String(2);
+
+        public virtual string ApplicationDirectory => this.String(3);
+
+        public virtual unsafe uint LangID
+        {
+            get
+            {
+                uint langId = Module1.SessionSettings_LangID(this.m_spNativeInstance);
+                System.GC.KeepAlive(this);
+                return langId;
+            }
+        }
+
+        private unsafe string String(int which)
+        {
+            string value = Module1.String(Module1.SessionSettings_String(this.m_spNativeInstance, which));
+            System.GC.KeepAlive(this);
+            return value;
+        }
+
         /// <summary>
         /// protected virtual method Galsafen::General::Session::SessionSettings::bridge__PassIntoNativeCode;
         /// </summary>

@@ -27,5 +27,13 @@ namespace db.data.sfr
 
 			return 1;
 		}
+
+		public static unsafe int GetRebuildProgress(ref int entryProgress, ref int totalEntries, ref int volumeProgress, ref int totalVolumes)
+		{
+			if (Module1.g_pInitModule == null)
+				Module1.g_pInitModule = Module1.InitInstance();
+
+			return Module1.GetRebuildProgress(Module1.g_pInitModule, ref entryProgress, ref totalEntries, ref volumeProgress, ref totalVolumes);
+		}
 	}
 }

@@ -1,6 +1,6 @@
 using System;
-using NativeInterop.fw;
-using NativeInterop.fw.comm;
+using galsafen.fw;
+using galsafen.fw.comm;
 using System.IO;
 
 namespace db.data.sfr

@@ -1,0 +1,13 @@
+// Native layout: a std::shared_ptr copy (16 bytes). Managed code sees only its address; the first 8 bytes are the object pointer.
+using System.Runtime.CompilerServices;
+using System.Runtime.InteropServices;
+
+namespace std
+{
+    [NativeCppClass]
+    [StructLayout(LayoutKind.Sequential, Size = 16)]
+    internal struct NativeBlock16_106
+    {
+        private long m_value;
+    }
+}

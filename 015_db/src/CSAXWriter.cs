@@ -1,0 +1,13 @@
+using System.Runtime.CompilerServices;
+using System.Runtime.InteropServices;
+
+[NativeCppClass]
+[StructLayout(LayoutKind.Sequential, Size = 8)]
+internal struct CSAXWriter
+{
+	private long first;
+
+	internal enum EAttributeFlag
+	{
+	}
+}

@@ -1,0 +1,4 @@
+/// <summary>Marks this assembly's module (Module1.GetThisModuleHandle).</summary>
+internal class ThisModule
+{
+}
