@@ -31,8 +31,9 @@ namespace AppComponents.Processes
 				}
 			});
 			if (progress != null) {
-				_processInfos.Merge(Observable.FromEventPattern<ProgressState>(h => progress.ProgressChanged += h, h => progress.ProgressChanged -= h)
-					.Select(p => new ProcessInfo(p.EventArgs.Action, p.EventArgs.ExecutionTime, p.EventArgs.Progress, _processInfos.Value.Request, _processInfos.Value.State, _processInfos.Value.AdditionalInfo1, _processInfos.Value.AdditionalInfo2, _processInfos.Value.AdditionalInfo3, _processInfos.Value.AdditionalInfo4, _processInfos.Value.RemainingSeconds)));
+				Observable.FromEventPattern<ProgressState>(h => progress.ProgressChanged += h, h => progress.ProgressChanged -= h)
+					.Select(p => new ProcessInfo(p.EventArgs.Action, p.EventArgs.ExecutionTime, p.EventArgs.Progress, _processInfos.Value.Request, _processInfos.Value.State, _processInfos.Value.AdditionalInfo1, _processInfos.Value.AdditionalInfo2, _processInfos.Value.AdditionalInfo3, _processInfos.Value.AdditionalInfo4, _processInfos.Value.RemainingSeconds))
+					.Subscribe(_processInfos.OnNext);
 
 			}
 		}

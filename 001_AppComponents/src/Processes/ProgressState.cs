@@ -4,6 +4,11 @@ namespace AppComponents.Processes
 {
 	public readonly struct ProgressState
 	{
+		public ProgressState(string action, TimeSpan executionTime, double? progress) {
+			Action = action;
+			ExecutionTime = executionTime;
+			Progress = progress;
+		}
 
 		public string Action {
 			get;

@@ -16,7 +16,7 @@ namespace AppComponents.Util
 		}
 
 		public void Dispose() {
-			OnCompleted();
+			_cleanup?.Invoke();
 		}
 
 		public void OnCompleted() {

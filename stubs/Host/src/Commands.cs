@@ -1,4 +1,4 @@
-// Stand-in for the host application that loads 001 (AppComponents): contracts it hands in, declared only.
+// Stand-in for the host application that loads 001 (AppComponents): contracts it hands in; the plain implementations stand in src/Impl.
 using System;
 using System.Threading.Tasks;
 
@@ -41,6 +41,22 @@ namespace Xv.Commands
 	}
 
 	public interface IShowHelp : IXvCommand
+	{
+	}
+
+	public interface ICenterAutoExposureRegion : IXvCommand
+	{
+	}
+
+	public interface IWhiteBalanceOneTouch : IXvCommand
+	{
+	}
+
+	public interface IWhiteBalanceAutoSwitch : IXvSwitch
+	{
+	}
+
+	public interface ILiveFlipFlop : IXvFlipFlop
 	{
 	}
 

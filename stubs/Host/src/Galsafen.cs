@@ -1,4 +1,4 @@
-// Stand-in for the host application that loads 001 (AppComponents): contracts it hands in, declared only.
+// Stand-in for the host application that loads 001 (AppComponents): contracts it hands in; the plain implementations stand in src/Impl.
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;

@@ -52,14 +52,9 @@ namespace AppComponents.Models.Acquisition
 
 			// check active parameter controller, set initial state and notify about changes
 			_complexAcquisitionControllerSubscription = _complexAcquisitionController.ParameterDefinitions
-				.Subscribe(s =>
-				{
-					CurrentZStackMode = s.CurrentZStackType == ZStackControllerType.Absolute
-						? ZStackMode.TopAndBottom
-						: ZStackMode.Range;
-
-					SetMode(CurrentZStackMode);
-				});
+				.Subscribe(s => SetMode(s.CurrentZStackType == ZStackControllerType.Absolute
+					? ZStackMode.TopAndBottom
+					: ZStackMode.Range));
 		}
 
 		public void Dispose()
@@ -97,6 +92,7 @@ namespace AppComponents.Models.Acquisition
 				value == ZStackMode.TopAndBottom
 					? ZStackControllerType.Absolute
 					: ZStackControllerType.Relative);
+			CurrentZStackMode = value;
 
 			// update state observable
 			IObservable<ZStackControllerState>? state = null;

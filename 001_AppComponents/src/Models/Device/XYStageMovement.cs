@@ -109,7 +109,7 @@ namespace AppComponents.Models.Device
         /// </summary>
         public bool Equals(XYStagePositionState other)
         {
-            return IsMoving == other.IsMoving && XPosition == other.XPosition && YPosition == other.YPosition && PositionType == other.PositionType && XMinimum == other.XMinimum && XMaximum == other.XMaximum && YMinimum == other.YMinimum && YMaximum == other.YMaximum;
+            return IsLocked == other.IsLocked && IsMoving == other.IsMoving && XPosition == other.XPosition && YPosition == other.YPosition && PositionType == other.PositionType && XMinimum == other.XMinimum && XMaximum == other.XMaximum && YMinimum == other.YMinimum && YMaximum == other.YMaximum;
         }
     }
 
@@ -231,7 +231,7 @@ namespace AppComponents.Models.Device
         /// </summary>
         public bool Equals(ZStagePositionState other)
         {
-            return ZPosition == other.ZPosition && IsMoving == other.IsMoving && PositionType == other.PositionType && ZMinimum == other.ZMinimum && ZMaximum == other.ZMaximum;
+            return ZPosition == other.ZPosition && IsLocked == other.IsLocked && IsMoving == other.IsMoving && PositionType == other.PositionType && ZMinimum == other.ZMinimum && ZMaximum == other.ZMaximum;
         }
     }
 

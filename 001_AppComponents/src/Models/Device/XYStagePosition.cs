@@ -95,12 +95,12 @@ namespace AppComponents.Models.Device
             }
 
             var type = _driveType == DriveType.Part ? StagePositionType.Part : _driveType == DriveType.Wafer ? StagePositionType.Wafer : StagePositionType.Unconfigured;
-            bool forward = stageState.ActionState == ActionState.Forwards;
-            bool reverse = stageState.ActionState == ActionState.Forwards || stageState.ActionState == ActionState.Backwards;
+            bool locked = stageState.ActionState == ActionState.Locked;
+            bool moving = stageState.ActionState == ActionState.Forwards || stageState.ActionState == ActionState.Backwards;
             
             _xPosition = stageState.Position.X.Value;
             _yPosition = stageState.Position.Y.Value;
-            return new XYStagePositionState(type, forward, reverse, stageState.Position.X.Definition.Minimum,
+            return new XYStagePositionState(type, locked, moving, stageState.Position.X.Definition.Minimum,
                 stageState.Position.Y.Definition.Minimum, stageState.Position.X.Definition.Maximum,
                 stageState.Position.Y.Definition.Maximum, _xPosition, _yPosition);
         }

@@ -68,9 +68,8 @@ namespace AppComponents.Models.Device
                                         max,
                                         _zPosition,
                                         _isInverted,
-                                        inverted,
-                                        state.ActionState == ActionState.Backwards ||
-                                        state.ActionState == ActionState.Reverse,
+                                        _isFixed,
+                                        true,
                                         inverted ? _zPosition > min : _zPosition < max,
                                         inverted ? _zPosition < max : _zPosition > min);
                                 })

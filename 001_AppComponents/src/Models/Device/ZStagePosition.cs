@@ -88,15 +88,15 @@ namespace AppComponents.Models.Device
             }
 
             var type = _driveType == DriveType.Part ? StagePositionType.Part : _driveType == DriveType.Wafer ? StagePositionType.Wafer : StagePositionType.Unconfigured;
-            bool forward = stageState.ActionState == ActionState.Forwards;
-            bool reverse = stageState.ActionState == ActionState.Forwards ||
-                           stageState.ActionState == ActionState.Backwards;
+            bool locked = stageState.ActionState == ActionState.Locked;
+            bool moving = stageState.ActionState == ActionState.Forwards ||
+                          stageState.ActionState == ActionState.Backwards;
 
             _zPosition = stageState.Position.Value;
             return new ZStagePositionState(
                 type,
-                forward,
-                reverse,
+                locked,
+                moving,
                 stageState.Position.Definition.Minimum,
                 stageState.Position.Definition.Maximum, _zPosition);
         }
