@@ -168,6 +168,9 @@ namespace db.fw.rsql
             {
                 StopKeepAlive();
 
+                Destroy destroy = new Destroy(m_pServer, m_strServerURL, TimeoutManager.Instance.GetTimeoutForServer(m_strServerURL));
+                destroy.Invoke(GetID());
+
                 if (m_channelFactory != null)
                 {
                     m_channelFactory.Close();
@@ -613,7 +616,7 @@ namespace db.fw.rsql
                 if (m_RemovableQueryResults.Count >= m_nQueryResultsBlockSize)
                 {
                     DestroyQueryResultObjects destroyQueryResultObjects = new DestroyQueryResultObjects(m_pServer, m_strServerURL, TimeoutManager.Instance.GetTimeoutForServer(m_strServerURL));
-                    destroyQueryResultObjects.Invoke(GetID(), m_RemovableQueryResults);
+                    nRet = destroyQueryResultObjects.Invoke(GetID(), m_RemovableQueryResults);
                     if (nRet >= 0)
                     {
                         m_RemovableQueryResults.Clear();
