@@ -4,6 +4,7 @@ using System.IO;
 using System.ServiceModel;
 using System.Threading;
 using db.data.sfr;
+using galsafen.db.fr;
 using galsafen.fw.comm;
 
 namespace ServiceHost
@@ -18,6 +19,8 @@ namespace ServiceHost
 		{
 			{ typeof(VolumeService), typeof(IVolumeService) },
 			{ typeof(LogFileService), typeof(ILogFileService) },
+			{ typeof(ImageService), typeof(IImageService) },
+			{ typeof(RecoveryService), typeof(IRecoveryService) },
 		};
 
 		public static List<System.ServiceModel.ServiceHost> Start(string configFile)

@@ -9,6 +9,8 @@ using msclr.interop.details;
 using std;
 using xv;
 using galsafen.db.fr;
+using b;
+using galsafen.fw.comm;
 
 namespace CrtSupport
 {
@@ -76,6 +78,7 @@ namespace CrtSupport
         [SuppressUnmanagedCodeSecurity]
         internal static extern unsafe void __std_exception_destroy(__std_exception_data* p0);
 
+        [DllImport(Library, EntryPoint = "delete", CallingConvention = CallingConvention.Cdecl)]
         [MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
         [SuppressUnmanagedCodeSecurity]
         internal static extern unsafe void delete(void* /* void * */ p0, ulong p1);
@@ -119,6 +122,7 @@ namespace CrtSupport
         [SuppressUnmanagedCodeSecurity]
         internal static extern unsafe void ThrowOutOfRange(sbyte /* const char * */ * p0);
 
+        [DllImport(Library, EntryPoint = "new", CallingConvention = CallingConvention.Cdecl)]
         [MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
         [SuppressUnmanagedCodeSecurity]
         internal static extern unsafe void* @new(ulong /* unsigned __int64 */ p0);
@@ -485,7 +489,7 @@ namespace CrtSupport
             }
             catch (Exception ex)
             {
-                if (nestedException != null)
+                if (nestedException == null)
                 {
                     nestedException = ex;
                 }
@@ -690,7 +694,7 @@ namespace CrtSupport
             }
             catch (Exception ex)
             {
-                if (nestedException != null)
+                if (nestedException == null)
                 {
                     nestedException = ex;
                 }
@@ -826,7 +830,7 @@ namespace CrtSupport
             }
             catch (Exception ex)
             {
-                if (nestedException != null)
+                if (nestedException == null)
                 {
                     nestedException = ex;
                 }
@@ -874,7 +878,7 @@ namespace CrtSupport
             }
             catch (Exception ex)
             {
-                if (nestedException != null)
+                if (nestedException == null)
                 {
                     nestedException = ex;
                 }

@@ -1,6 +1,7 @@
 /*
- * Holds the id and entry for one transfer's progress observer, and unregisters that id from the
- * shared progress manager when Unregister or Dispose is called.
+ * Holds the id and entry for one transfer's progress observer: it registers itself with the shared
+ * progress manager when created, keeps the progress last reported, and unregisters that id when
+ * Unregister or Dispose is called.
  */
 using System;
 
@@ -8,7 +9,7 @@ namespace galsafen.db.fr
 {
   public class ProgressObserver : IProgressObserver, IDisposable
   {
-    private Int32 m_id = 0;
+    private Int64 m_id = 0;
     private RemoteFileTransfer.Method m_method;
 
     // whether upload or download
@@ -18,13 +19,27 @@ namespace galsafen.db.fr
     {
       m_method = method;
       m_entry = entry;
+      SetId(RemoteFileTransfer.ProgressManager.RegisterProgressObserver(method, entry, this));
+    }
+
+    /// <summary>
+    /// The bytes transferred and the bytes to transfer, as last reported.
+    /// </summary>
+    public Int64 Current { get; private set; }
+
+    public Int64 Total { get; private set; }
+
+    public void OnProgressReported(Int64 current, Int64 total)
+    {
+      Current = current;
+      Total = total;
     }
 
     /// <summary>
     /// Only the first nonzero id sticks: SetId(5) then SetId(7) keeps 5, while SetId(0) leaves the
     /// slot open for a later id.
     /// </summary>
-    public void SetId(Int32 observerId) { if (m_id == 0) m_id = observerId; }
+    public void SetId(Int64 observerId) { if (m_id == 0) m_id = observerId; }
 
     public void Unregister()
     {

@@ -6,6 +6,7 @@
  */
 using System;
 using System.Collections.Generic;
+using System.Runtime.InteropServices;
 using System.Threading;
 using galsafen.fw;
 using galsafen.fw.comm;
@@ -32,6 +33,29 @@ namespace galsafen.db.fr
         public unsafe ByteArray()
         {
             pBytes_ = (byte*)0;
+        }
+
+        // keeps bytes_ pinned while native code may write through pBytes_
+        GCHandle pin_;
+
+        /// <summary>
+        /// Allocates the array for byteCount bytes and returns its pinned address.
+        /// </summary>
+        public unsafe byte* Create( ulong byteCount )
+        {
+            if( pin_.IsAllocated )
+                pin_.Free();
+
+            bytes_ = new byte[byteCount];
+            pin_ = GCHandle.Alloc( bytes_, GCHandleType.Pinned );
+            pBytes_ = (byte*)pin_.AddrOfPinnedObject();
+            return pBytes_;
+        }
+
+        ~ByteArray()
+        {
+            if( pin_.IsAllocated )
+                pin_.Free();
         }
     }
 

@@ -1,0 +1,13 @@
+// Opaque native layout of 008's native half (pointer-only: the first word is the object).
+using System.Runtime.CompilerServices;
+using System.Runtime.InteropServices;
+
+namespace msclr.interop.details
+{
+    [NativeCppClass]
+    [StructLayout(LayoutKind.Sequential, Size = 8)]
+    internal unsafe struct CharBuffer
+    {
+        private long first;
+    }
+}

@@ -1,0 +1,13 @@
+// Opaque native layout of 008's native half (pointer-only: the first word is the object).
+using System.Runtime.CompilerServices;
+using System.Runtime.InteropServices;
+
+namespace std
+{
+    [NativeCppClass]
+    [StructLayout(LayoutKind.Sequential, Size = 8)]
+    internal unsafe struct TreeNodeAllocator
+    {
+        private long first;
+    }
+}

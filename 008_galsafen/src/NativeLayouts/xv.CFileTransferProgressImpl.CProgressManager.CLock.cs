@@ -1,0 +1,27 @@
+// Opaque native layout of 008's native half (pointer-only: the first word is the object).
+using System.Runtime.CompilerServices;
+using System.Runtime.InteropServices;
+
+namespace xv
+{
+    [NativeCppClass]
+    [StructLayout(LayoutKind.Sequential, Size = 8)]
+    internal unsafe struct CFileTransferProgressImpl
+    {
+        private long first;
+
+        [NativeCppClass]
+        [StructLayout(LayoutKind.Sequential, Size = 8)]
+        internal unsafe struct CProgressManager
+        {
+            private long first;
+
+            [NativeCppClass]
+            [StructLayout(LayoutKind.Sequential, Size = 8)]
+            internal unsafe struct CLock
+            {
+                private long first;
+            }
+        }
+    }
+}

@@ -1,0 +1,10 @@
+// Opaque native layout of the C++ runtime (16 bytes); also linked into 008.
+using System.Runtime.CompilerServices;
+using System.Runtime.InteropServices;
+
+[NativeCppClass]
+[StructLayout(LayoutKind.Sequential, Size = 16)]
+internal unsafe struct _EXCEPTION_POINTERS
+{
+    private long first;
+}

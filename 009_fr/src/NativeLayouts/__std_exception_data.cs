@@ -1,0 +1,10 @@
+// Opaque native layout of the C++ runtime (16 bytes); also linked into 008.
+using System.Runtime.CompilerServices;
+using System.Runtime.InteropServices;
+
+[NativeCppClass]
+[StructLayout(LayoutKind.Sequential, Size = 16)]
+internal unsafe struct __std_exception_data
+{
+    private long first;
+}

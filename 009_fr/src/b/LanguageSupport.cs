@@ -1,0 +1,13 @@
+// Opaque native layout of the C++/CLI language support (a GC handle to a message string); also linked into 008.
+using System.Runtime.CompilerServices;
+using System.Runtime.InteropServices;
+
+namespace b
+{
+    [NativeCppClass]
+    [StructLayout(LayoutKind.Sequential, Size = 8)]
+    internal unsafe struct LanguageSupport
+    {
+        private long first;
+    }
+}
