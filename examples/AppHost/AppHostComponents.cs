@@ -92,7 +92,7 @@ public sealed class AppHostComponents
         });
         CameraManager = new CameraManager(new Dictionary<ICameraInfo, Camera> { [new CameraInfo { CameraId = 1, Name = "Camera 1" }] = Camera });
         var drive = new System.Reactive.Subjects.BehaviorSubject<ZDriveState>(new ZDriveState { CurPosition = new DoubleRange(100, 0, 10000), StepSizeQuantum = new DoubleRange(0.1, 0.1, 0.1) });
-        ZStack = new ComplexAcquisitionParameterController(
+        var zStack = new ComplexAcquisitionParameterController(
             new ZStackControllerAbsolute(drive, ZStackDefinitions(s => { s.Start = new DoubleRange(90, 0, 10000); s.End = new DoubleRange(110, 0, 10000); })),
             new ZStackControllerRelative(drive, ZStackDefinitions(s => { s.Range = new DoubleRange(20, 0, 1000); s.Towards = new DoubleRange(10, 0, 500); s.Away = new DoubleRange(10, 0, 500); })));
         Help = new StringWriter();
@@ -104,7 +104,7 @@ public sealed class AppHostComponents
             MessageRouter = MessageRouter.typemap__Wrap(Router),
             ProcessMonitor = ProcessMonitor.typemap__Wrap(Monitor),
             StgNavigator = StgNavigator.typemap__Wrap(acq_create(5)),
-            PositionList = PositionList.typemap__Wrap(PositionListNative = acq_create(1)),
+            PositionList = PositionList.typemap__Wrap(acq_create(1)),
             UIContext = UIContext.typemap__Wrap(context),
             InstalledFonts = InstalledFonts.typemap__Wrap(Native(drw_fonts_create)),
             Wizard = Wizard.typemap__Wrap(Native(part_wizard_new)),
@@ -123,7 +123,7 @@ public sealed class AppHostComponents
             DeviceConfigurationManager = new DeviceConfigurationManager(Upright, new DeviceConfiguration { Name = "Macro", MicroscopeFrame = new MicroscopeFrame { FrameGroup = FrameGroup.POL } }),
             LiveImageSignaler = new LiveImageSignaler(true, false),
             CameraManager = CameraManager,
-            AcquisitionProcessManager = new AcquisitionProcessManager(ZStack, new ManualMiaParameterController()),
+            AcquisitionProcessManager = new AcquisitionProcessManager(zStack, new ManualMiaParameterController()),
             LightManager = new Host.LightManager(new LightManagerState { CanEnableDia = true, CanEnableEpi = true, DiaEnabled = true, Tables = new LightManagerTableItem[0] }),
             ObservationMethodManager = new ObservationMethodManager(new ObservationMethod { Id = 1, CanSelect = true }, new ObservationMethod { Id = 2, CanSelect = true }, new ObservationMethod { Id = 3 }),
             LoggingSystem = new LoggingSystem(log),
@@ -141,12 +141,10 @@ public sealed class AppHostComponents
     public ZStage ZStage { get; }
     public Camera Camera { get; }
     public CameraManager CameraManager { get; }
-    public ComplexAcquisitionParameterController ZStack { get; }
     public StringWriter Help { get; }
     public IntPtr Router { get; }
     public IntPtr Monitor { get; }
     public IntPtr Results { get; }
-    public IntPtr PositionListNative { get; }
     public IntPtr Document { get; }
     public int Line { get; }
 

@@ -15,7 +15,6 @@ internal static unsafe partial class Module1
     // Blocks, roots and their destructors
     [DllImport(Library, CallingConvention = CallingConvention.Cdecl, EntryPoint = "acq_delete")] internal static extern void delete(void* p, ulong size);
     [DllImport(Library, CallingConvention = CallingConvention.Cdecl, EntryPoint = "acq_new")] internal static extern void* New(ulong size);
-    [DllImport(Library, CallingConvention = CallingConvention.Cdecl, EntryPoint = "acq_free")] internal static extern void Free(void* p);
     [DllImport(Library, CallingConvention = CallingConvention.Cdecl, EntryPoint = "acq_noop")] internal static extern void cja(NativeDomainState* p);
     [DllImport(Library, CallingConvention = CallingConvention.Cdecl, EntryPoint = "acq_noop")] internal static extern void csz(NativeStateHandle* p);
     [DllImport(Library, CallingConvention = CallingConvention.Cdecl, EntryPoint = "acq_noop2")] internal static extern void ctp(NativeBlock16_29* p, NativeDestroySource* q);
@@ -110,9 +109,4 @@ internal static unsafe partial class Module1
 
     /// <summary>Turns a native exception into a managed one carrying its message.</summary>
     internal static Exception cpu(exception_ptr* eptr) => new InvalidOperationException(Marshal.PtrToStringAnsi(ExceptionMessage(eptr)));
-}
-
-internal static unsafe partial class Module1
-{
-    [DllImport(Library, CallingConvention = CallingConvention.Cdecl, EntryPoint = "acq_ms_copy")] internal static extern void CopyMapScanningState(MapScanningStateLayout* target, MapScanningStateLayout* source);
 }

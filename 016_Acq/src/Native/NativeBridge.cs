@@ -2,6 +2,7 @@
  * Bridge helpers under the names the generated wrappers call: counted references on the engine's
  * smart pointers (Module1) and the bridge's own glue for wrappers and signal-handler registries.
  */
+using System.Runtime.InteropServices;
 using NativeLayouts;
 
 internal static unsafe class NativeBridge
@@ -39,16 +40,16 @@ internal static unsafe class NativeBridgeFunctions
 /// <summary>Engine entry points and glue used by the map-scanning state, the poly MIA and the holders.</summary>
 internal static unsafe class NativeMethods
 {
-    internal static void CopyMapScanningState(MapScanningStateLayout* target, MapScanningStateLayout* source) => Module1.CopyMapScanningState(target, source);
-    internal static void DestroyMapScanningState(MapScanningStateStorage* state) { }
+    [DllImport(Module1.Library, CallingConvention = CallingConvention.Cdecl, EntryPoint = "acq_ms_copy")] internal static extern void CopyMapScanningState(MapScanningStateLayout* target, MapScanningStateLayout* source);
+    [DllImport(Module1.Library, CallingConvention = CallingConvention.Cdecl, EntryPoint = "acq_noop")] internal static extern void DestroyMapScanningState(MapScanningStateStorage* state);
     internal static bridge.types.NativeState* CreateNativeState() => (bridge.types.NativeState*)Module1.New(16);
-    internal static void DestroyNativeState(NativeBlock16_30* p, NativeBlock16_30View* view) { }
+    [DllImport(Module1.Library, CallingConvention = CallingConvention.Cdecl, EntryPoint = "acq_noop2")] internal static extern void DestroyNativeState(NativeBlock16_30* p, NativeBlock16_30View* view);
     internal static bridge.NativeResource* CreateNativeResource() => (bridge.NativeResource*)Module1.New(32);
-    internal static void DestroyNativeResource(bridge.NativeResource* p) { }
+    [DllImport(Module1.Library, CallingConvention = CallingConvention.Cdecl, EntryPoint = "acq_noop")] internal static extern void DestroyNativeResource(bridge.NativeResource* p);
     internal static bridge.types.PlatformState* CreatePlatformState() => (bridge.types.PlatformState*)Module1.New(16);
-    internal static void DestroyPlatformState(NativeBlock16_31* p, NativeBlock16_31View* view) { }
+    [DllImport(Module1.Library, CallingConvention = CallingConvention.Cdecl, EntryPoint = "acq_noop2")] internal static extern void DestroyPlatformState(NativeBlock16_31* p, NativeBlock16_31View* view);
     internal static bridge.PlatformResource* CreatePlatformResource() => (bridge.PlatformResource*)Module1.New(32);
-    internal static void DestroyPlatformResource(bridge.PlatformResource* p) { }
+    [DllImport(Module1.Library, CallingConvention = CallingConvention.Cdecl, EntryPoint = "acq_noop")] internal static extern void DestroyPlatformResource(bridge.PlatformResource* p);
     internal static void OperatorDelete(void* p, ulong size) => Module1.delete(p, size);
     internal static void ReleaseNativeInstance(NativeBlock45* p) => Module1.SpRelease(p);
     internal static NativeBlock45* CopyNativeInstance(NativeBlock45* p) => (NativeBlock45*)Module1.SpCopy(p);

@@ -43,7 +43,7 @@ namespace bridge
             {
                 // Stopping first means no further ticks are raised while the native block below is
                 // being freed.
-                m_timer?.Stop();
+                m_timer.Stop();
                 {
                     // The as-cast disposes the timer only if it implements IDisposable; otherwise
                     // this step is skipped.

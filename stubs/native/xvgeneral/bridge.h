@@ -75,14 +75,6 @@ void sp_assign(sp *dst, const sp *src)
     obj_release(old);
 }
 
-/* For the host: releases the object that a shared_ptr of its own holds and empties it. */
-void bridge_release(sp *s)
-{
-    obj_release(s->p);
-    s->p = NULL;
-    s->ctl = NULL;
-}
-
 /* For the host: how many signal handlers are connected to the object. */
 int bridge_connected(const sp *s)
 {

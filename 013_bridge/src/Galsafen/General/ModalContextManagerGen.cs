@@ -122,7 +122,7 @@ namespace Galsafen.General {
     /// </summary>
     private unsafe std.NativeBlock16_117* m_instance;
     /// <summary>
-    /// Starts at zero. It is raised by Subscribe, tested by ConnectInstanceToRoot and lowered by OnLinkRemoved.
+    /// Starts at zero. It is tested by ConnectInstanceToRoot and lowered by OnLinkRemoved.
     /// </summary>
     private uint m_links;
     /// <summary>
