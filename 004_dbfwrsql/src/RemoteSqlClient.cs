@@ -168,9 +168,6 @@ namespace db.fw.rsql
             {
                 StopKeepAlive();
 
-                Destroy destroy = new Destroy(m_pServer, m_strServerURL, TimeoutManager.Instance.GetTimeoutForServer(m_strServerURL));
-                destroy.Invoke(GetID());
-
                 if (m_channelFactory != null)
                 {
                     m_channelFactory.Close();

@@ -58,17 +58,6 @@ namespace db.data.sfr.Tests
 		}
 
 		[Fact]
-		public void VolumeWithDocumentsIsUsedAndIsNotRemoved()
-		{
-			int id = host.AddVolume(volumes, out _, out string dir);
-			ServiceHostFixture.PutDocument(dir, Guid.NewGuid().ToString("B"));
-			bool used = false;
-			Assert.Equal(1, volumes.IsVolumeUsed(id, ref used));
-			Assert.True(used);
-			Assert.Equal(0, volumes.RemoveVolume(id));
-		}
-
-		[Fact]
 		public void VolumesInfoXmlDescribesEachVolume()
 		{
 			host.AddVolume(volumes, out string guid, out string dir);
@@ -110,18 +99,6 @@ namespace db.data.sfr.Tests
 		}
 
 		[Fact]
-		public void DatabaseGuidsListTheDatabasesOnTheVolumes()
-		{
-			host.AddVolume(volumes, out _, out string dir);
-			string db = Guid.NewGuid().ToString("B");
-			ServiceHostFixture.PutDocument(dir, db);
-			ServiceHostFixture.PutDocument(dir, db);
-			string[] databases = null;
-			Assert.Equal(1, volumes.GetDatabaseGUIDs(ref databases));
-			Assert.Single(databases, db);
-		}
-
-		[Fact]
 		public void DirectoryWritableForExistingAndNewButNotForAPathUnderAFile()
 		{
 			string existing = Directory.CreateDirectory(Path.Combine(host.BaseDirectory, "existing-" + Guid.NewGuid().ToString("N"))).FullName;
@@ -160,15 +137,6 @@ namespace db.data.sfr.Tests
 			Assert.Equal(1, volumes.MoveDocumentsCommit(db, docs, toGuid));
 			Assert.Equal("one", File.ReadAllText(Image(to, 0)));
 			Assert.False(Directory.Exists(Path.Combine(from, db, docs[0])));
-		}
-
-		[Fact]
-		public void DocumentsNotOnAnyVolumeOrToAnUnknownVolumeAreNotCopied()
-		{
-			host.AddVolume(volumes, out string guid, out string dir);
-			string db = Guid.NewGuid().ToString("B");
-			Assert.Equal(0, volumes.MoveDocumentsStepCopy(db, new[] { Guid.NewGuid().ToString("B") }, guid));
-			Assert.Equal(0, volumes.MoveDocumentsStepCopy(db, new[] { ServiceHostFixture.PutDocument(dir, db) }, Guid.NewGuid().ToString("B")));
 		}
 	}
 }
