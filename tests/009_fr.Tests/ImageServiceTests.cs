@@ -123,6 +123,29 @@ namespace galsafen.db.fr.Tests
         }
 
         [Fact]
+        public void CanvasIsTheImageAndBackgroundTheMostFrequentValueOfEachComponent()
+        {
+            // 3 x 1 pixels, 24 bits, no resolution: (1, 2, 3), (1, 5, 3), (4, 5, 6)
+            string small = Guid.NewGuid().ToString("B");
+            var bytes = new byte[66];
+            Buffer.BlockCopy(new[] { 66, 0, 54, 40, 3, 1, 1 | 24 << 16, 0, 12, 0, 0, 0, 0 }, 0, bytes, 2, 52);
+            bytes[0] = (byte)'B';
+            bytes[1] = (byte)'M';
+            new byte[] { 3, 2, 1, 3, 5, 1, 6, 5, 4 }.CopyTo(bytes, 54);
+            File.WriteAllBytes(Path.Combine(Path.GetDirectoryName(host.ImagePath(".bmp")), small + ".bmp"), bytes);
+            using (var image = host.RemoteImage())
+            {
+                Assert.Equal(new[] { 300, 200 }, image.GetCanvasSize(img, db));
+                double offsetX = -1, scaleX = 0, offsetY = -1, scaleY = 0;
+                string unitX = null, unitY = null;
+                image.GetCanvasCalibration(img, db, ref offsetX, ref scaleX, ref unitX, ref offsetY, ref scaleY, ref unitY);
+                Assert.Equal((0.0, 0.5, "µm", 0.0, 0.5, "µm"), (offsetX, scaleX, unitX, offsetY, scaleY, unitY));
+                Assert.Equal(new byte[] { 1, 5, 3 }, image.GetBackground(small, db, 0, 0));
+                Assert.Equal(new[] { 1.0, 5.0, 3.0 }, image.GetBackgroundComponents(small, db, 0, 0));
+            }
+        }
+
+        [Fact]
         public void FailuresOfTheImageLibraryReachTheClientAsImageServiceFaults()
         {
             using (var image = host.RemoteImage())

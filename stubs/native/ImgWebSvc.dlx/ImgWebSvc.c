@@ -6,7 +6,8 @@
  * 24 and 32 bits: red, green, blue), the dimensions x and y (meanings 1 and 2) calibrated from the bitmap's
  * resolution, and a pyramid of 256-pixel tiles, order n being the image sampled every 2^n pixels. Thumbnail
  * and macro image are the image fitted into 128 and 512 pixels as 24-bit bitmap files; blob n of stack s is the
- * file <image GUID>.<s>.<n>.blob beside the bitmap. GUIDs and strings come as UTF-16; strings handed back are
+ * file <image GUID>.<s>.<n>.blob beside the bitmap. The canvas is the image itself (size and x/y calibration); the
+ * background is the most frequent value of each colour component. GUIDs and strings come as UTF-16; strings handed back are
  * UTF-16 and stay owned by the library; vectors ({first, last, end}) are malloc'ed and freed by the caller;
  * bytes go through the caller's buffer provider. Results: 1 success, -12 bad parameter, -14 out of memory,
  * -104 unknown image. */
@@ -615,4 +616,68 @@ int imgGetBlob(const wchar *imageGuid, const wchar *dbGuid, int stack, int blob,
     }
     free(bytes);
     return result;
+}
+
+/* The canvas of the one-sample image is the image itself. */
+int imgGetCanvasSize(const wchar *imageGuid, const wchar *dbGuid, int *width, int *height)
+{
+    image *img;
+    int result = open_image(imageGuid, dbGuid, &img);
+    if (result == OK) {
+        *width = img->width;
+        *height = img->height;
+    }
+    return result;
+}
+
+int imgGetCanvasCalibration(const wchar *imageGuid, const wchar *dbGuid, double *offsetX, double *scaleX,
+                            const wchar **unitX, double *offsetY, double *scaleY, const wchar **unitY)
+{
+    image *img;
+    int result = open_image(imageGuid, dbGuid, &img);
+    if (result == OK) {
+        *offsetX = *offsetY = 0.0;
+        *scaleX = *scaleY = img->scale;
+        *unitX = *unitY = img->unit;
+    }
+    return result;
+}
+
+/* The background: the most frequent value of each colour component. */
+static int background(const wchar *imageGuid, const wchar *dbGuid, int stack, int sample, unsigned char *values,
+                      int *count)
+{
+    image *img;
+    size_t i, n, counts[3][256];
+    int c, v, result = open_sample(imageGuid, dbGuid, stack, sample, &img);
+    if (result != OK)
+        return result;
+    memset(counts, 0, sizeof counts);
+    n = (size_t)img->width * img->height;
+    for (i = 0; i < n; i++)
+        for (c = 0; c < img->channels; c++)
+            counts[c][img->pixels[i * img->channels + c]]++;
+    for (c = 0; c < img->channels; c++)
+        for (values[c] = 0, v = 1; v < 256; v++)
+            if (counts[c][v] > counts[c][values[c]])
+                values[c] = (unsigned char)v;
+    *count = img->channels;
+    return OK;
+}
+
+int imgGetBackground(const wchar *imageGuid, vector *values, const wchar *dbGuid, int stack, int sample)
+{
+    unsigned char bytes[3];
+    int count, result = background(imageGuid, dbGuid, stack, sample, bytes, &count);
+    return result == OK ? fill(values, bytes, count, 1) : result;
+}
+
+int imgGetBackgroundComponents(const wchar *imageGuid, vector *values, const wchar *dbGuid, int stack, int sample)
+{
+    unsigned char bytes[3];
+    double components[3];
+    int c, count, result = background(imageGuid, dbGuid, stack, sample, bytes, &count);
+    for (c = 0; result == OK && c < count; c++)
+        components[c] = bytes[c];
+    return result == OK ? fill(values, components, count, sizeof(double)) : result;
 }
