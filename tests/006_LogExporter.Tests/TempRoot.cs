@@ -4,8 +4,8 @@ using System.IO;
 namespace LogExporter.Tests
 {
     /// <summary>
-    /// A root folder of the program under the temp folder, and its common folder
-    /// (%ProgramData%\&lt;settings subfolder&gt;\&lt;root name&gt;, /usr/share on Mono), both removed afterwards.
+    /// A root folder of the program under the temp folder, and its common folder as its XVInfo gives it, both
+    /// removed afterwards.
     /// </summary>
     public sealed class TempRoot : IDisposable
     {
@@ -13,8 +13,8 @@ namespace LogExporter.Tests
         {
             Dir = Path.Combine(Path.GetTempPath(), "logexp-" + Guid.NewGuid().ToString("N"), "Viewer" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(Dir);
-            CommonFolder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData),
-                Galsafen.Util.SettingsSubfolder.Subfolder, Path.GetFileName(Dir));
+            // As in the program's start-up, XVInfo comes before anything else that reaches kernel32.
+            CommonFolder = new LogExporter.Util.XVInfo.XVInfo(Dir).CommonFolder;
         }
 
         public string Dir { get; }

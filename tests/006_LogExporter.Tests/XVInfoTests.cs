@@ -24,7 +24,9 @@ namespace LogExporter.Tests
 
             Assert.Equal(_root.Dir, info.InstallDir);
             Assert.Equal(Path.GetFileName(_root.Dir), info.FolderName);
-            Assert.Equal(_root.CommonFolder, info.CommonFolder);
+            // %ProgramData%\<settings subfolder>\<root name>, /usr/share on Mono
+            Assert.Equal(Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.CommonApplicationData),
+                SettingsSubfolder.Subfolder, Path.GetFileName(_root.Dir)), info.CommonFolder);
             Assert.Equal("sisXV", info.ExeName);
             Assert.Equal(Path.Combine(_root.CommonFolder, "sisXV.ini"), info.IniFile);
             Assert.Equal(1031, info.ApplicationLanguage);
