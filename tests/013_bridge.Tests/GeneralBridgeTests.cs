@@ -100,6 +100,8 @@ namespace Galsafen.General.Tests
             using (process.ProgressState.Subscribe(states))
             {
                 general_process_report(native, (int)EState.Running, "copying", 1.5, 40, double.NaN);
+                for (int i = 0; i < 4; i++)
+                    general_process_set_info(native, i, "info " + (i + 1));
                 general_process_report(native, (int)EState.Running, "copying", 3, 80, 0.75);
                 process.Pause();
                 process.Resume();
@@ -110,7 +112,9 @@ namespace Galsafen.General.Tests
             Assert.True(process.CanPause);
             ProgressState first = states.Values[0];
             Assert.Equal(("Export", EState.Running, "copying", 1.5, 40.0, (double?)null), (first.Name, first.State, first.Activity, first.ElapsedSeconds, first.Value, first.RemainingSeconds));
-            Assert.Equal(0.75, states.Values[1].RemainingSeconds);
+            Assert.Null(first.AdditionalInfo1);
+            ProgressState second = states.Values[1];
+            Assert.Equal((0.75, "info 1", "info 2", "info 3", "info 4"), (second.RemainingSeconds, second.AdditionalInfo1, second.AdditionalInfo2, second.AdditionalInfo3, second.AdditionalInfo4));
             Assert.Equal(new[] { EState.Running, EState.Running, EState.Paused, EState.Resumed }, states.Values.ConvertAll(v => v.State).ToArray());
         }
 

@@ -20,6 +20,7 @@ namespace Galsafen.General.Tests
         [DllImport(Library)] internal static extern void general_monitor_new(IntPtr sharedPtr);
         [DllImport(Library)] internal static extern void general_monitor_start(IntPtr monitor, IntPtr process);
         [DllImport(Library)] internal static extern void general_process_new(IntPtr sharedPtr, string name, int canCancel, int canPause);
+        [DllImport(Library)] internal static extern void general_process_set_info(IntPtr process, int index, string text);
         [DllImport(Library)] internal static extern void general_process_report(IntPtr process, int state, string activity, double elapsed, double value, double remaining);
         [DllImport(Library)] internal static extern int bridge_connected(IntPtr sharedPtr);
 

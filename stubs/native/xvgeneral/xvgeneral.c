@@ -18,7 +18,7 @@ typedef struct progress_state {
     const char *name; int32_t state; const char *activity; double elapsed, value;
     const char *info[4]; int32_t has_remaining; double remaining;
 } progress_state;
-typedef struct process { obj o; char *name, *activity; int can_cancel, can_pause; progress_state st; signal states; } process;
+typedef struct process { obj o; char *name, *activity, *info[4]; int can_cancel, can_pause; progress_state st; signal states; } process;
 
 enum { RUNNING = 0, PAUSED = 2, RESUMED = 3, CANCELING = 4 };
 enum { CANCEL, PAUSE, RESUME };
@@ -186,9 +186,12 @@ sp *message_data(message *m) { return &m->data; }
 static void process_dtor(obj *o)
 {
     process *p = (process *)o;
+    int i;
     signal_detach(&p->states);
     free(p->name);
     free(p->activity);
+    for (i = 0; i < 4; i++)
+        free(p->info[i]);
 }
 
 void general_monitor_new(sp *out) { sp_init(out, obj_new(sizeof(obj), NULL)); }
@@ -218,6 +221,17 @@ void general_process_report(const sp *s, int32_t state, const char *activity, do
     p->st.has_remaining = !isnan(remaining);
     p->st.remaining = p->st.has_remaining ? remaining : 0;
     signal_next(&p->states, BY_PTR, &p->st, 0);
+}
+
+/* Additional info 1 to 4 (index 0 to 3) of the process, carried in its next report; NULL clears it. */
+void general_process_set_info(const sp *s, int index, const char *text)
+{
+    process *p = (process *)s->p;
+    if (index < 0 || index > 3)
+        return;
+    free(p->info[index]);
+    p->info[index] = text ? strdup(text) : NULL;
+    p->st.info[index] = p->info[index];
 }
 
 signal *process_states(const sp *s) { return &((process *)s->p)->states; }
