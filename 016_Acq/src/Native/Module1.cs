@@ -103,8 +103,8 @@ internal static unsafe partial class Module1
     // Stage navigator: 0 focus-map settings, 1 map-scanning settings (a new smart pointer)
     [DllImport(Library, CallingConvention = CallingConvention.Cdecl, EntryPoint = "acq_nav_child")] internal static extern void* NavigatorChild(NativeBlock51* navigator, int which);
 
-    // Idle callback of bridge.IdleConnect
-    [DllImport(Library, CallingConvention = CallingConvention.Cdecl, EntryPoint = "acq_idle_run")] internal static extern void cio(Block64Slot71* callback);
+    // Idle callback of bridge.IdleConnect (nothing creates one: declared, not exported by the stand-in)
+    [DllImport(Library, CallingConvention = CallingConvention.Cdecl)] internal static extern void cio(Block64Slot71* callback);
     [DllImport(Library, CallingConvention = CallingConvention.Cdecl, EntryPoint = "acq_noop")] internal static extern void cit(Block64Slot71* callback);
 
     /// <summary>Turns a native exception into a managed one carrying its message.</summary>

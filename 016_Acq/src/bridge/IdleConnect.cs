@@ -17,15 +17,6 @@ namespace bridge
         private unsafe NativeBlock64_13* m_callback;
         System.Windows.Threading.DispatcherTimer m_timer;
 
-        /// <summary>Runs the native callback on each idle tick of the dispatcher.</summary>
-        public unsafe IdleConnect(NativeBlock64_13* callback)
-        {
-            m_callback = callback;
-            m_timer = new System.Windows.Threading.DispatcherTimer(System.Windows.Threading.DispatcherPriority.ApplicationIdle);
-            m_timer.Tick += Cleanup;
-            m_timer.Start();
-        }
-
         private void Cleanup()
         {
             try

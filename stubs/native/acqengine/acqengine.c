@@ -250,7 +250,3 @@ void acq_ms_copy(ms_state *dst, const ms_state *src) { *dst = *src; }
 int acq_ms_value(const ms_state *s) { return s->value; }
 int acq_ms_count(const ms_state *s) { return s->count; }
 int acq_ms_def(const ms_state *s, int i) { return s->defs[i]; }
-
-/* Idle callback block of bridge.IdleConnect: a function and its argument. */
-typedef struct { void (*fn)(void *); void *arg; } idle_cb;
-void acq_idle_run(idle_cb *c) { if (c && c->fn) c->fn(c->arg); }
