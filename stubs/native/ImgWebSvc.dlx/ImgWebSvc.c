@@ -630,17 +630,12 @@ int imgGetCanvasSize(const wchar *imageGuid, const wchar *dbGuid, int *width, in
     return result;
 }
 
+/* The x and y calibration of the one sample. */
 int imgGetCanvasCalibration(const wchar *imageGuid, const wchar *dbGuid, double *offsetX, double *scaleX,
                             const wchar **unitX, double *offsetY, double *scaleY, const wchar **unitY)
 {
-    image *img;
-    int result = open_image(imageGuid, dbGuid, &img);
-    if (result == OK) {
-        *offsetX = *offsetY = 0.0;
-        *scaleX = *scaleY = img->scale;
-        *unitX = *unitY = img->unit;
-    }
-    return result;
+    int result = imgGetDimensionCalibration(imageGuid, dbGuid, 0, 0, 1, offsetX, scaleX, unitX);
+    return result == OK ? imgGetDimensionCalibration(imageGuid, dbGuid, 0, 0, 2, offsetY, scaleY, unitY) : result;
 }
 
 /* The background: the most frequent value of each colour component. */
