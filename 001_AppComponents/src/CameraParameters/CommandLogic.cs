@@ -37,7 +37,13 @@ namespace AppComponents.CameraParameters
 
 		public CommandLogic(Func<Task> asyncAction)
 		{
-			_asyncAction = asyncAction ?? throw new ArgumentNullException(nameof(asyncAction));
+			var inner = asyncAction ?? throw new ArgumentNullException(nameof(asyncAction));
+			_asyncAction = () =>
+			{
+				var task = inner();
+				_executions.OnNext(task);
+				return task;
+			};
 		}
 
 		public Type CommandType => typeof(object);
