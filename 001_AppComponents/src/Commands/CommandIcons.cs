@@ -148,7 +148,7 @@ namespace AppComponents.Commands
 			["RotateImage90"] = "SII_COMMAND_ROTATE_90",
 			["SaveAsDocument"] = "SII_COMMAND_SAVE_AS",
 			["SaveCameraSetting"] = "SII_COMMAND_SAVE",
-			["SaveDocument"] = "SII_SII_COMMAND_SAVE",
+			["SaveDocument"] = "SII_COMMAND_SAVE",
 			["SaveProcessDefinition"] = "SII_COMMAND_SAVE",
 			["SetPrintResolution"] = "SII_COMMAND_PRINT_SET_RESOLUTION",
 			["SmoothieEditSampleProperties"] = "SII_COMMAND_DESCRIBE_SAMPLE",
