@@ -39,7 +39,9 @@ namespace AppComponents.Commands
 
         internal IDisposable ConnectTo(IXvCommandHandler xvCommandHandler)
         {
-            _xvCommandHandler = xvCommandHandler ?? throw new ArgumentNullException(nameof(xvCommandHandler));
+            if (xvCommandHandler == null) throw new ArgumentNullException(nameof(xvCommandHandler));
+            _subscription.Disposable = null; // dispose previous
+            _xvCommandHandler = xvCommandHandler;
 
             var disposable = _xvCommandHandler.Subscribe(s => _states.OnNext(s),
                 e =>
