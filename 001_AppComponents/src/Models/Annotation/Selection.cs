@@ -8,14 +8,14 @@ namespace AppComponents.Models.Annotation
     public class Selection : ISelection, IDisposable
     {
         private readonly IDisposable _serialDisposable;
-        private readonly Subject<ulong> _selectionCountObservable;
+        private readonly ReplaySubject<ulong> _selectionCountObservable;
 
         public Selection(IUIContext uiContext)
         {
             if (uiContext == null)
                 throw new ArgumentNullException(nameof(uiContext));
 
-            _selectionCountObservable = new Subject<ulong>();
+            _selectionCountObservable = new ReplaySubject<ulong>(1);
 
             _serialDisposable = uiContext.InteractiveSelection.Subscribe(uiState =>
             {
