@@ -35,7 +35,7 @@ namespace AppComponents.Models.Camera
                 _infos = combined.isExisting
                     ? combined.change.Item2.Infos
                     : null;
-                _states.OnNext(new ExposureCompensationState(availability, index, maximum, _infos?[index].Item2));
+                _states.OnNext(new ExposureCompensationState(availability, index, maximum, index >= 0 ? _infos?[index].Item2 : null));
             });
         }
 
