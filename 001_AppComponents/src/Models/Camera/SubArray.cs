@@ -18,7 +18,7 @@ namespace AppComponents.Models.Camera
         public SubArray(ICameraParameterCollection parameters)
         {
             _parameters = parameters ?? throw new ArgumentNullException(nameof(parameters));
-            IsAvailable = Observable.Merge(_parameters.SubArray.IsExistings, _parameters.SubArrayIsEnabled.IsExistings);
+            IsAvailable = Observable.CombineLatest(_parameters.SubArray.IsExistings, _parameters.SubArrayIsEnabled.IsExistings, (a, b) => a || b);
             IsEnables = _parameters.SubArrayIsEnabled.Values;
             Rectangles = _parameters.SubArray.Values;
             ApplyToLives = _parameters.SubArrayApplyToLiveIsEnabled.Values;
