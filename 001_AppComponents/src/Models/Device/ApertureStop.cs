@@ -44,7 +44,7 @@ namespace AppComponents.Models.Device
                 {
                     _states.OnNext(_model.States.Select(s => new ApertureStopState(
                         _model == null ? ModelAvailability.Unavailable
-                        : s.ActionState == ActionState.DisconnectedOrUnconfigured || _model.DriveType == DriveType.Motorised ? ModelAvailability.Unavailable
+                        : s.ActionState == ActionState.DisconnectedOrUnconfigured ? ModelAvailability.Unavailable
                         : s.ActionState == ActionState.Locked || _model.DriveType == DriveType.Manual ? ModelAvailability.Readonly : ModelAvailability.Modifiable,
                         s.Position.Value,
                         ConvertDefinitionToDouble(s.Position.Definition),
@@ -115,15 +115,18 @@ namespace AppComponents.Models.Device
             _model.SetPositionAsync(position).ContinueWith(
                 t =>
                 {
-                    if (!t.IsFaulted && _cachedPosition.HasValue)
+                    lock (_lock)
                     {
-                        var temp = (int)_cachedPosition;
-                        _cachedPosition = null;
-                        SetPosition(temp);
-                    }
-                    else
-                    {
-                        _isBusy = false;
+                        if (!t.IsFaulted && _cachedPosition.HasValue)
+                        {
+                            var temp = (int)_cachedPosition;
+                            _cachedPosition = null;
+                            SetPosition(temp);
+                        }
+                        else
+                        {
+                            _isBusy = false;
+                        }
                     }
                 },
                 TaskContinuationOptions.ExecuteSynchronously);
