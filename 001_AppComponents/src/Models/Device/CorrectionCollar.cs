@@ -38,6 +38,10 @@ namespace AppComponents.Models.Device
                     _labelText = _model.UnitName;
                     _states.OnNext(_model.States.Select(s => CreateState(s)));
                 }
+                else
+                {
+                    _states.OnNext(Observable.Return(new CorrectionCollarState(ModelAvailability.Unavailable, 0, 0, 0, 0, null, false, _labelText)));
+                }
             }));
             _disposables.Add(_states);
             IsAvailables = correctionCollars.Select(correctionCollar => correctionCollar != null);
@@ -71,7 +75,7 @@ namespace AppComponents.Models.Device
         /// <returns></returns>
         public Task SetRotationAsync(double rotation)
         {
-            return _model.SetRotationAsync(rotation);
+            return _model?.SetRotationAsync(rotation) ?? Task.CompletedTask;
         }
 
         private CorrectionCollarState CreateState(Xv.Device.ICorrectionCollarState s)
