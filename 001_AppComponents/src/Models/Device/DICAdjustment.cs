@@ -36,6 +36,7 @@ namespace AppComponents.Models.Device
                 _dicSlider = slider;
                 if (_dicSlider == null)
                 {
+                    _stateSubscription.Disposable = Disposable.Empty;
                     _states.OnNext(_default);
                 }
                 else
@@ -78,7 +79,7 @@ namespace AppComponents.Models.Device
         /// <returns></returns>
         public Task SetPositionAsync(int position)
         {
-            return _dicSlider?.SetPositionAsync(position);
+            return _dicSlider?.SetPositionAsync(position) ?? Task.FromResult(0);
         }
 
         private static DICDeviceState ConvertToDICDeviceState(Xv.Device.ActionState actionState)
