@@ -92,9 +92,13 @@ namespace AppComponents.Models.Device
                         multiposition => multiposition,
                         apertureStop => null as IMultiPosition)?.UnitMainId == (Dev.MainId)27_606))
                 .DistinctUntilChanged()
-                .Select(union => union?.Match(
-                    multiposition => new ContrastEnhancementChanger(multiposition),
-                    apertureStop => null as ContrastEnhancementChanger))
+                .Scan((ContrastEnhancementChanger)null, (previous, union) =>
+                {
+                    previous?.Dispose();
+                    return union?.Match(
+                        multiposition => new ContrastEnhancementChanger(multiposition),
+                        apertureStop => null as ContrastEnhancementChanger);
+                })
                 .Replay(1)
                 .AutoConnect();
 
@@ -105,9 +109,13 @@ namespace AppComponents.Models.Device
                         multiposition => multiposition,
                         apertureStop => null as IMultiPosition)?.UnitMainId == (Dev.MainId)27_606))
                 .DistinctUntilChanged()
-                .Select(union => union?.Match(
-                    multiposition => new ObliquePositionChanger(multiposition),
-                    apertureStop => null as ObliquePositionChanger))
+                .Scan((ObliquePositionChanger)null, (previous, union) =>
+                {
+                    previous?.Dispose();
+                    return union?.Match(
+                        multiposition => new ObliquePositionChanger(multiposition),
+                        apertureStop => null as ObliquePositionChanger);
+                })
                 .Replay(1)
                 .AutoConnect();
 
@@ -118,9 +126,13 @@ namespace AppComponents.Models.Device
                         multiposition => multiposition,
                         apertureStop => null as IMultiPosition)?.UnitMainId == (Dev.MainId)27_610))
                 .DistinctUntilChanged()
-                .Select(union => union?.Match(
-                    multiposition => new DepthOfFocusChanger(multiposition),
-                    apertureStop => null as DepthOfFocusChanger))
+                .Scan((DepthOfFocusChanger)null, (previous, union) =>
+                {
+                    previous?.Dispose();
+                    return union?.Match(
+                        multiposition => new DepthOfFocusChanger(multiposition),
+                        apertureStop => null as DepthOfFocusChanger);
+                })
                 .Replay(1)
                 .AutoConnect();
 
