@@ -112,16 +112,19 @@ namespace AppComponents.Models.Device
             _isLampBusy = true;
             return _model.SetIntensityAsync(index).ContinueWith(t =>
             {
-                if (!t.IsFaulted && _cachedIntensityIndex.HasValue)
+                lock (_lock)
                 {
-                    // If a value was requested in the meantime, send it now.
-                    var i = _cachedIntensityIndex.Value;
-                    _cachedIntensityIndex = null;
-                    SetIntensity(i);
-                }
-                else
-                {
-                    _isLampBusy = false;
+                    if (!t.IsFaulted && _cachedIntensityIndex.HasValue)
+                    {
+                        // If a value was requested in the meantime, send it now.
+                        var i = _cachedIntensityIndex.Value;
+                        _cachedIntensityIndex = null;
+                        SetIntensity(i);
+                    }
+                    else
+                    {
+                        _isLampBusy = false;
+                    }
                 }
             }, TaskContinuationOptions.ExecuteSynchronously);
         }
