@@ -124,6 +124,6 @@ namespace AppComponents.Models.Device
 
         /// <inheritdoc/>
         public Task SetPositionAsync(int position) =>
-            _magnificationChanger?.SetPositionAsync(position);
+            _magnificationChanger?.SetPositionAsync(position) ?? Task.CompletedTask;
     }
 }
