@@ -11,7 +11,7 @@ namespace AppComponents.Models.Device
     {
         private readonly IObservationMethodManager _observationMethodManager;
 
-        private IReadOnlyList<ObservationMethod> _methods;
+        private IReadOnlyList<ObservationMethod> _methods = Array.Empty<ObservationMethod>();
 
         public ObservationMethodSelection(IObservationMethodManager observationMethodManager)
         {
