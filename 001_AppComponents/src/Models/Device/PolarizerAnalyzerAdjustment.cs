@@ -67,7 +67,7 @@ namespace AppComponents.Models.Device
 
         public Task SetPositionAsync(int position)
         {
-            return _polarizationAngleChanger?.SetPositionAsync(position);
+            return _polarizationAngleChanger?.SetPositionAsync(position) ?? Task.FromResult(0);
         }
 
         private IEnumerable<double> ConvertDefinitionToAngles(IReadOnlyList<IDoubleUnit> definition)
