@@ -98,7 +98,7 @@ namespace AppComponents.StatusStorage
         private void AddPropertyGeneric<T>(Expression<Func<T>> e, string section)
         {
             var body = (MemberExpression)e.Body;
-            var instance = ((ConstantExpression)body.Expression).Value;
+            var instance = Expression.Lambda<Func<object>>(Expression.Convert(body.Expression, typeof(object))).Compile()();
             var name = body.Member.Name;
             var info = instance.GetType().GetProperty(name);
             _properties.Add((instance, info, info.GetValue(instance), section));
