@@ -123,7 +123,7 @@ internal class Module1
 		}
 		if (style == IStyleCallback.BrushStyle.BrushStyleSolid)
 		{
-			return PlotBrushStyle.None;
+			return PlotBrushStyle.Solid;
 		}
 		PlotBrushStyle result;
 		if (style != IStyleCallback.BrushStyle.BrushStyleInterlacedDense)
@@ -212,9 +212,9 @@ internal class Module1
 			else
 			{
 				result = (int)(dMinValue / dTickIncrement) * dTickIncrement;
-				if (result > dMinValue)
+				if (result < dMinValue)
 				{
-					result -= dTickIncrement;
+					result += dTickIncrement;
 				}
 			}
 		}

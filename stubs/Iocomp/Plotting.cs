@@ -9,7 +9,7 @@ namespace Iocomp.Types
 {
     public enum PlotPenStyle { None, Solid, Dot }
 
-    public enum PlotBrushStyle { None, BackwardDiagonal }
+    public enum PlotBrushStyle { None, Solid, BackwardDiagonal }
 }
 
 namespace Iocomp.Classes

@@ -157,6 +157,7 @@ namespace Chart.Tests
             Assert.Equal(PlotPenStyle.Solid, Module1.ToPlotPenStyle(IPlot.LineStyle.LineStyleSolid));
             Assert.Equal(PlotPenStyle.Dot, Module1.ToPlotPenStyle(IPlot.LineStyle.LineStyleDashed));
             Assert.Equal(PlotBrushStyle.None, Module1.ToPlotBrushStyle(IStyleCallback.BrushStyle.BrushStyleNone));
+            Assert.Equal(PlotBrushStyle.Solid, Module1.ToPlotBrushStyle(IStyleCallback.BrushStyle.BrushStyleSolid));
             Assert.Equal(PlotBrushStyle.BackwardDiagonal, Module1.ToPlotBrushStyle(IStyleCallback.BrushStyle.BrushStyleInterlacedDense));
 
             StringAlignment[] horizontal = new StringAlignment[4], vertical = new StringAlignment[4];
@@ -186,7 +187,7 @@ namespace Chart.Tests
         {
             Assert.Equal(6.0, Module1.GetFirstTickValue(2.0, 5.0));
             Assert.Equal(4.0, Module1.GetFirstTickValue(2.0, 4.0));
-            Assert.Equal(-6.0, Module1.GetFirstTickValue(2.0, -5.0));
+            Assert.Equal(-4.0, Module1.GetFirstTickValue(2.0, -5.0));
             Assert.Equal(0.0, Module1.GetFirstTickValue(2.0, 0.0));
             Assert.Equal(3.3, Module1.GetFirstTickValue(0.0, 3.3));
         }
