@@ -34,6 +34,7 @@ namespace galsafen.fw.comm
 			var channelFactory = new ConfigurationChannelFactory<TChannel>(endpointConfigName, config, null);
 			var binding = channelFactory.Endpoint.Binding;
             var fileContractUrl = channelFactory.Endpoint.Address.Uri;
+			channelFactory.Close();
 			var serverRealUrl = new Uri(serverUrl);
 			string newFileContractUrl = new UriBuilder(fileContractUrl) { Host = serverRealUrl.Host, Port = serverRealUrl.Port }.Uri.ToString();
 			var channelFactoryNew = new ConfigurationChannelFactory<TChannel>(endpointConfigName, config, new EndpointAddress(newFileContractUrl));
@@ -135,7 +136,7 @@ namespace galsafen.fw.comm
 			}
 			else if (scheme.Equals("tcp")) // not standard
 			{
-				lowerServerUri = lowerServerUri.Replace("tcp", "net.tcp");
+				lowerServerUri = "net.tcp" + lowerServerUri.Substring(lowerServerUri.IndexOf("tcp") + 3);
 				endpointName = "NetTcpEndpoint_I" + serviceName;
 			}
 			else if (scheme.Equals(Uri.UriSchemeNetTcp.ToLower()))
