@@ -87,7 +87,12 @@ namespace galsafen.fw.comm
 
 		public static ServiceHost CreateDefault(Type serviceType, string contract, string endpointAddress)
 		{
-			return CreateWithDefaultConfiguration(serviceType, contract, endpointAddress);
+			lock (thisLock)
+			{
+				ConfigurableServiceHost.configFilePath = string.Empty;
+				ConfigurableServiceHost.contract = string.Empty;
+				return CreateWithDefaultConfiguration(serviceType, contract, endpointAddress);
+			}
 		}
 
 
