@@ -39,7 +39,7 @@ namespace galsafen.fw.comm
 
         if (Notify != null)
         {
-          Notify(subjectState);
+          Notify(value);
         }
       }
     }
