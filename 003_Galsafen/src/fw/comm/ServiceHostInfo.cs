@@ -30,10 +30,10 @@ namespace galsafen.fw.comm
 		#region Properties
 
 		[DataMemberAttribute]
-        public uint BuildNo { get { return buildNo; } }
+        public uint BuildNo { get { return buildNo; } private set { buildNo = (ushort)value; } }
 
 		[DataMemberAttribute]
-		public InfoDict MoreInfo { get { return additionalData; } }
+		public InfoDict MoreInfo { get { return additionalData; } private set { additionalData = value; } }
 
 		#endregion Properties
 	}	
