@@ -35,13 +35,13 @@ namespace galsafen.fw.comm
 		#region Properties
 
 		[DataMemberAttribute]
-		public ServiceVersion Version { get { return version; } }
+		public ServiceVersion Version { get { return version; } private set { version = value; } }
 
 		[DataMemberAttribute]
-		public ServiceHostInfo HostInfo { get { return hostInfo; } }
+		public ServiceHostInfo HostInfo { get { return hostInfo; } private set { hostInfo = value; } }
 
 		[DataMemberAttribute]
-		public InfoDict MoreInfo { get { return additionalData; } }
+		public InfoDict MoreInfo { get { return additionalData; } private set { additionalData = value; } }
 
 		#endregion Properties
 	}
