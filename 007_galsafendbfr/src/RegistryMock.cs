@@ -23,7 +23,7 @@ namespace galsafen.db.fr
 
       // Return all versions calculated from current settings
       ServiceInfo serviceInfo = new ServiceInfo();
-      serviceInfo.FullServiceVersion = Convert.ToUInt32((expectedMajorVersion << 16) + expectedMinorVersion);
+      serviceInfo.FullServiceVersion = Convert.ToUInt32(((uint)expectedMajorVersion << 16) + expectedMinorVersion);
       serviceInfo.ServiceHostBuildNo = Convert.ToUInt16(ConfigurationHelper.GetBuildNoFromAssembly(assembly));
 
       return serviceInfo;

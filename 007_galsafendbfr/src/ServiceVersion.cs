@@ -35,7 +35,7 @@ namespace galsafen.db.fr
         {
             get
             {
-                return Convert.ToUInt32((major << 16) + minor);
+                return Convert.ToUInt32(((uint)major << 16) + minor);
             }
         }
 

@@ -15,7 +15,7 @@ namespace galsafen.fw.comm
 
       private void SetVersion(ushort major, ushort minor)
       {
-         version = Convert.ToUInt32((major << 16) + minor);
+         version = Convert.ToUInt32(((uint)major << 16) + minor);
       }
 
       public ServiceVersion(ushort major, ushort minor)
@@ -31,10 +31,10 @@ namespace galsafen.fw.comm
       }
 
       [DataMemberAttribute]
-      public uint FullVersion { get { return version; } }
+      public uint FullVersion { get { return version; } private set { version = value; } }
 
       [DataMemberAttribute]
-      public InfoDict MoreInfo { get { return additionalData; } }
+      public InfoDict MoreInfo { get { return additionalData; } private set { additionalData = value; } }
 
       public ushort Major { get { return Convert.ToUInt16((version >> 16) & 0xFFFF); } }
 
