@@ -189,6 +189,19 @@ namespace db.fw.rsql
 		// Indicates whether or not the called function completed
 		private volatile bool m_bCompleted;
 
+		private static bool TryTakeAbortDlg()
+		{
+			lock(typeof(OneWaitForCompletionOrAbort))
+			{
+				if (OneWaitForCompletionOrAbort.Instance.IsWaiting())
+				{
+					return false;
+				}
+				OneWaitForCompletionOrAbort.Instance.SetWaiting(true);
+				return true;
+			}
+		}
+
 		protected bool IsCompleted()
 		{
 			return m_bCompleted;
@@ -201,6 +214,7 @@ namespace db.fw.rsql
 		protected bool WaitForCompletionOrUserAbort(int nTimeout, IAsyncResult ar)
 		{
 			bool bAborted = false;
+			bool bOwnsDlg = false;
 
 			try
 			{
@@ -209,11 +223,11 @@ namespace db.fw.rsql
 				if (!ar.AsyncWaitHandle.WaitOne(nTimeout, false))
 				{
 					// Wait until no other call is using the abort dialog
-					while (OneWaitForCompletionOrAbort.Instance.IsWaiting())
+					while (!TryTakeAbortDlg())
 					{
 						Thread.Sleep(150);
 					}
-					OneWaitForCompletionOrAbort.Instance.SetWaiting(true);
+					bOwnsDlg = true;
 					// In case of timeout occurrence, show abort dialog and process it
 					llrcWrapper.llrcShowAbortDlg(1);
 					bool bDlgAbort = llrcWrapper.llrcProcessAbortDlg(100) != 0;
@@ -264,7 +278,10 @@ namespace db.fw.rsql
 			}
 			finally
 			{
-				OneWaitForCompletionOrAbort.Instance.SetWaiting(false);
+				if (bOwnsDlg)
+				{
+					OneWaitForCompletionOrAbort.Instance.SetWaiting(false);
+				}
 			}
 			return bAborted;
 		}
@@ -307,6 +324,19 @@ namespace db.fw.rsql
 					try
 					{
 						hRetVal = m_pServer.BeginTran(Client, Connection);
+					}
+					catch (FaultException)
+					{
+						// Errors reported by the server are passed on
+						throw;
+					}
+					catch (CommunicationException)
+					{
+						retryCounter++;
+						Trace.WriteLine("Caught CommunicationException in AsyncBeginTran => Retrying " + retryCounter.ToString() + " of 5");
+						// Wait for half a second till we try again...
+						Thread.Sleep(500);
+						continue;
 					}
 					catch (System.Net.WebException)
 					{
@@ -889,6 +919,24 @@ namespace db.fw.rsql
 			else
 			{
 				hRetVal = -1002; // RC_COMMAND_USER_ABORT
+				// Release the proxy once the background call has finished
+				ThreadPool.RegisterWaitForSingleObject(ar.AsyncWaitHandle, delegate(object state, bool timedOut)
+				{
+					IRemoteSqlService pLateServer = null;
+					ConfigurationChannelFactory<IRemoteSqlService> lateFactory = null;
+					int nLateClientId = 0;
+					try
+					{
+						cp.EndInvoke(ref pLateServer, ref lateFactory, ref nLateClientId, ar);
+					}
+					catch (Exception)
+					{
+					}
+					if (lateFactory != null)
+					{
+						lateFactory.Abort();
+					}
+				}, null, Timeout.Infinite, true);
 				// Adding url to list...
 				InvalidURLList.Instance.AddInvalidURL(m_strServerURL);
 			}
