@@ -97,6 +97,16 @@ namespace db.fw.rsql
 				IsCompleted();
 				nRetVal = -1002;
 				InvalidURLList.Instance.AddInvalidURL(m_strServerURL);
+
+				// end the pending call once it finishes
+				string strNameLate = strDatabaseName, strLocationLate = strDatabaseLocation;
+				int nTypeLate = nDBMSType;
+				ThreadPool.RegisterWaitForSingleObject(handle.AsyncWaitHandle, delegate
+				{
+					try { methodToCall.EndInvoke(ref strNameLate, ref strLocationLate, ref nTypeLate, handle); }
+					catch (Exception) { }
+					handle.AsyncWaitHandle.Close();
+				}, null, Timeout.Infinite, true);
 			}
 
 			return nRetVal;
