@@ -137,6 +137,19 @@ namespace db.fw.rsql
 				IsCompleted();
 				nRetVal = -1002;
 				InvalidURLList.Instance.AddInvalidURL(m_strServerURL);
+				ThreadPool.RegisterWaitForSingleObject(handle.AsyncWaitHandle, delegate(object state, bool timedOut)
+				{
+					object lateParamsIn = null;
+					byte[] lateParamsOut = null;
+					byte[] lateResults = null;
+					try
+					{
+						methodToCall.EndInvoke(ref lateParamsIn, ref lateParamsOut, ref lateResults, handle);
+					}
+					catch (Exception)
+					{
+					}
+				}, null, Timeout.Infinite, true);
 			}
 
 			return nRetVal;
