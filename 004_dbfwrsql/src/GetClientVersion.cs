@@ -92,6 +92,12 @@ namespace db.fw.rsql
                 IsCompleted();
                 nRetVal = -1002;
                 InvalidURLList.Instance.AddInvalidURL(m_strServerURL);
+                ThreadPool.QueueUserWorkItem(delegate(object state)
+                {
+                    try { methodToCall.EndInvoke(handle); }
+                    catch (Exception) { }
+                    finally { handle.AsyncWaitHandle.Close(); }
+                });
             }
 
             return nRetVal;
