@@ -92,6 +92,18 @@ namespace db.fw.rsql
                 IsCompleted();
                 nRetVal = -1002;
                 InvalidURLList.Instance.AddInvalidURL(m_strServerURL);
+                ThreadPool.QueueUserWorkItem(delegate(object state)
+                {
+                    int nMajor = 0, nMinor = 0, nMicro = 0;
+                    try
+                    {
+                        methodToCall.EndInvoke(ref nMajor, ref nMinor, ref nMicro, handle);
+                    }
+                    catch (Exception)
+                    {
+                        // the caller has already been answered with a timeout
+                    }
+                });
             }
 
             return nRetVal;
