@@ -92,6 +92,13 @@ namespace db.fw.rsql
 			{
 				// only on timeout!
 				IsCompleted();
+				int nLateCode = 0, nLateGroup = 0;
+				string strLateMsg = null;
+				ThreadPool.RegisterWaitForSingleObject(handle.AsyncWaitHandle, delegate
+				{
+					try { methodToCall.EndInvoke(ref nLateCode, ref nLateGroup, ref strLateMsg, handle); }
+					catch (Exception) { }
+				}, null, Timeout.Infinite, true);
 				nRetVal = -1002;	
 			    InvalidURLList.Instance.AddInvalidURL(m_strServerURL);
 			}
