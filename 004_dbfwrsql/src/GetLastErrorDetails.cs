@@ -94,6 +94,20 @@ namespace db.fw.rsql
 				IsCompleted();
 				nRetVal = -1002;	
 			    InvalidURLList.Instance.AddInvalidURL(m_strServerURL);
+			    ThreadPool.QueueUserWorkItem(delegate
+			    {
+			        int nLateErrCode = 0, nLateErrGroup = 0;
+			        string strLateErrMsg = null;
+			        try
+			        {
+			            methodToCall.EndInvoke(ref nLateErrCode, ref nLateErrGroup, ref strLateErrMsg, handle);
+			        }
+			        catch (Exception ex)
+			        {
+			            Trace.WriteLine("Late GetLastErrorDetails call failed: " + ex.Message);
+			        }
+			        handle.AsyncWaitHandle.Close();
+			    });
 			}
 
 			return nRetVal;
