@@ -92,6 +92,19 @@ namespace db.fw.rsql
                 IsCompleted();
                 nRetVal = -1002;
                 InvalidURLList.Instance.AddInvalidURL(m_strServerURL);
+                ThreadPool.RegisterWaitForSingleObject(handle.AsyncWaitHandle, (state, timedOut) =>
+                {
+                    UInt32 uIgnored = 0;
+                    try
+                    {
+                        methodToCall.EndInvoke(ref uIgnored, handle);
+                    }
+                    catch (Exception e)
+                    {
+                        Trace.WriteLine("GetMaxBufferedRowCount completed after timeout with exception: " + e.Message);
+                    }
+                    handle.AsyncWaitHandle.Close();
+                }, null, Timeout.Infinite, true);
             }
 
             return nRetVal;
