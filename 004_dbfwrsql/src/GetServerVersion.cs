@@ -90,6 +90,17 @@ namespace db.fw.rsql
             {
                 // only on timeout!
                 IsCompleted();
+                ThreadPool.RegisterWaitForSingleObject(handle.AsyncWaitHandle, (state, timedOut) =>
+                {
+                    try
+                    {
+                        methodToCall.EndInvoke(handle);
+                    }
+                    catch (Exception ex)
+                    {
+                        Trace.WriteLine("Exception in AsyncGetServerVersion: " + ex.Message);
+                    }
+                }, null, Timeout.Infinite, true);
                 nRetVal = -1002;
                 InvalidURLList.Instance.AddInvalidURL(m_strServerURL);
             }
