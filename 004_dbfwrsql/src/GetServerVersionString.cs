@@ -93,6 +93,19 @@ namespace db.fw.rsql
                 IsCompleted();
                 nRetVal = -1002;
                 InvalidURLList.Instance.AddInvalidURL(m_strServerURL);
+                ThreadPool.QueueUserWorkItem(delegate(object state)
+                {
+                    string strLate = null;
+                    try
+                    {
+                        methodToCall.EndInvoke(ref strLate, handle);
+                    }
+                    catch (Exception ex)
+                    {
+                        Trace.WriteLine("Late GetServerVersionString call failed: " + ex.Message);
+                    }
+                    handle.AsyncWaitHandle.Close();
+                });
             }
 
             return nRetVal;
