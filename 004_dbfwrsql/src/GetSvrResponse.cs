@@ -37,6 +37,8 @@ namespace db.fw.rsql
             {
                 int nCount = 0;
 
+                try
+                {
                 for(int x=0; x < 5; x++)
                 {
                     try
@@ -76,10 +78,12 @@ namespace db.fw.rsql
                     catch(Exception) // other exceptions should cause a retry
                     {
                         continue; //retry
-                    }finally
-                    {
-                        factory.Close();
                     }
+                }
+                }
+                finally
+                {
+                    factory.Close();
                 }
                 //We gave up - invalid connection/ Int
                 if(ret == CDBAPIInteropConstants.LLDB_SRV_DATA_LOST)
