@@ -84,6 +84,18 @@ namespace db.fw.rsql
 			{
 				// user Aborted, stop waiting for execution end !!
 				IsCompleted();	
+				ThreadPool.QueueUserWorkItem(delegate(object state)
+				{
+					object oIgnored = null;
+					try
+					{
+						del.EndInvoke(ref oIgnored, t);
+					}
+					catch (Exception)
+					{
+					}
+					t.AsyncWaitHandle.Close();
+				});
 
 				res = -1002;	
 				InvalidURLList.Instance.AddInvalidURL(m_strServerURL);
