@@ -143,7 +143,9 @@ namespace db.fw.rsql
 						  result = m_ShortTimeout + m_LongestRemoteAnswerTime;
 					 }
 
-					 result = m_ShortTimeout + m_AverageRemoteAnswerTime * 1.5;
+					 if (m_AverageRemoteAnswerTime != System.Int32.MaxValue) {
+						  result = m_ShortTimeout + m_AverageRemoteAnswerTime * 1.5;
+					 }
 					 if (result > m_LongTimeout) {
 						  result = m_LongTimeout;
 					 }
