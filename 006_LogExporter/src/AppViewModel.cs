@@ -9,6 +9,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
+using System.Runtime.InteropServices;
 using System.Windows;
 using System.Windows.Interop;
 using System.Windows.Markup;
@@ -294,7 +295,12 @@ namespace LogExporter
                     // that formats through CustomLanguage sees the new unit text the next time it
                     // formats.
                     _customLanguage.NumberFormat.CurrencySymbol = _unit.ToUnitString();
-                    base.SetProperty(ref _customLanguage, _customLanguage, "Unit");
+                    CustomLanguage lang = _customLanguage;
+                    _customLanguage = null;
+                    base.SetProperty(ref _customLanguage, lang, "CustomLanguage");
+                    XmlLanguage language = null;
+                    base.SetProperty(ref language, _customLanguage.Language, "Language");
+                    PropertyStringFormat = "{0} " + _unit.ToUnitString();
                 }
             }
         }
@@ -380,12 +386,23 @@ namespace LogExporter
                 catch { }
             }
 
-            return System.Windows.Interop.Imaging.CreateBitmapSourceFromHBitmap(
-               Properties.Resources.MinozaHeader.GetHbitmap(),
-               IntPtr.Zero,
-               Int32Rect.Empty,
-               BitmapSizeOptions.FromEmptyOptions());
+            IntPtr hBitmap = Properties.Resources.MinozaHeader.GetHbitmap();
+            try
+            {
+                return System.Windows.Interop.Imaging.CreateBitmapSourceFromHBitmap(
+                   hBitmap,
+                   IntPtr.Zero,
+                   Int32Rect.Empty,
+                   BitmapSizeOptions.FromEmptyOptions());
+            }
+            finally
+            {
+                DeleteObject(hBitmap);
+            }
         }
+
+        [DllImport("gdi32.dll")]
+        private static extern bool DeleteObject(IntPtr hObject);
 
         /// <summary>
         /// Defaults: the last 30 days in period mode, a picker limited to 1 through 99 days, KB
