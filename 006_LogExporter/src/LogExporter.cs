@@ -256,8 +256,15 @@ namespace LogExporter
             {
                 sizeEstimation += entry.Selected ? entry.Estimation : 0;
             }
-            DriveInfo driveInfo = new DriveInfo(Path.GetPathRoot(file));
-            long sizeOnDisk = driveInfo.AvailableFreeSpace;
+            long sizeOnDisk;
+            try
+            {
+                sizeOnDisk = new DriveInfo(Path.GetPathRoot(file)).AvailableFreeSpace;
+            }
+            catch (Exception ex) when (ex is ArgumentException || ex is IOException || ex is UnauthorizedAccessException)
+            {
+                return true;
+            }
             if (sizeEstimation > sizeOnDisk)
             {
                 return false;
@@ -312,11 +319,14 @@ namespace LogExporter
 
         private ImageSource ConvertIconToImageSource(Icon icon)
         {
-            IntPtr btmap = icon.ToBitmap().GetHbitmap();
-            ImageSource imgsource = Imaging.CreateBitmapSourceFromHBitmap(btmap, IntPtr.Zero, Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions());
-            // Owner of the resource is the Windows GUI, so below methode by be called.
-            DeleteObject(btmap);
-            return imgsource;
+            using (Bitmap bitmap = icon.ToBitmap())
+            {
+                IntPtr btmap = bitmap.GetHbitmap();
+                ImageSource imgsource = Imaging.CreateBitmapSourceFromHBitmap(btmap, IntPtr.Zero, Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions());
+                // Owner of the resource is the Windows GUI, so below methode by be called.
+                DeleteObject(btmap);
+                return imgsource;
+            }
         }
 
         private  static Options ParseCommandLine(IEnumerable<string> args)
@@ -411,6 +421,7 @@ namespace LogExporter
                     RecoveryMode = app.ViewModel.RecoveryMode
                 });
             }
+            Environment.ExitCode = returnvalue;
 
             if (returnvalue == 0 && app.AppOptions.doNotShowZipFile == false)
             {
@@ -500,7 +511,10 @@ namespace LogExporter
             // Convert the icon to type ImageSource.
             if (icon != null)
             {
-                return ConvertIconToImageSource(icon);
+                using (icon)
+                {
+                    return ConvertIconToImageSource(icon);
+                }
             }
                 
             return null;
@@ -522,7 +536,10 @@ namespace LogExporter
 
         private ImageSource GetDefaultIcon()
         {
-            return ConvertIconToImageSource(LogExporter.Properties.Resources.Icon);
+            using (Icon icon = LogExporter.Properties.Resources.Icon)
+            {
+                return ConvertIconToImageSource(icon);
+            }
         }
 
         private DateTime GetLastWriteTime(string path)
