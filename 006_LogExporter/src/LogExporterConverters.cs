@@ -86,9 +86,18 @@ namespace LogExporter
             if (values.Length >= 2 && (values[0] is string) && (values[1] is UnitSize))
             {
                 // The input value should be checked to ensure that the value cast will work.
-                var dir = new DriveInfo(Path.GetPathRoot((string)values[0]));
+                long free;
+                try
+                {
+                    var dir = new DriveInfo(Path.GetPathRoot((string)values[0]));
+                    free = dir.AvailableFreeSpace;
+                }
+                catch (Exception ex) when (ex is ArgumentException || ex is IOException || ex is UnauthorizedAccessException)
+                {
+                    return null;
+                }
                 var unit_size = (UnitSize)values[1];
-                double dblfree = (double)dir.AvailableFreeSpace / (int)unit_size;
+                double dblfree = (double)free / (int)unit_size;
                 dblfree = Math.Round(dblfree, MidpointRounding.AwayFromZero);
                 var str_free = dblfree.ToString("N0", culture);
                 return $"{str_free} {unit_size.ToUnitString()}";
