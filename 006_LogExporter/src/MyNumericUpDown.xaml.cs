@@ -174,10 +174,7 @@ namespace LogExporter
             decimal correctedValue = Math.Max((decimal)args.NewValue, Math.Min(control.MaxValue, newValue));
             if (!newValue.Equals(correctedValue))
             {
-                RoutedPropertyChangedEventArgs<decimal> event_args = new
-                   RoutedPropertyChangedEventArgs<decimal>(
-                   newValue, correctedValue, MyNumericUpDown.ValueChangedEvent);
-                control.OnValueChanged(event_args);
+                control.CoerceValue(ValueProperty);
             }
         }
 
@@ -188,10 +185,7 @@ namespace LogExporter
             decimal correctedValue = Math.Max(control.MinValue, Math.Min((decimal)args.NewValue, newValue));
             if (!newValue.Equals(correctedValue))
             {
-                RoutedPropertyChangedEventArgs<decimal> event_args = new
-                   RoutedPropertyChangedEventArgs<decimal>(
-                   newValue, correctedValue, MyNumericUpDown.ValueChangedEvent);
-                control.OnValueChanged(event_args);
+                control.CoerceValue(ValueProperty);
             }
         }
 
