@@ -57,13 +57,17 @@ namespace LogExporter
             serializer.UnreferencedObject += new UnreferencedObjectEventHandler(serializer_UnreferencedObject);
             serializer.UnknownNode += new XmlNodeEventHandler(serializer_UnknownNode);
             serializer.UnknownAttribute += new XmlAttributeEventHandler(serializer_UnknownAttribute);
-            StreamReader reader = File.OpenText(filename);
-            // DTDs are ignored and no XmlResolver is set, so no external resources are fetched
-            // while reading.
-            XmlReader xmlReader = XmlReader.Create(reader, new XmlReaderSettings { DtdProcessing = DtdProcessing.Ignore, XmlResolver = null });
-            // If the file is missing or the XML does not match this shape, an exception propagates
-            // and Config keeps its previous value.
-            Config = (LogLibrary)serializer.Deserialize(xmlReader);
+            using (StreamReader reader = File.OpenText(filename))
+            {
+                // DTDs are ignored and no XmlResolver is set, so no external resources are fetched
+                // while reading.
+                using (XmlReader xmlReader = XmlReader.Create(reader, new XmlReaderSettings { DtdProcessing = DtdProcessing.Ignore, XmlResolver = null }))
+                {
+                    // If the file is missing or the XML does not match this shape, an exception propagates
+                    // and Config keeps its previous value.
+                    Config = (LogLibrary)serializer.Deserialize(xmlReader);
+                }
+            }
         }
 
         void serializer_UnreferencedObject(object sender, UnreferencedObjectEventArgs e)
