@@ -84,6 +84,7 @@ namespace LogExporter
 						file.WriteLine(infoString);
 					}
 				}
+				managementObject.Dispose();
 				firstEntry = false;
 			}
 
@@ -92,6 +93,8 @@ namespace LogExporter
 				Console.WriteLine(noEntryFound);
 				file.WriteLine(noEntryFound);
 			}
+			objCollection.Dispose();
+			searcher.Dispose();
 		}
 
 		private string getInfoString(ManagementObject managementObject, string property, int max)
@@ -186,6 +189,7 @@ namespace LogExporter
 										file.WriteLine(valueName + new string(' ', max - valueName.ToString().Length + 1) + ": " + value?.ToString());
 									}
 								}
+								regCalrefenKey.Dispose();
 								firstEntry = false;
 							}
 						}
@@ -239,6 +243,7 @@ namespace LogExporter
 					firstEntry = false;
 				}
 			}
+			regKeyWER.Dispose();
 		}
 
 		private void writeSubHeader(StreamWriter file, string subheader)
