@@ -20,7 +20,7 @@ namespace LogExporter
 			 int cchBuffer);
 
 		[DllImport("shell32.dll", CharSet = CharSet.Unicode, SetLastError = true)]
-		public static extern bool ShellExecuteEx(ShellExecuteInfo lpExecInfo);
+		public static extern bool ShellExecuteEx([In, Out] ShellExecuteInfo lpExecInfo);
 
 		[StructLayout(LayoutKind.Sequential, CharSet = CharSet.Unicode)]
 		public class ShellExecuteInfo
