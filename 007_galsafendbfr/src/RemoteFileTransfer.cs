@@ -187,7 +187,8 @@ namespace galsafen.db.fr
 
       var xdocument = XDocument.Load(configurationFile);
       var fileTransferSettings = xdocument.Elements("configuration").Elements("fileTransferSettings").Elements("add")
-                                          .Select(x => new { Name = x.Attribute("key").Value, Value = x.Attribute("value").Value }).ToList();
+                                          .Select(x => new { Name = x.Attribute("key").Value, Value = x.Attribute("value").Value })
+                                          .Where(s => s.Name == "FileTransferChunkSize").ToList();
       if (fileTransferSettings.Count > 0)
       {
         chunkSize = Convert.ToUInt32(fileTransferSettings[0].Value);
@@ -696,7 +697,12 @@ namespace galsafen.db.fr
         uint chunkSize = bufferSize.Value;
         byte[] data = new byte[chunkSize];
 
-        OpenFile(databaseGuid, entryGuid, dstFileName, 0x40000000u);
+        result = OpenFile(databaseGuid, entryGuid, dstFileName, 0x40000000u);
+        if (result != (uint)WindowsError.ERROR_SUCCESS)
+        {
+          throw new FaultException<FileTransferServiceFault>(
+              new FileTransferServiceFault(new ErrorCode(new WindowsErrorCode(result))));
+        }
         needClose = true;
 
         fs = File.Open(srcFilePath, FileMode.Open, FileAccess.Read, FileShare.Read);
@@ -719,7 +725,12 @@ namespace galsafen.db.fr
               }
 
               reader.Read(data, 0, (int) bytesToWrite);
-              WriteFile(databaseGuid, entryGuid, dstFileName, writeFileOffset, data);
+              result = WriteFile(databaseGuid, entryGuid, dstFileName, writeFileOffset, data);
+              if (result != (uint)WindowsError.ERROR_SUCCESS)
+              {
+                throw new FaultException<FileTransferServiceFault>(
+                    new FileTransferServiceFault(new ErrorCode(new WindowsErrorCode(result))));
+              }
               writeFileOffset += bytesToWrite;
               
               RemoteFileTransfer.ProgressManager.ReportProgress(RemoteFileTransfer.Method.UploadFile, entryGuid, writeFileOffset, total);
