@@ -13,11 +13,13 @@ namespace galsafen.db.fr
   {
     private static Dictionary<string, CancellationTokenSource> tokenSources = new Dictionary<string, CancellationTokenSource>();
     private string m_entry;
+    private CancellationTokenSource m_cts;
 
     public Cancellation(string entry)
     {
       m_entry = entry;
       CancellationTokenSource cts = new CancellationTokenSource();
+      m_cts = cts;
       lock (tokenSources)
       {
         // Overwrites any source already stored for this entry, so the newest instance's source
@@ -30,7 +32,7 @@ namespace galsafen.db.fr
     {
       lock (tokenSources)
       {
-        if (tokenSources.ContainsKey(m_entry))
+        if (tokenSources.ContainsKey(m_entry) && tokenSources[m_entry] == m_cts)
           tokenSources.Remove(m_entry);
       }
     }
