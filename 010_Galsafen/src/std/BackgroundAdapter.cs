@@ -110,7 +110,10 @@ namespace bridge
         {
             // The timer is stopped first so that no further tick-driven work reaches native code
             // with m_callback after that object is freed below.
-            m_timer.Stop();
+            if (m_timer != null)
+            {
+                m_timer.Stop();
+            }
             System.IDisposable disposable = m_timer as System.IDisposable;
             if (disposable != null)
             {
