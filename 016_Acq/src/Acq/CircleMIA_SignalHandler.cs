@@ -49,6 +49,11 @@ namespace Acq
             }
         }
 
+        ~CircleMIA_SignalHandler()
+        {
+            Dispose(false);
+        }
+
         /// <summary>
         /// Binds an observer, a native provider and an OnNext delegate; all behavior comes from
         /// bridge.DiameterObservableBase.
