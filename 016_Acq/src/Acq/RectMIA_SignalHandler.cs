@@ -112,9 +112,17 @@ namespace Acq
         /// <summary>Connects the signal handler to the native world.</summary>
         public unsafe void ConnectInstanceToRoot()
         {
-            if ((this.m_links > 0))
+            msclr.@lock tempLock = new msclr.@lock(this.m_signalSync);
+            try
             {
-                global::NativeBridge.@__LinkUpToRoot_RectMIA_DimChanged(bridge.RectMIASignalContext.Get(), this.m_instance, this);
+                if ((this.m_links > 0))
+                {
+                    global::NativeBridge.@__LinkUpToRoot_RectMIA_DimChanged(bridge.RectMIASignalContext.Get(), this.m_instance, this);
+                }
+            }
+            finally
+            {
+                ((global::System.IDisposable)tempLock).Dispose();
             }
             global::System.GC.KeepAlive(this);
         }
