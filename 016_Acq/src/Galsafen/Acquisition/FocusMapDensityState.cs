@@ -101,5 +101,10 @@ namespace Galsafen.Acquisition
             Dispose(true);
             System.GC.SuppressFinalize(this);
         }
+
+        ~FocusMapDensityState()
+        {
+            Dispose(false);
+        }
     }
 }

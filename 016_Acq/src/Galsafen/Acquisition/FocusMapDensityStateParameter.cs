@@ -87,5 +87,10 @@ namespace Galsafen.Acquisition
             Dispose(true);
             System.GC.SuppressFinalize(this);
         }
+
+        ~FocusMapDensityStateParameter()
+        {
+            Dispose(false);
+        }
     }
 }

@@ -64,6 +64,11 @@ namespace Galsafen.Acquisition
          System.GC.SuppressFinalize(this);
       }
 
+      ~MapScanningState()
+      {
+         Dispose(false);
+      }
+
    }
 
 }

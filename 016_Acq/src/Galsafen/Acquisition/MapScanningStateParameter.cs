@@ -78,6 +78,11 @@ namespace Galsafen.Acquisition
          System.GC.SuppressFinalize(this);
       }
 
+      ~MapScanningStateParameter()
+      {
+         Dispose(false);
+      }
+
    }
 
 }
