@@ -17,8 +17,8 @@ internal class IdleConnect : System.IDisposable
 
   unsafe void DisposeNativeInstance()
   {
-    // m_timer must be non-null here, since Stop is called on it without a check.
-    m_timer.Stop();
+    if(m_timer != null)
+      m_timer.Stop();
     if(m_timer is IDisposable)
     {
       (m_timer as IDisposable).Dispose();

@@ -34,7 +34,8 @@ namespace bridge
             {
                 // Stopping first means no further ticks are raised while the native block below is
                 // being freed.
-                m_timer.Stop();
+                if (m_timer != null)
+                    m_timer.Stop();
                 {
                     // The as-cast disposes the timer only if it implements IDisposable; otherwise
                     // this step is skipped.
