@@ -51,6 +51,10 @@ namespace AppComponents.Models.Device
                         s.MaxModeActive,
                         _model.UnitName)));
                 }
+                else
+                {
+                    _states.OnNext(Observable.Return(new ApertureStopState(ModelAvailability.Unavailable, 0, Enumerable.Empty<double>(), false)));
+                }
             }));
             _disposables.Add(_states);
             IsAvailables = aperturestops.Select(aperturestop => aperturestop != null);
@@ -84,7 +88,7 @@ namespace AppComponents.Models.Device
         /// <returns></returns>
         public Task SetMaxModeAsync(bool isEnabled)
         {
-            return _model.SetMaxModeAsync(isEnabled);
+            return _model?.SetMaxModeAsync(isEnabled) ?? Task.CompletedTask;
         }
 
         /// <summary>
@@ -111,8 +115,8 @@ namespace AppComponents.Models.Device
 
         private void SetPosition(int position)
         {
-            _isBusy = true;
-            _model.SetPositionAsync(position).ContinueWith(
+            _isBusy = _model != null;
+            _model?.SetPositionAsync(position).ContinueWith(
                 t =>
                 {
                     lock (_lock)

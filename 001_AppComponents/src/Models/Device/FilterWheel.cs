@@ -40,6 +40,10 @@ namespace AppComponents.Models.Device
                         s.Position.Definition, s.Position.Value,
                         _model == null ? ModelAvailability.Readonly : (_model.DriveType == DriveType.Automatic || s.ActionState == ActionState.Clicking) ? ModelAvailability.Readonly : _model.DriveType == DriveType.SemiAutomatic || s.ActionState == ActionState.Inactive ? ModelAvailability.Modifiable : ModelAvailability.Readonly, _model.UnitName)));
                 }
+                else
+                {
+                    _states.OnNext(Observable.Return(new FilterWheelState(null, 0, ModelAvailability.Unavailable)));
+                }
             }));
             _disposables.Add(_states);
 
@@ -69,7 +73,7 @@ namespace AppComponents.Models.Device
         /// <param name="position">new position</param>
         public Task SetPositionAsync(int position)
         {
-            return _model.SetPositionAsync(position);
+            return _model?.SetPositionAsync(position) ?? Task.CompletedTask;
         }
 
         #endregion //Methods

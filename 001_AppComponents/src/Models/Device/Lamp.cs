@@ -60,6 +60,11 @@ namespace AppComponents.Models.Device
                        , labelText: _model?.UnitName);
                    }));
                 }
+                else
+                {
+                    _intensities = null;
+                    _states.OnNext(Observable.Return(new LampState(ModelAvailability.Unavailable, false, null, 0, false, false, 0, 0, "")));
+                }
             }));
 
             _disposables.Add(_states);
@@ -104,7 +109,7 @@ namespace AppComponents.Models.Device
 
         public Task SetOnAsync(bool on)
         {
-            return _model.SetOnOffAsync(on);
+            return _model?.SetOnOffAsync(on) ?? Task.CompletedTask;
         }
 
         private Task SetIntensity(int index)

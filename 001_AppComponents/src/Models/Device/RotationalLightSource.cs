@@ -16,6 +16,7 @@ namespace AppComponents.Models.Device
         private readonly ReplaySubject<IObservable<RotationalLightSourceState>> _states = new ReplaySubject<IObservable<RotationalLightSourceState>>(1);
         private Int32? _cachedIntensity;
         private bool _isLampBusy;
+        private readonly object _lock = new object();
         private IRotoLamp _model;
         private String _labelText;
 
@@ -58,18 +59,21 @@ namespace AppComponents.Models.Device
         
         public Task SwitchOnAsync(Boolean on)
         {
-            return _model.SetOnOffAsync(on);
+            return _model?.SetOnOffAsync(on) ?? Task.CompletedTask;
         }
 
         public Task SetIntensity(int intensity)
         {
-            if (_isLampBusy)
+            lock (_lock)
             {
-                _cachedIntensity = intensity;
-            }
-            else
-            {
-                SetIntensitySynced(intensity);
+                if (_isLampBusy)
+                {
+                    _cachedIntensity = intensity;
+                }
+                else if (_model != null)
+                {
+                    SetIntensitySynced(intensity);
+                }
             }
 
             return Task.CompletedTask;
@@ -77,17 +81,17 @@ namespace AppComponents.Models.Device
 
         public Task SetModeAsync(int mode)
         {
-            return _model.SetModeAsync(mode);
+            return _model?.SetModeAsync(mode) ?? Task.CompletedTask;
         }
 
         public Task SetRotationAsync(int rotation)
         {
-            return _model.SetRotationAsync(rotation);
+            return _model?.SetRotationAsync(rotation) ?? Task.CompletedTask;
         }
 
         public Task SetAutoRotationAsync(AutoRotation autoRotation)
         {
-            return _model.SetAutoRotationAsync(autoRotation);
+            return _model?.SetAutoRotationAsync(autoRotation) ?? Task.CompletedTask;
         }
 
         private void SetIntensitySynced(int intensity)
@@ -96,15 +100,18 @@ namespace AppComponents.Models.Device
             _model.SetIntensityAsync(intensity).ContinueWith(
                 t =>
                 {
-                    if (!t.IsFaulted && _cachedIntensity.HasValue)
+                    lock (_lock)
                     {
-                        var cached = _cachedIntensity.Value;
-                        _cachedIntensity = null;
-                        SetIntensitySynced(cached);
-                    }
-                    else
-                    {
-                        _isLampBusy = false;
+                        if (!t.IsFaulted && _cachedIntensity.HasValue)
+                        {
+                            var cached = _cachedIntensity.Value;
+                            _cachedIntensity = null;
+                            SetIntensitySynced(cached);
+                        }
+                        else
+                        {
+                            _isLampBusy = false;
+                        }
                     }
                 },
                 TaskContinuationOptions.ExecuteSynchronously);
