@@ -169,5 +169,35 @@ namespace AppComponents.Tests
             Assert.Equal(2, states.Last.ActiveObservationMethodId);
             Assert.Equal(new[] { 2, 1 }, ((ObservationMethodManager)_host.Late.ObservationMethodManager).Sequence);
         }
+
+        [Fact]
+        public void OpticalUnitsWithoutDeviceIgnoreMovesAndDropTheRemovedDevice()
+        {
+            var collar = new Models.Device.CorrectionCollar(_devices.CollectionCollar);
+            var dic = new DICAdjustment(_devices.DICSliders);
+            var collarStates = Rec.Of(collar.States);
+            var dicStates = Rec.Of(dic.States);
+
+            new Models.Device.DeviceConfiguration(_host.Late.DeviceConfigurationManager).TrySetConfigurationAsync("Macro").Wait();
+            _host.Upright.DICSlider.SetPositionAsync(5).Wait();
+            new Models.Device.MagnificationChanger(_devices.MagnificationChangers, _devices.MicroscopeFrames).SetPositionAsync(1).Wait();
+            new PolarizerAnalyzerAdjustment(_devices.PolarizationAngleChangers).SetPositionAsync(1).Wait();
+            collar.SetRotationAsync(1).Wait();
+            dic.SetPositionAsync(1).Wait();
+
+            Assert.Equal(ModelAvailability.Unavailable, collarStates.Last.ModelAvailability);
+            Assert.Equal(0, dicStates.Last.Position);
+        }
+
+        [Fact]
+        public void ChangersOfAPreviousConfigurationStopFollowingTheDevice()
+        {
+            var depth = Rec.Of(Rec.Of(_devices.DepthOfFocusChangers).Last.States);
+
+            new Models.Device.DeviceConfiguration(_host.Late.DeviceConfigurationManager).TrySetConfigurationAsync("Macro").Wait();
+            _host.Upright.ReflectedAperture[2].Match(m => m, a => null).SetPositionAsync(1).Wait();
+
+            Assert.Equal(DepthOfFocus.Low, depth.Last);
+        }
     }
 }
