@@ -61,6 +61,35 @@ namespace Galsafen.Fw.Tests
                 ConfigurableServiceHost.CreateFromConfigFile(typeof(EchoService), typeof(IEcho).FullName, "/nonexistent/server.config"));
         }
 
+        [Fact]
+        public void TcpServerUrlKeepsItsHostName()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "fw-tcp-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            File.WriteAllText(Path.Combine(dir, "Echo.config"), $@"<configuration><system.serviceModel><client>
+  <endpoint name=""NetTcpEndpoint_IEcho"" address=""net.tcp://localhost/Echo"" binding=""netTcpBinding"" contract=""{typeof(IEcho).FullName}"" />
+  </client></system.serviceModel></configuration>");
+            ConfigurationHelper.ApplicationDataDirectory = dir;
+
+            var factory = ConfigurableChannelCreator<IEcho>.CreateChannelFactoryFromServerUrl("Echo.config", "tcp://tcpserver:8085", "Echo");
+            Assert.Equal(new Uri("net.tcp://tcpserver:8085/Echo"), factory.Endpoint.Address.Uri);
+        }
+
+        [Fact]
+        public void DefaultHostIgnoresAnEarlierConfigFile()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "fw-default-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            string serverConfig = Path.Combine(dir, "server.config");
+            File.WriteAllText(serverConfig, $@"<configuration><system.serviceModel><services>
+  <service name=""{typeof(EchoService).FullName}"">
+    <endpoint address=""http://127.0.0.1:1/Echo"" binding=""basicHttpBinding"" contract=""{typeof(IEcho).FullName}"" />
+  </service></services></system.serviceModel></configuration>");
+
+            ConfigurableServiceHost.CreateFromConfigFile(typeof(EchoService), typeof(IEcho).FullName, serverConfig);
+            Assert.Equal(2, ConfigurableServiceHost.CreateDefault(typeof(EchoService), typeof(IEcho).FullName, "Echo").Description.Endpoints.Count);
+        }
+
         private static int FreePort()
         {
             var listener = new TcpListener(IPAddress.Loopback, 0);
