@@ -233,6 +233,16 @@ namespace AppComponents.Tests
         }
 
         [Fact]
+        public void SelectionCountGivesTheCurrentCountToALateSubscriber()
+        {
+            var hosting = new Hosting();
+            var selection = hosting.Container.GetInstance<Selection>();
+            hosting.Host.Select(hosting.Host.Line);
+
+            Assert.Equal(1ul, Rec.Of(selection.Count).Last);
+        }
+
+        [Fact]
         public void MeasurementToolsFavouritesWorkflowMacrosAndCounts()
         {
             var hosting = new Hosting();

@@ -50,6 +50,19 @@ namespace AppComponents.Tests
         }
 
         [Fact]
+        public void PersistorTakesAPropertyOfACapturedObject()
+        {
+            var settings = new Settings { Count = 7 };
+            var persistor = new PropertyPersistor();
+            persistor.AddProperty(() => settings.Count, "Position-List");
+            settings.Count = 3;
+
+            persistor.ResetProperties();
+
+            Assert.Equal(7, settings.Count);
+        }
+
+        [Fact]
         public void SetRejectsAKeyThatIsNoElementName()
         {
             var folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
