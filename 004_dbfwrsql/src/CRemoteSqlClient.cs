@@ -388,6 +388,11 @@ namespace db.fw.rsql
 			else
 			{
 				hRetVal = -1002; // RC_COMMAND_USER_ABORT
+				ThreadPool.RegisterWaitForSingleObject(ar.AsyncWaitHandle, delegate
+				{
+					try { bt.EndInvoke(ar); }
+					catch (Exception) { }
+				}, null, Timeout.Infinite, true);
 				// Adding url to list...
 				InvalidURLList.Instance.AddInvalidURL(m_strServerURL);
 			}
@@ -482,6 +487,11 @@ namespace db.fw.rsql
 			else
 			{
 				hRetVal = -1002; // RC_COMMAND_USER_ABORT
+				ThreadPool.RegisterWaitForSingleObject(ar.AsyncWaitHandle, delegate
+				{
+					try { cq.EndInvoke(ar); }
+					catch (Exception) { }
+				}, null, Timeout.Infinite, true);
 				// Adding url to list...
 				InvalidURLList.Instance.AddInvalidURL(m_strServerURL);
 			}
@@ -585,6 +595,11 @@ namespace db.fw.rsql
 			else
 			{
 				hRetVal = -1002; // RC_COMMAND_USER_ABORT
+				ThreadPool.RegisterWaitForSingleObject(ar.AsyncWaitHandle, delegate
+				{
+					try { ct.EndInvoke(ar); }
+					catch (Exception) { }
+				}, null, Timeout.Infinite, true);
 				// Adding url to list...
 				InvalidURLList.Instance.AddInvalidURL(m_strServerURL);
 			}
@@ -743,6 +758,11 @@ namespace db.fw.rsql
 			else
 			{
 				hRetVal = -1002; // RC_COMMAND_USER_ABORT
+				ThreadPool.RegisterWaitForSingleObject(ar.AsyncWaitHandle, delegate
+				{
+					try { co.EndInvoke(ar); }
+					catch (Exception) { }
+				}, null, Timeout.Infinite, true);
 				// Adding url to list...
 				InvalidURLList.Instance.AddInvalidURL(m_strServerURL);
 			}
@@ -825,6 +845,11 @@ namespace db.fw.rsql
 			else
 			{
 				hRetVal = -1002; // RC_COMMAND_USER_ABORT
+				ThreadPool.RegisterWaitForSingleObject(ar.AsyncWaitHandle, delegate
+				{
+					try { co.EndInvoke(ar); }
+					catch (Exception) { }
+				}, null, Timeout.Infinite, true);
 				// Adding url to list...
 				InvalidURLList.Instance.AddInvalidURL(m_strServerURL);
 			}
@@ -1038,6 +1063,11 @@ namespace db.fw.rsql
 			else
 			{
 				hRetVal = -1002; // RC_COMMAND_USER_ABORT
+				ThreadPool.RegisterWaitForSingleObject(ar.AsyncWaitHandle, delegate
+				{
+					Queue qLate = null; try { cqro.EndInvoke(ref qLate, ar); }
+					catch (Exception) { }
+				}, null, Timeout.Infinite, true);
 				// Adding url to list...
 				InvalidURLList.Instance.AddInvalidURL(m_strServerURL);
 			}
@@ -1103,6 +1133,11 @@ namespace db.fw.rsql
 			else
 			{
 				hRetVal = -1002; // RC_COMMAND_USER_ABORT
+				ThreadPool.RegisterWaitForSingleObject(ar.AsyncWaitHandle, delegate
+				{
+					try { ds.EndInvoke(ar); }
+					catch (Exception) { }
+				}, null, Timeout.Infinite, true);
 				// Adding url to list...
 				InvalidURLList.Instance.AddInvalidURL(m_strServerURL);
 			}
@@ -1197,6 +1232,11 @@ namespace db.fw.rsql
 			else
 			{
 				hRetVal = -1002; // RC_COMMAND_USER_ABORT
+				ThreadPool.RegisterWaitForSingleObject(ar.AsyncWaitHandle, delegate
+				{
+					try { co.EndInvoke(ar); }
+					catch (Exception) { }
+				}, null, Timeout.Infinite, true);
 				// Adding url to list...
 				InvalidURLList.Instance.AddInvalidURL(m_strServerURL);
 			}
@@ -1291,6 +1331,11 @@ namespace db.fw.rsql
 			else
 			{
 				hRetVal = -1002; // RC_COMMAND_USER_ABORT
+				ThreadPool.RegisterWaitForSingleObject(ar.AsyncWaitHandle, delegate
+				{
+					try { dqro.EndInvoke(ar); }
+					catch (Exception) { }
+				}, null, Timeout.Infinite, true);
 				// Adding url to list...
 				InvalidURLList.Instance.AddInvalidURL(m_strServerURL);
 			}

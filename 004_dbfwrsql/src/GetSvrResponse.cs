@@ -140,6 +140,12 @@ namespace db.fw.rsql
                 IsCompleted();
                 nRetVal = -1002;
                 InvalidURLList.Instance.AddInvalidURL(m_strServerURL);
+                ThreadPool.RegisterWaitForSingleObject(handle.AsyncWaitHandle, delegate
+                {
+                    bool bLate = false;
+                    try { methodToCall.EndInvoke(ref bLate, handle); }
+                    catch (Exception) { }
+                }, null, Timeout.Infinite, true);
             }
 
             return nRetVal;

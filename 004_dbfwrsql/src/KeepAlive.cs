@@ -81,6 +81,11 @@ namespace db.fw.rsql
 			{
 				// user Aborted, stop waiting for execution end !!
 				IsCompleted();
+				ThreadPool.RegisterWaitForSingleObject(t.AsyncWaitHandle, delegate
+				{
+					try { del.EndInvoke(t); }
+					catch (Exception) { }
+				}, null, Timeout.Infinite, true);
 
 				res = -1002;	
 				InvalidURLList.Instance.AddInvalidURL(m_strServerURL);
