@@ -327,21 +327,12 @@ namespace db.fw.rsql
 					}
 					catch (FaultException)
 					{
-						// Errors reported by the server are passed on
 						throw;
 					}
 					catch (CommunicationException)
 					{
 						retryCounter++;
-						Trace.WriteLine("Caught CommunicationException in AsyncBeginTran => Retrying " + retryCounter.ToString() + " of 5");
-						// Wait for half a second till we try again...
-						Thread.Sleep(500);
-						continue;
-					}
-					catch (System.Net.WebException)
-					{
-						retryCounter++;
-						Trace.WriteLine("Caught WebException in AsyncBeginTran => Retrying "+retryCounter.ToString() + " of 5");
+						Trace.WriteLine("Caught CommunicationException in AsyncBeginTran => Retrying "+retryCounter.ToString() + " of 5");
 						// Wait for half a second till we try again...
 						Thread.Sleep(500);
 						continue;
@@ -438,10 +429,14 @@ namespace db.fw.rsql
 					{
 						hRetVal = m_pServer.CancelQuery(Client, QueryHandle);
 					}
-					catch (System.Net.WebException)
+					catch (FaultException)
+					{
+						throw;
+					}
+					catch (CommunicationException)
 					{
 						retryCounter++;
-						Trace.WriteLine("Caught WebException in AsyncCancelQuery => Retrying " + retryCounter.ToString() + " of 5");
+						Trace.WriteLine("Caught CommunicationException in AsyncCancelQuery => Retrying " + retryCounter.ToString() + " of 5");
 						// Wait for half a second till we try again...
 						Thread.Sleep(500);
 						continue;
@@ -545,10 +540,14 @@ namespace db.fw.rsql
 					{
 						hRetVal = m_pServer.CommitTran(Client, Connection);
 					}
-					catch (System.Net.WebException)
+					catch (FaultException)
+					{
+						throw;
+					}
+					catch (CommunicationException)
 					{
 						retryCounter++;
-						Trace.WriteLine("Caught WebException in AsyncCommitTran => Retrying " + retryCounter.ToString() + " of 5");
+						Trace.WriteLine("Caught CommunicationException in AsyncCommitTran => Retrying " + retryCounter.ToString() + " of 5");
 						// Wait for half a second till we try again...
 						Thread.Sleep(500);
 						continue;
@@ -688,10 +687,14 @@ namespace db.fw.rsql
 							}
 						}
 					}
-					catch (System.Net.WebException)
+					catch (FaultException)
+					{
+						throw;
+					}
+					catch (CommunicationException)
 					{
 						retryCounter++;
-						Trace.WriteLine("Caught WebException in AsyncConnect => Retrying " + retryCounter.ToString() + " of 5");
+						Trace.WriteLine("Caught CommunicationException in AsyncConnect => Retrying " + retryCounter.ToString() + " of 5");
 						// Wait for half a second till we try again...
 						Thread.Sleep(500);
 						continue;
@@ -800,10 +803,14 @@ namespace db.fw.rsql
 					{
 						hRetVal = m_pServer.CreateConnectionObject(Client);
 					}
-					catch (System.Net.WebException)
+					catch (FaultException)
+					{
+						throw;
+					}
+					catch (CommunicationException)
 					{
 						retryCounter++;
-						Trace.WriteLine("Caught WebException in AsyncCreateConnectionObject => Retrying " + retryCounter.ToString() + " of 5");
+						Trace.WriteLine("Caught CommunicationException in AsyncCreateConnectionObject => Retrying " + retryCounter.ToString() + " of 5");
 						// Wait for half a second till we try again...
 						Thread.Sleep(500);
 						continue;
@@ -887,10 +894,14 @@ namespace db.fw.rsql
 					{
 						ClientId = pServer.Create();
 					}
-					catch (System.Net.WebException)
+					catch (FaultException)
+					{
+						throw;
+					}
+					catch (CommunicationException)
 					{
 						retryCounter++;
-						Trace.WriteLine("Caught WebException in AsyncCreateProxy => Retrying " + retryCounter.ToString() + " of 5");
+						Trace.WriteLine("Caught CommunicationException in AsyncCreateProxy => Retrying " + retryCounter.ToString() + " of 5");
 						// Wait for half a second till we try again...
 						Thread.Sleep(500);
 						continue;
@@ -1011,10 +1022,14 @@ namespace db.fw.rsql
 					{
 						hRetVal = m_pServer.CreateQueryResultObjects(Client, nCount, ref QueryResultObjects);
 					}
-					catch (System.Net.WebException)
+					catch (FaultException)
+					{
+						throw;
+					}
+					catch (CommunicationException)
 					{
 						retryCounter++;
-						Trace.WriteLine("Caught WebException in AsyncCreateQueryResultObjects => Retrying " + retryCounter.ToString() + " of 5");
+						Trace.WriteLine("Caught CommunicationException in AsyncCreateQueryResultObjects => Retrying " + retryCounter.ToString() + " of 5");
 						// Wait for half a second till we try again...
 						Thread.Sleep(500);
 						continue;
@@ -1183,10 +1198,14 @@ namespace db.fw.rsql
 					{
 						hRetVal = m_pServer.DestroyConnectionObject(Client, Connection);
 					}
-					catch (System.Net.WebException)
+					catch (FaultException)
+					{
+						throw;
+					}
+					catch (CommunicationException)
 					{
 						retryCounter++;
-						Trace.WriteLine("Caught WebException in AsyncDestroyConnectionObject => Retrying " + retryCounter.ToString() + " of 5");
+						Trace.WriteLine("Caught CommunicationException in AsyncDestroyConnectionObject => Retrying " + retryCounter.ToString() + " of 5");
 						// Wait for half a second till we try again...
 						Thread.Sleep(500);
 						continue;
@@ -1282,10 +1301,14 @@ namespace db.fw.rsql
 					{
 						hRetVal = m_pServer.DestroyQueryResultObjects(Client, QueryResultObjects);
 					}
-					catch (System.Net.WebException)
+					catch (FaultException)
+					{
+						throw;
+					}
+					catch (CommunicationException)
 					{
 						retryCounter++;
-						Trace.WriteLine("Caught WebException in AsyncDestroyQueryResultObjects => Retrying " + retryCounter.ToString() + " of 5");
+						Trace.WriteLine("Caught CommunicationException in AsyncDestroyQueryResultObjects => Retrying " + retryCounter.ToString() + " of 5");
 						// Wait for half a second till we try again...
 						Thread.Sleep(500);
 						continue;

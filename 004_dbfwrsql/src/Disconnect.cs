@@ -36,11 +36,15 @@ namespace db.fw.rsql
                     {
                         ret = m_pServer.Disconnect(Client, Connection);
                     }
-                    catch(WebException )
+                    catch (FaultException)
+                    {
+                        throw;
+                    }
+                    catch (CommunicationException)
                     {
                         nCount++;
                         //Simply retry
-                        Trace.WriteLine("Caught WebException in AsyncDisconnect => Retrying " + nCount + " of " + 5);
+                        Trace.WriteLine("Caught CommunicationException in AsyncDisconnect => Retrying " + nCount + " of " + 5);
                         Thread.Sleep(500); //sleep 0.5 seconds
 
                         continue;

@@ -40,11 +40,15 @@ namespace db.fw.rsql
                     {
                         ret = m_pServer.DissolveAlias(strAlias, ref strDatabaseName, ref strDatabaseLocation, ref nDBMSType);
                     }
-                    catch (WebException )
+                    catch (FaultException)
+                    {
+                        throw;
+                    }
+                    catch (CommunicationException)
                     {
                         nCount++;
                         //Simply retry
-                        Trace.WriteLine("Caught WebException in AsyncDissolveAlias => Retrying " + nCount + " of " + 5);
+                        Trace.WriteLine("Caught CommunicationException in AsyncDissolveAlias => Retrying " + nCount + " of " + 5);
                         Thread.Sleep(500); //sleep 0.5 seconds
 
                         continue;

@@ -56,11 +56,15 @@ namespace db.fw.rsql
                             ref Results);
 
                     }
-                    catch(WebException )
+                    catch (FaultException)
+                    {
+                        throw;
+                    }
+                    catch (CommunicationException)
                     {
                         nCount++;
                         //Simply retry
-                        Trace.WriteLine("Caught WebException in AsynExecute => Retrying " + nCount + " of " + 5);
+                        Trace.WriteLine("Caught CommunicationException in AsynExecute => Retrying " + nCount + " of " + 5);
                         Thread.Sleep(500); //sleep 0.5 seconds
 
                         continue;                        

@@ -36,11 +36,15 @@ namespace db.fw.rsql
                     {
                         ret = m_pServer.GetInterfaceVersion(InterfaceId, ref Major, ref Minor, ref Micro);
                     }
-                    catch (WebException)
+                    catch (FaultException)
+                    {
+                        throw;
+                    }
+                    catch (CommunicationException)
                     {
                         nCount++;
                         //Simply retry
-                        Trace.WriteLine("Caught WebException in AsyncGetInterfaceVersion => Retrying " + nCount + " of " + 5);
+                        Trace.WriteLine("Caught CommunicationException in AsyncGetInterfaceVersion => Retrying " + nCount + " of " + 5);
                         Thread.Sleep(500); //sleep 0.5 seconds
 
                         continue;

@@ -37,11 +37,15 @@ namespace db.fw.rsql
                     {
                         ret = m_pServer.GetLastError(ref nErrCode, ref nErrGroup, ref strErrMsg, uFlags);
                     }
-                    catch (WebException)
+                    catch (FaultException)
+                    {
+                        throw;
+                    }
+                    catch (CommunicationException)
                     {
                         nCount++;
                         //Simply retry
-                        Trace.WriteLine("Caught WebException in AsyncGetLastError => Retrying " + nCount + " of " + 5);
+                        Trace.WriteLine("Caught CommunicationException in AsyncGetLastError => Retrying " + nCount + " of " + 5);
                         Thread.Sleep(500); //sleep 0.5 seconds
 
                         continue;

@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.Threading;
+using System.ServiceModel;
 using System.Net;
 using dbapi.dnutil;
 using LLDbRemoting;
@@ -38,9 +39,12 @@ namespace db.fw.rsql
 						//the InTran was succesfull -> break loop
 						break;
 					}
-					catch( WebException ) {
+					catch( FaultException ) {
+						throw;
+					}
+					catch( CommunicationException ) {
 						iRetryCounter++;
-						Trace.WriteLine("Caught WebException in AsynInTran => Retrying " + iRetryCounter + " of " + HandleWebException.Retries);
+						Trace.WriteLine("Caught CommunicationException in AsynInTran => Retrying " + iRetryCounter + " of " + HandleWebException.Retries);
 						Thread.Sleep(500);
 					}
 				}
