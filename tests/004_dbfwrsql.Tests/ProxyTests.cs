@@ -74,6 +74,21 @@ namespace dbfwrsql.Tests
         }
 
         [Fact]
+        public void ACallWhileTheServerIsDownIsRetriedAndAnswersMinus1007()
+        {
+            int port = ServerFixture.FreePort();
+            ServiceHost host = ConfigurableServiceHost.CreateFromConfigFile(typeof(RemoteSqlService), ServiceInfo.FullContractName,
+                ServerFixture.WriteServiceConfig(server.Folder, typeof(RemoteSqlService), port, ServerFixture.FreePort()));
+            host.Open();
+            var client = new RemoteSqlClient();
+            Assert.Equal(0, client.CreateProxy("http://127.0.0.1:" + port));
+            int connection = client.CreateRemoteConnectionObject();
+            host.Close();
+            Assert.Equal(-1007, client.RemoteBeginTran(connection));
+            Assert.Equal(0, client.DestroyProxy());
+        }
+
+        [Fact]
         public void AServerUrlWhereNothingListensAnswersMinus1000()
         {
             string url = "http://127.0.0.1:" + ServerFixture.FreePort();
