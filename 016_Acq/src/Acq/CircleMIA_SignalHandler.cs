@@ -93,8 +93,11 @@ namespace Acq
             {
                 // Skipped when there are no links, so a handler with no links is never passed to
                 // Module1.cmm.
-                if (m_links > 0U)
-                    global::Module1.cmm(bridge.NativeDomainHolder.Get(), (NativeBlock78*)m_instance, this);
+                using (new msclr.@lock(this.m_signalSync))
+                {
+                    if (m_links > 0U)
+                        global::Module1.cmm(bridge.NativeDomainHolder.Get(), (NativeBlock78*)m_instance, this);
+                }
             }
             finally
             {

@@ -98,12 +98,17 @@ namespace Acq
 
       unsafe public void ConnectInstanceToRoot()
       {
-         if (m_links > 0)
+         System.Threading.Monitor.Enter(m_signalSync);
+         try
          {
-            // Registers this handler with the shared native root; the model wrapper calls this
-            // when it is passed into native code.
-            global::Module1.ConnectMacroImageSignalHandler(bridge.NativeResourceHolder.Get(), m_instance, this);
+            if (m_links > 0)
+            {
+               // Registers this handler with the shared native root; the model wrapper calls this
+               // when it is passed into native code.
+               global::Module1.ConnectMacroImageSignalHandler(bridge.NativeResourceHolder.Get(), m_instance, this);
+            }
          }
+         finally { System.Threading.Monitor.Exit(m_signalSync); }
          System.GC.KeepAlive(this);
       }
 

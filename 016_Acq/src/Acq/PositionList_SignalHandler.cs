@@ -57,11 +57,14 @@ namespace Acq
 
       unsafe public void ConnectInstanceToRoot()
       {
-         if (m_links > 0)
+         using (new msclr.@lock(m_signalSync))
          {
-            // Attaches to the position-list registry, not to the platform root used by the
-            // settings signal.
-            global::Module1.ConnectPositionListSignalHandler(bridge.NativePositionListRegistry.Get(), m_instance, this);
+            if (m_links > 0)
+            {
+               // Attaches to the position-list registry, not to the platform root used by the
+               // settings signal.
+               global::Module1.ConnectPositionListSignalHandler(bridge.NativePositionListRegistry.Get(), m_instance, this);
+            }
          }
          System.GC.KeepAlive(this);
       }

@@ -150,9 +150,17 @@ namespace Acq
         public unsafe void ConnectInstanceToRoot()
         {
             // Links the native signal to this handler only while at least one link is counted.
-            if ((this.m_links > 0))
+            System.Threading.Monitor.Enter(this.m_signalSync);
+            try
             {
-                global::NativeBridge.@__LinkUpToRoot_ZStack_PropertyChanged(bridge.BridgeContextHolder.Get(), this.m_instance, this);
+                if ((this.m_links > 0))
+                {
+                    global::NativeBridge.@__LinkUpToRoot_ZStack_PropertyChanged(bridge.BridgeContextHolder.Get(), this.m_instance, this);
+                }
+            }
+            finally
+            {
+                System.Threading.Monitor.Exit(this.m_signalSync);
             }
             global::System.GC.KeepAlive(this);
         }

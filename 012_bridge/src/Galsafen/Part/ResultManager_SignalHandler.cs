@@ -76,9 +76,12 @@ internal class ResultManager_SignalHandler : System.IDisposable
   {
     // With no links there is nothing to deliver, so a handler without observers stays off the
     // bridge.
-    if( m_links > 0 )
+    using (var lck = new @lock(m_signalSync))
     {
-      PrtRoot.ResultManager_SignalHandler__ConnectToBridge(ResultManagerSignalRoot.Get(), m_instance, this);
+      if( m_links > 0 )
+      {
+        PrtRoot.ResultManager_SignalHandler__ConnectToBridge(ResultManagerSignalRoot.Get(), m_instance, this);
+      }
     }
     System.GC.KeepAlive(this);
   }

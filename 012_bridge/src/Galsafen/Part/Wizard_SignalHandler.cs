@@ -71,9 +71,12 @@ internal class Wizard_SignalHandler : System.IDisposable
   {
     // Skipped when no links exist, so reattaching a wrapper that has no observers does not join
     // the signal table.
-    if( m_links > 0 )
+    using (var lck = new @lock(m_signalSync))
     {
-      PrtRoot.Wizard_SignalHandler__ConnectToBridge(bridge.WizardSignalRoot.Get(), m_instance, this);
+      if( m_links > 0 )
+      {
+        PrtRoot.Wizard_SignalHandler__ConnectToBridge(bridge.WizardSignalRoot.Get(), m_instance, this);
+      }
     }
     System.GC.KeepAlive(this);
   }

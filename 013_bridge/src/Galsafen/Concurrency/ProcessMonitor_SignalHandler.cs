@@ -88,13 +88,16 @@ namespace Galsafen.Concurrency
         /// </summary>
         public unsafe void ConnectInstanceToRoot()
         {
-            if (this.m_links > 0u)
+            lock (this.m_signalSync)
             {
-                // Hands the shared NativeSignalRoot both the native instance and this managed
-                // handler object.
-                Module1.bvf(bridge.NativeSignalRoot.Get(), 
-                            this.m_instance, 
-                            this);
+                if (this.m_links > 0u)
+                {
+                    // Hands the shared NativeSignalRoot both the native instance and this managed
+                    // handler object.
+                    Module1.bvf(bridge.NativeSignalRoot.Get(), 
+                                this.m_instance, 
+                                this);
+                }
             }
             System.GC.KeepAlive(this);
         }

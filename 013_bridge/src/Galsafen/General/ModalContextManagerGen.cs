@@ -154,8 +154,11 @@ namespace Galsafen.General {
     public unsafe void ConnectInstanceToRoot()
     {
       // Registers with ModalContextRootBridge only while the link count is above zero.
-      if ((this.m_links > 0)) {
-        Module1.bkt(global::bridge.ModalContextRootBridge.Get(), this.m_instance, this);
+      using (msclr.@lock sync_ = new msclr.@lock(this.m_signalSync))
+      {
+        if ((this.m_links > 0)) {
+          Module1.bkt(global::bridge.ModalContextRootBridge.Get(), this.m_instance, this);
+        }
       }
       GC.KeepAlive(this);
     }

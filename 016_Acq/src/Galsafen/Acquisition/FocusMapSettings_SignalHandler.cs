@@ -88,8 +88,11 @@ namespace Galsafen.Acquisition
             {
                 // Skipped when there are no links, so an unused handler is never passed to
                 // Module1.cwi.
-                if (m_links > 0U)
-                    global::Module1.cwi(bridge.NativeStateHolder2.Get(), (NativeBlock79*)m_instance, this);
+                using (new msclr.@lock(this.m_signalSync))
+                {
+                    if (m_links > 0U)
+                        global::Module1.cwi(bridge.NativeStateHolder2.Get(), (NativeBlock79*)m_instance, this);
+                }
             }
             finally
             {

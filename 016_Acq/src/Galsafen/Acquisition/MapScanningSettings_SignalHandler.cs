@@ -49,9 +49,12 @@ namespace Galsafen.Acquisition
 
       unsafe public void ConnectInstanceToRoot()
       {
-         if (m_links > 0)
+         using (new msclr.@lock(m_signalSync))
          {
-            global::Module1.ConnectMapScanningSignalHandler(bridge.PlatformResourceHolder.Get(), m_instance, this);
+            if (m_links > 0)
+            {
+               global::Module1.ConnectMapScanningSignalHandler(bridge.PlatformResourceHolder.Get(), m_instance, this);
+            }
          }
          System.GC.KeepAlive(this);
       }

@@ -59,9 +59,12 @@ namespace Galsafen.Doc.Drawings
         {
             // With zero links the handler stays out of the registry, even when the context is
             // passed into native code.
-            if (m_links > 0u)
+            using (new msclr.@lock(m_signalSync))
             {
-                global::Module1.aqo(bridge.SignalRegistry.Get(), m_instance, this);
+                if (m_links > 0u)
+                {
+                    global::Module1.aqo(bridge.SignalRegistry.Get(), m_instance, this);
+                }
             }
             GC.KeepAlive(this);
         }

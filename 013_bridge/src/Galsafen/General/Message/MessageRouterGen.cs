@@ -57,8 +57,11 @@ namespace Galsafen.General.Message {
     /// </summary>
     public unsafe void ConnectInstanceToRoot()
     {
-      if ((this.m_links > 0)) {
-        Module1.bdz(global::bridge.MessageRootBridge.Get(), this.m_instance, this);
+      using (msclr.@lock sync_ = new msclr.@lock(this.m_signalSync))
+      {
+        if ((this.m_links > 0)) {
+          Module1.bdz(global::bridge.MessageRootBridge.Get(), this.m_instance, this);
+        }
       }
       GC.KeepAlive(this);
     }
