@@ -295,12 +295,9 @@ namespace LogExporter
                     // that formats through CustomLanguage sees the new unit text the next time it
                     // formats.
                     _customLanguage.NumberFormat.CurrencySymbol = _unit.ToUnitString();
-                    CustomLanguage lang = _customLanguage;
-                    _customLanguage = null;
-                    base.SetProperty(ref _customLanguage, lang, "CustomLanguage");
-                    XmlLanguage language = null;
-                    base.SetProperty(ref language, _customLanguage.Language, "Language");
-                    PropertyStringFormat = "{0} " + _unit.ToUnitString();
+                    base.OnPropertyChanged("CustomLanguage");
+                    base.OnPropertyChanged("Language");
+                    base.OnPropertyChanged("PropertyStringFormat");
                 }
             }
         }

@@ -1,5 +1,5 @@
 /*
- * Base of the view models: raises PropertyChanged when SetProperty stores a new value.
+ * Base of the view models: raises PropertyChanged when SetProperty stores a new value, or on request.
  */
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -18,8 +18,13 @@ namespace LogExporter
             }
 
             storage = value;
-            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
+            OnPropertyChanged(propertyName);
             return true;
+        }
+
+        protected void OnPropertyChanged(string propertyName)
+        {
+            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
         }
     }
 }
