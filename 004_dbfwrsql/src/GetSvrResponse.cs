@@ -39,47 +39,47 @@ namespace db.fw.rsql
 
                 try
                 {
-                for(int x=0; x < 5; x++)
-                {
-                    try
+                    for(int x=0; x < 5; x++)
                     {
-                        bResponse = m_pServer.Ping();
-                        break;
-                    }
-                    catch(WebException )
-                    {
-                        nCount++;
-                        //Simply retry
-                        Trace.WriteLine("Caught WebException in AsyncGetSvrResponse => Retrying " + nCount + " of " + 5);
-                        Thread.Sleep(500); //sleep 0.5 seconds
-
-                        continue;
-                    }
-                    catch (System.Net.Sockets.SocketException e)
-                    {
-                        System.Net.Sockets.SocketError socketErrorCode = e.SocketErrorCode;
-
-                        switch (socketErrorCode)
+                        try
                         {
-                            case System.Net.Sockets.SocketError.ConnectionRefused: /* TCP/IP Connection-Code: REFUSED */
-                                ret = -1009;
-                                break;
-
-                            case System.Net.Sockets.SocketError.HostNotFound: /* TCP/IP Connection-Code: HOSTUNREACHABLE */
-                                ret = -1005;
-                                break;
-                            default:
-                                throw;
+                            bResponse = m_pServer.Ping();
+                            break;
                         }
+                        catch(WebException )
+                        {
+                            nCount++;
+                            //Simply retry
+                            Trace.WriteLine("Caught WebException in AsyncGetSvrResponse => Retrying " + nCount + " of " + 5);
+                            Thread.Sleep(500); //sleep 0.5 seconds
 
-                        continue; // retry
+                            continue;
+                        }
+                        catch (System.Net.Sockets.SocketException e)
+                        {
+                            System.Net.Sockets.SocketError socketErrorCode = e.SocketErrorCode;
 
+                            switch (socketErrorCode)
+                            {
+                                case System.Net.Sockets.SocketError.ConnectionRefused: /* TCP/IP Connection-Code: REFUSED */
+                                    ret = -1009;
+                                    break;
+
+                                case System.Net.Sockets.SocketError.HostNotFound: /* TCP/IP Connection-Code: HOSTUNREACHABLE */
+                                    ret = -1005;
+                                    break;
+                                default:
+                                    throw;
+                            }
+
+                            continue; // retry
+
+                        }
+                        catch(Exception) // other exceptions should cause a retry
+                        {
+                            continue; //retry
+                        }
                     }
-                    catch(Exception) // other exceptions should cause a retry
-                    {
-                        continue; //retry
-                    }
-                }
                 }
                 finally
                 {
