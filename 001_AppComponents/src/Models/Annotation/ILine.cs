@@ -1,59 +1,20 @@
+using System;
+
 namespace AppComponents.Models.Annotation
 {
-    public readonly struct LineInfo
+    public interface ILine : IDisposable
     {
-        public LineInfo(Points? width, DashStyle? dashStyle, LineCapSetting? lineCapStyle, bool canSetLineWidth, bool canSetLineStyle, bool canSetLineCapStyle)
-        {
-            Width = width;
-            DashStyle = dashStyle;
-            LineCapStyle = lineCapStyle;
-            CanSetLineWidth = canSetLineWidth;
-            CanSetLineStyle = canSetLineStyle;
-            CanSetLineCapStyle = canSetLineCapStyle;
-        }
-
-        public Points? Width { get; }
-
-        public DashStyle? DashStyle { get; }
-
-        public LineCapSetting? LineCapStyle { get; }
-
-        public bool CanSetLineWidth { get; }
-
-        public bool CanSetLineStyle { get; }
-
-        public bool CanSetLineCapStyle { get; }
+        IObservable<LineInfo> LineSettings { get; }
+        void SetWidth(Points width);
+        void SetDashStyle(DashStyle dashStyle);
+        void SetLineCapStyle(LineCapSetting lineCapSetting);
     }
-
-    public readonly struct LineCapSetting
+    public enum DashStyle
     {
-        public readonly LineCapStyle Begin;
-        public readonly LineCapStyle End;
-
-        public LineCapSetting(LineCapStyle begin, LineCapStyle end)
-        {
-            Begin = begin;
-            End = end;
-        }
-
-        public override bool Equals(object obj)
-        {
-            if (!(obj is LineCapSetting))
-            {
-                return false;
-            }
-
-            var setting = (LineCapSetting) obj;
-            return Begin == setting.Begin &&
-                   End == setting.End;
-        }
-
-        public override int GetHashCode()
-        {
-            var hashCode = 1903003160;
-            hashCode = hashCode * -1521134295 + Begin.GetHashCode();
-            hashCode = hashCode * -1521134295 + End.GetHashCode();
-            return hashCode;
-        }
+        Solid,
+        Dash,
+        Dot,
+        DashDot,
+        DashDotDot,
     }
 }
