@@ -36,7 +36,7 @@ internal unsafe partial class Module1
     [DllImport(Library, CallingConvention = CallingConvention.Cdecl)] [return: MarshalAs(UnmanagedType.U1)] internal static extern bool qr();
     [DllImport(Library, CallingConvention = CallingConvention.Cdecl)] [return: MarshalAs(UnmanagedType.U1)] internal static extern bool qs();
     [DllImport(Library, CallingConvention = CallingConvention.Cdecl)] internal static extern void qv();
-    [DllImport(Library, CallingConvention = CallingConvention.Cdecl)] internal static extern void rj(b.LanguageSupport* e);
+    [DllImport(Library, CallingConvention = CallingConvention.Cdecl)] internal static extern void rj(CrtImplementationDetails.LanguageSupport* e);
     [DllImport(Library, CallingConvention = CallingConvention.Cdecl)] internal static extern void rm();
     [DllImport(Library, CallingConvention = CallingConvention.Cdecl)] internal static extern void _app_exit_callback();
     [DllImport(Library, CallingConvention = CallingConvention.Cdecl)] internal static extern void _exit_callback();

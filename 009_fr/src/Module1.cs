@@ -12,10 +12,10 @@ internal partial class Module1
    internal static int uninitializeStarted;
 
    [FixedAddressValueType()]
-   internal static b.Progress nativeProgress;
+   internal static CrtImplementationDetails.Progress nativeProgress;
 
    [FixedAddressValueType()]
-   internal static b.Progress perAppDomainProgress;
+   internal static CrtImplementationDetails.Progress perAppDomainProgress;
 
    [FixedAddressValueType()]
    internal static int entered;
@@ -24,10 +24,10 @@ internal partial class Module1
    internal static bool isDefaultDomain;
 
    [FixedAddressValueType()]
-   internal static b.Progress perProcessProgress;
+   internal static CrtImplementationDetails.Progress perProcessProgress;
 
    [FixedAddressValueType()]
-   internal static b.Progress vtablesProgress;
+   internal static CrtImplementationDetails.Progress vtablesProgress;
 
    [FixedAddressValueType()]
    internal unsafe static delegate*<void>* __onexitend_app_domain;
@@ -710,25 +710,25 @@ internal partial class Module1
    internal static void ThrowNestedModuleLoadException(System.Exception innerException, System.Exception nestedException)
    {
       {
-         throw new b.ModuleLoadExceptionHandlerException("A nested exception occurred after the primary exception that caused the C++ module to fail to load.\n", innerException, nestedException);
+         throw new CrtImplementationDetails.ModuleLoadExceptionHandlerException("A nested exception occurred after the primary exception that caused the C++ module to fail to load.\n", innerException, nestedException);
       }
    }
    internal static void ThrowModuleLoadException(string errorMessage)
    {
       {
-         throw new b.ModuleLoadException(errorMessage);
+         throw new CrtImplementationDetails.ModuleLoadException(errorMessage);
       }
    }
    internal static void ThrowModuleLoadException(string errorMessage, System.Exception innerException)
    {
       {
-         throw new b.ModuleLoadException(errorMessage, innerException);
+         throw new CrtImplementationDetails.ModuleLoadException(errorMessage, innerException);
       }
    }
    internal static void RegisterModuleUninitializer(System.EventHandler handler)
    {
       {
-         b.ModuleUninitializer._ModuleUninitializer.AddHandler(handler);return;
+         CrtImplementationDetails.ModuleUninitializer._ModuleUninitializer.AddHandler(handler);return;
       }
    }
    [return: MarshalAs(UnmanagedType.U1 )]
@@ -792,22 +792,22 @@ internal partial class Module1
    }
    internal static void ResetPerProcessProgress()
    {
-      perProcessProgress = b.Progress.NotStarted;
+      perProcessProgress = CrtImplementationDetails.Progress.NotStarted;
    }
    internal static void ResetNativeProgress()
    {
-      nativeProgress = b.Progress.NotStarted;
+      nativeProgress = CrtImplementationDetails.Progress.NotStarted;
    }
    internal static void ResetVtablesProgress()
    {
-      vtablesProgress = b.Progress.NotStarted;
+      vtablesProgress = CrtImplementationDetails.Progress.NotStarted;
    }
    internal static void ResetPerAppDomainProgress()
    {
-      perAppDomainProgress = b.Progress.NotStarted;
+      perAppDomainProgress = CrtImplementationDetails.Progress.NotStarted;
    }
    [SecuritySafeCritical()]
-   internal unsafe static void InitializeDefaultDomain(b.LanguageSupport* e)
+   internal unsafe static void InitializeDefaultDomain(CrtImplementationDetails.LanguageSupport* e)
    {
       {
          SetHandleMessage((bw*) e, "The C++ module failed to load while attempting to initialize the default appdomain.\n");
@@ -817,7 +817,7 @@ internal partial class Module1
    }
    [DebuggerStepThrough()]
    [SecurityCritical()]
-   internal unsafe static void RegisterUnloadEvents(b.LanguageSupport* e)
+   internal unsafe static void RegisterUnloadEvents(CrtImplementationDetails.LanguageSupport* e)
    {
       {
          SetHandleMessage((bw*) e, "The C++ module failed to load during registration for the unload events.\n");
@@ -870,7 +870,7 @@ internal partial class Module1
    [ReliabilityContract(Consistency.WillNotCorruptState, Cer.Success)]
    [DebuggerStepThrough()]
    [SecurityCritical()]
-   internal unsafe static void Cleanup(b.LanguageSupport* e, System.Exception innerException)
+   internal unsafe static void Cleanup(CrtImplementationDetails.LanguageSupport* e, System.Exception innerException)
    {
       {
          try
@@ -899,7 +899,7 @@ internal partial class Module1
       }
    }
    [SecurityCritical()]
-   internal unsafe static b.LanguageSupport* ConstructLanguageSupport(b.LanguageSupport* e)
+   internal unsafe static CrtImplementationDetails.LanguageSupport* ConstructLanguageSupport(CrtImplementationDetails.LanguageSupport* e)
    {
       {
          AllocateHandle((bw*) e);
@@ -907,7 +907,7 @@ internal partial class Module1
       }
    }
    [SecurityCritical()]
-   internal unsafe static void DestructLanguageSupport(b.LanguageSupport* e)
+   internal unsafe static void DestructLanguageSupport(CrtImplementationDetails.LanguageSupport* e)
    {
       {
          FreeHandle((bw*) e); 
@@ -916,7 +916,7 @@ internal partial class Module1
    [ReliabilityContract(Consistency.WillNotCorruptState, Cer.Success)]
    [SecurityCritical()]
    [DebuggerStepThrough()]
-   internal unsafe static void Initialize(b.LanguageSupport* e)
+   internal unsafe static void Initialize(CrtImplementationDetails.LanguageSupport* e)
    {
       {
          bool v0 = false;
@@ -1142,7 +1142,7 @@ internal partial class Module1
    [DebuggerStepThrough()]
    internal static ModuleHandle GetThisModuleHandle()
    {
-      return typeof(b.ThisModule).Module.ModuleHandle;
+      return typeof(CrtImplementationDetails.ThisModule).Module.ModuleHandle;
    }
    [DebuggerStepThrough()]
    [SecurityCritical()]

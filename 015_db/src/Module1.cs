@@ -1,5 +1,5 @@
 using System;
-using g;
+using CrtImplementationDetails;
 using ATL;
 using log4xv;
 using std;
@@ -22,10 +22,10 @@ internal partial class Module1
     internal static int ExitInProgress;
 
     [FixedAddressValueType]
-    internal static g.Progress InitProgress;
+    internal static CrtImplementationDetails.Progress InitProgress;
 
     [FixedAddressValueType]
-    internal static g.Progress UninitProgress;
+    internal static CrtImplementationDetails.Progress UninitProgress;
 
     [FixedAddressValueType]
     internal static int ExitHandlerRegistered;
@@ -34,10 +34,10 @@ internal partial class Module1
     internal static bool ModuleLoaded;
 
     [FixedAddressValueType]
-    internal static g.Progress LoaderProgress;
+    internal static CrtImplementationDetails.Progress LoaderProgress;
 
     [FixedAddressValueType]
-    internal static g.Progress CleanupProgress;
+    internal static CrtImplementationDetails.Progress CleanupProgress;
 
     [FixedAddressValueType]
     internal unsafe static delegate*<void>* __onexitend_app_domain;

@@ -57,7 +57,7 @@ namespace CrtSupport
         [DllImport(Library, CallingConvention = CallingConvention.Cdecl)] [return: MarshalAs(UnmanagedType.U1)] internal static extern bool ali();
         [DllImport(Library, CallingConvention = CallingConvention.Cdecl)] [return: MarshalAs(UnmanagedType.U1)] internal static extern bool alj();
         [DllImport(Library, CallingConvention = CallingConvention.Cdecl)] internal static extern void alm();
-        [DllImport(Library, CallingConvention = CallingConvention.Cdecl)] internal static extern void ama(b.LanguageSupport* e);
+        [DllImport(Library, CallingConvention = CallingConvention.Cdecl)] internal static extern void ama(CrtImplementationDetails.LanguageSupport* e);
         [DllImport(Library, CallingConvention = CallingConvention.Cdecl)] internal static extern void amd();
         [DllImport(Library, CallingConvention = CallingConvention.Cdecl)] internal static extern void _app_exit_callback();
         [DllImport(Library, CallingConvention = CallingConvention.Cdecl)] internal static extern void _exit_callback();

@@ -9,7 +9,7 @@ using msclr.interop.details;
 using std;
 using xv;
 using galsafen.db.fr;
-using b;
+using CrtImplementationDetails;
 using galsafen.fw.comm;
 
 namespace CrtSupport

@@ -469,7 +469,7 @@ namespace bridge
     }
 }
 
-namespace d
+namespace CrtImplementationDetails
 {
     /// <summary>
     /// The protected serialization constructor lets this Serializable exception be rebuilt from

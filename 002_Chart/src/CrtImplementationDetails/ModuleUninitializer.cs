@@ -1,4 +1,4 @@
-namespace b
+namespace CrtImplementationDetails
 {
     using System;
     using System.Collections;
@@ -19,7 +19,7 @@ namespace b
             try
             {
                 RuntimeHelpers.PrepareConstrainedRegions();
-                Monitor.Enter(b.ModuleUninitializer.@lock, ref lockTaken);
+                Monitor.Enter(CrtImplementationDetails.ModuleUninitializer.@lock, ref lockTaken);
                 RuntimeHelpers.PrepareDelegate(handler);
                 this.Push(handler);
             }
@@ -27,7 +27,7 @@ namespace b
             {
                 if (lockTaken)
                 {
-                    Monitor.Exit(b.ModuleUninitializer.@lock);
+                    Monitor.Exit(CrtImplementationDetails.ModuleUninitializer.@lock);
                 }
             }
         }
@@ -35,8 +35,8 @@ namespace b
         [SecurityCritical]
         static ModuleUninitializer()
         {
-            b.ModuleUninitializer.@lock = new object();
-            b.ModuleUninitializer._ModuleUninitializer = new ModuleUninitializer();
+            CrtImplementationDetails.ModuleUninitializer.@lock = new object();
+            CrtImplementationDetails.ModuleUninitializer._ModuleUninitializer = new ModuleUninitializer();
         }
 
         [SecuritySafeCritical]
@@ -55,7 +55,7 @@ namespace b
             try
             {
                 RuntimeHelpers.PrepareConstrainedRegions();
-                Monitor.Enter(b.ModuleUninitializer.@lock, ref lockTaken);
+                Monitor.Enter(CrtImplementationDetails.ModuleUninitializer.@lock, ref lockTaken);
                 IEnumerator enumerator = this.GetEnumerator();
                 try
                 {
@@ -78,7 +78,7 @@ namespace b
             {
                 if (lockTaken)
                 {
-                    Monitor.Exit(b.ModuleUninitializer.@lock);
+                    Monitor.Exit(CrtImplementationDetails.ModuleUninitializer.@lock);
                 }
             }
         }

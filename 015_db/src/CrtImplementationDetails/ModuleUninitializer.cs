@@ -5,7 +5,7 @@ using System.Security.Permissions;
 using System.Collections;
 using System;
 
-namespace g
+namespace CrtImplementationDetails
 {
 	/// <summary>
 	/// This class allows a class to register handlers

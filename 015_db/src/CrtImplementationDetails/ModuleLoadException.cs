@@ -1,7 +1,7 @@
 using System;
 using System.Runtime.Serialization;
 
-namespace g
+namespace CrtImplementationDetails
 {
 	/// <summary>
 	/// Represents an exception that occurred while

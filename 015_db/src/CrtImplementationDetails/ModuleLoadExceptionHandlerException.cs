@@ -3,7 +3,7 @@ using System.Runtime.Serialization;
 using System.Security;
 using System.Security.Permissions;
 
-namespace g
+namespace CrtImplementationDetails
 {
 	/// <summary>
 	/// Represents a ModuleLoadException that also causes an unhandled exception on another thread

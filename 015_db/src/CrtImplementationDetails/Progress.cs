@@ -1,7 +1,7 @@
 using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 
-namespace g
+namespace CrtImplementationDetails
 {
 	internal enum Progress
 	{

@@ -1,5 +1,5 @@
 // Start-up state of the C++/CLI module (standing in 002's start-up classes; also linked into 008).
-namespace b
+namespace CrtImplementationDetails
 {
     internal enum Progress
     {
