@@ -1969,7 +1969,7 @@ internal partial class Module1
         return 1;
     }
 
-    internal unsafe static void delete(void* A_0, void* A_1, i.__clr_placement_new_t A_2)
+    internal unsafe static void delete(void* A_0, void* A_1, CrtImplementationDetails.__clr_placement_new_t A_2)
     {
     }
 

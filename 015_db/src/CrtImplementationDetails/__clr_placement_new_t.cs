@@ -1,7 +1,7 @@
 using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 
-namespace i
+namespace CrtImplementationDetails
 {
 	[NativeCppClass]
 	[StructLayout(LayoutKind.Sequential, Size = 8)]
