@@ -59,7 +59,7 @@ internal class Module1
 	internal static extern short GetKeyState(int virtualKey);
 
 	//! Hands a changed axis range to the native chart; other senders change nothing there.
-	internal unsafe static void bem(CChartCtrlImpl* chart, object sender, Iocomp.Classes.PropertyChangedEventArgs e)
+	internal unsafe static void OnScaleRangeChanged(CChartCtrlImpl* chart, object sender, Iocomp.Classes.PropertyChangedEventArgs e)
 	{
 		Iocomp.Classes.PlotAxis axis = sender as Iocomp.Classes.PlotAxis;
 		if (axis != null)

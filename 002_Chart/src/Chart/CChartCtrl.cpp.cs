@@ -70,7 +70,7 @@ namespace Wrappers
         {
             if (disposing)
             {
-                cnq();
+                ReleaseSlider();
             }
         }
 
@@ -102,7 +102,7 @@ namespace Wrappers
         {
             if (disposing)
             {
-                cnr();
+                ReleaseLine();
             }
         }
 
@@ -164,7 +164,7 @@ namespace Chart
 
         public unsafe void ScaleRange_PropertyChanged(object sender, Iocomp.Classes.PropertyChangedEventArgs e)
         {
-            Module1.bem(m_pChartCtrlImpl, sender, e);
+            Module1.OnScaleRangeChanged(m_pChartCtrlImpl, sender, e);
             System.GC.KeepAlive(this);
         }
 

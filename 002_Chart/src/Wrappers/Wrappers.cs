@@ -12,7 +12,7 @@ namespace Wrappers
         }
 
         //! Releases the slider and frees the pointer.
-        private unsafe void cnq()
+        private unsafe void ReleaseSlider()
         {
             if (m_ppObj != null)
             {
@@ -31,7 +31,7 @@ namespace Wrappers
             m_ppObj = line;
         }
 
-        private unsafe void cnr()
+        private unsafe void ReleaseLine()
         {
             if (m_ppObj != null)
             {
