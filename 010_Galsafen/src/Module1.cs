@@ -120,37 +120,37 @@ internal static unsafe class Module1
     }
 
     /// <summary>GetWrapper: the wrapper already made for these fonts, else a new one.</summary>
-    internal static IInstalledFonts ain(bridge.types.FontsHandle* registry, std.cs* fonts)
+    internal static IInstalledFonts GetInstalledFontsWrapper(bridge.types.FontsHandle* registry, std.cs* fonts)
     {
         return Wrapper<IInstalledFonts>(registry, fonts, () => new InstalledFonts(fonts));
     }
 
     /// <summary>Wrap: a new wrapper, which later GetWrapper calls return.</summary>
-    internal static IInstalledFonts aim(bridge.types.FontsHandle* registry, std.cs* fonts)
+    internal static IInstalledFonts WrapInstalledFonts(bridge.types.FontsHandle* registry, std.cs* fonts)
     {
         lock (s_wrappers)
         {
             s_wrappers.Remove(Key(registry, fonts));
-            return ain(registry, fonts);
+            return GetInstalledFontsWrapper(registry, fonts);
         }
     }
 
-    internal static IUIContext alx(bridge.types.UIContextHandle* registry, std.eg* context)
+    internal static IUIContext GetUIContextWrapper(bridge.types.UIContextHandle* registry, std.eg* context)
     {
         return Wrapper<IUIContext>(registry, context, () => new UIContext(context));
     }
 
-    internal static IUIContext alw(bridge.types.UIContextHandle* registry, std.eg* context)
+    internal static IUIContext WrapUIContext(bridge.types.UIContextHandle* registry, std.eg* context)
     {
         lock (s_wrappers)
         {
             s_wrappers.Remove(Key(registry, context));
-            return alx(registry, context);
+            return GetUIContextWrapper(registry, context);
         }
     }
 
     /// <summary>The signal handler registered for this context, or null.</summary>
-    internal static UIContext_SignalHandler amp(bridge.SignalLinkContext* registry, std.eg* context)
+    internal static UIContext_SignalHandler FindUIContextSignalHandler(bridge.SignalLinkContext* registry, std.eg* context)
     {
         lock (s_handlers)
         {
@@ -159,7 +159,7 @@ internal static unsafe class Module1
         }
     }
 
-    internal static void aqo(bridge.SignalLinkContext* registry, std.eh* instance, UIContext_SignalHandler handler)
+    internal static void ConnectUIContextSignalHandler(bridge.SignalLinkContext* registry, std.eh* instance, UIContext_SignalHandler handler)
     {
         lock (s_handlers)
         {
@@ -167,7 +167,7 @@ internal static unsafe class Module1
         }
     }
 
-    internal static void aqp(bridge.SignalLinkContext* registry, std.eh* instance)
+    internal static void DisconnectUIContextSignalHandler(bridge.SignalLinkContext* registry, std.eh* instance)
     {
         lock (s_handlers)
         {

@@ -72,10 +72,10 @@ namespace Galsafen.Doc.Drawings.Bridge.Tests
             using (Engine engine = new Engine())
             {
                 std.eg* handle = (std.eg*)engine.Handle;
-                Assert.Null(Module1.amp(bridge.SignalRegistry.Get(), handle));
+                Assert.Null(Module1.FindUIContextSignalHandler(bridge.SignalRegistry.Get(), handle));
                 IDisposable first = engine.Context.InteractiveSelection.Subscribe(new Observer<IUIState>(s => { }));
                 IDisposable second = engine.Context.InteractiveSelection.Subscribe(new Observer<IUIState>(s => { }));
-                Assert.NotNull(Module1.amp(bridge.SignalRegistry.Get(), handle));
+                Assert.NotNull(Module1.FindUIContextSignalHandler(bridge.SignalRegistry.Get(), handle));
 
                 IUIContext other = UIContext.typemap__Wrap(engine.Handle);
                 Assert.NotSame(engine.Context, other);
@@ -88,9 +88,9 @@ namespace Galsafen.Doc.Drawings.Bridge.Tests
                 Assert.Equal(2, seen);
 
                 first.Dispose();
-                Assert.NotNull(Module1.amp(bridge.SignalRegistry.Get(), handle));
+                Assert.NotNull(Module1.FindUIContextSignalHandler(bridge.SignalRegistry.Get(), handle));
                 second.Dispose();
-                Assert.Null(Module1.amp(bridge.SignalRegistry.Get(), handle));
+                Assert.Null(Module1.FindUIContextSignalHandler(bridge.SignalRegistry.Get(), handle));
             }
         }
     }

@@ -42,7 +42,7 @@ namespace Galsafen.Doc.Drawings
             // null instead of asking Module1 for a wrapper.
             if (*(long*)nativeFonts != 0L)
             {
-                return global::Module1.ain(bridge.FontsContextHolder.Get(), nativeFonts);
+                return global::Module1.GetInstalledFontsWrapper(bridge.FontsContextHolder.Get(), nativeFonts);
             }
             return null;
         }
@@ -52,7 +52,7 @@ namespace Galsafen.Doc.Drawings
             std.cs* nativeFonts = (std.cs*)A_0.ToPointer();
             if (*(long*)nativeFonts != 0L)
             {
-                return global::Module1.aim(bridge.FontsContextHolder.Get(), nativeFonts);
+                return global::Module1.WrapInstalledFonts(bridge.FontsContextHolder.Get(), nativeFonts);
             }
             return null;
         }

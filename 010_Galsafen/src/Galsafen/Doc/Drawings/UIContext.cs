@@ -1,7 +1,7 @@
 /*
  * Exposes a native UI context to managed code and streams its InteractiveSelection as
  * IObservable<IUIState>. UIContext stores the native pointer and reuses a signal handler returned
- * by Module1.amp for the shared SignalRegistry context or builds a new UIContext_SignalHandler.
+ * by Module1.FindUIContextSignalHandler for the shared SignalRegistry context or builds a new UIContext_SignalHandler.
  * The handler keeps a lock-guarded adapter set and a link count; it joins the registry through
  * ConnectInstanceToRoot only while links exist and leaves when the count drops to zero.
  */
@@ -63,7 +63,7 @@ namespace Galsafen.Doc.Drawings
             {
                 if (m_links > 0u)
                 {
-                    global::Module1.aqo(bridge.SignalRegistry.Get(), m_instance, this);
+                    global::Module1.ConnectUIContextSignalHandler(bridge.SignalRegistry.Get(), m_instance, this);
                 }
             }
             GC.KeepAlive(this);
@@ -127,7 +127,7 @@ namespace Galsafen.Doc.Drawings
             // Only reaching zero unregisters: from 2, one removal only decrements to 1.
             if (m_links == 0u)
             {
-                global::Module1.aqp(bridge.SignalRegistry.Get(), m_instance);
+                global::Module1.DisconnectUIContextSignalHandler(bridge.SignalRegistry.Get(), m_instance);
             }
             GC.KeepAlive(this);
         }
@@ -168,10 +168,10 @@ namespace Galsafen.Doc.Drawings
         public unsafe UIContext(std.eg* A_0)
         {
             m_spNativeInstance = global::Module1.amq(A_0);
-            // amp receives the shared signal context and the original pointer; a null result means
+            // FindUIContextSignalHandler receives the shared signal context and the original pointer; a null result means
             // a fresh handler wraps the stored pointer.
             bridge.SignalLinkContext* signalContext = bridge.SignalRegistry.Get();
-            m_signalHandler = global::Module1.amp(signalContext, A_0);
+            m_signalHandler = global::Module1.FindUIContextSignalHandler(signalContext, A_0);
             if (m_signalHandler == null)
             {
                 m_signalHandler = new UIContext_SignalHandler(m_spNativeInstance);
@@ -201,7 +201,7 @@ namespace Galsafen.Doc.Drawings
             // A zero first 64-bit word yields null instead of a registry wrapper.
             if (*(long*)nativeContext != 0L)
             {
-                return global::Module1.alx(bridge.ContextRegistry.Get(), nativeContext);
+                return global::Module1.GetUIContextWrapper(bridge.ContextRegistry.Get(), nativeContext);
             }
             return null;
         }
@@ -211,7 +211,7 @@ namespace Galsafen.Doc.Drawings
             std.eg* nativeContext = (std.eg*)A_0.ToPointer();
             if (*(long*)nativeContext != 0L)
             {
-                return global::Module1.alw(bridge.ContextRegistry.Get(), nativeContext);
+                return global::Module1.WrapUIContext(bridge.ContextRegistry.Get(), nativeContext);
             }
             return null;
         }
