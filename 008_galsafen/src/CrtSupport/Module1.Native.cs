@@ -71,20 +71,20 @@ namespace CrtSupport
 
         /// <summary>
         /// The RemoteObjects that a native client object reaches through its base: the first word
-        /// holds the GC handle that aiw made.
+        /// holds the GC handle that ConstructRemoteObjectsImpl made.
         /// </summary>
-        internal static RemoteObjects aht(CRemoteImplBase* e)
+        internal static RemoteObjects GetRemoteObjects(CRemoteImplBase* e)
         {
             return (RemoteObjects)GCHandle.FromIntPtr(new IntPtr(*(long*)e)).Target;
         }
 
-        internal static CRemoteObjectsImpl* aiw(CRemoteObjectsImpl* e, NativeString* serverUrl)
+        internal static CRemoteObjectsImpl* ConstructRemoteObjectsImpl(CRemoteObjectsImpl* e, NativeString* serverUrl)
         {
             *(long*)e = (long)GCHandle.ToIntPtr(GCHandle.Alloc(new RemoteObjects(ToManagedString(serverUrl))));
             return e;
         }
 
-        internal static CRemoteObjectsImpl* aiw(CRemoteObjectsImpl* e, NativeString* serverUrl, NativeString* customConfigFilePath)
+        internal static CRemoteObjectsImpl* ConstructRemoteObjectsImpl(CRemoteObjectsImpl* e, NativeString* serverUrl, NativeString* customConfigFilePath)
         {
             *(long*)e = (long)GCHandle.ToIntPtr(GCHandle.Alloc(new RemoteObjects(ToManagedString(serverUrl), ToManagedString(customConfigFilePath))));
             return e;

@@ -485,7 +485,7 @@ namespace CrtSupport
         {
             try
             {
-                return aht((CRemoteImplBase*)e).GetFileTransfer();
+                return GetRemoteObjects((CRemoteImplBase*)e).GetFileTransfer();
             }
             catch (Exception ex)
             {
@@ -690,7 +690,7 @@ namespace CrtSupport
         {
             try
             {
-                return aht((CRemoteImplBase*)e).GetImage();
+                return GetRemoteObjects((CRemoteImplBase*)e).GetImage();
             }
             catch (Exception ex)
             {
@@ -741,7 +741,7 @@ namespace CrtSupport
             {
                 if (ptr != null)
                 {
-                    ptr2 = aiw(ptr, serverUrl);
+                    ptr2 = ConstructRemoteObjectsImpl(ptr, serverUrl);
                 }
                 else
                 {
@@ -771,7 +771,7 @@ namespace CrtSupport
             {
                 if (ptr != null)
                 {
-                    ptr2 = aiw(ptr, serverUrl, customConfigFilePath);
+                    ptr2 = ConstructRemoteObjectsImpl(ptr, serverUrl, customConfigFilePath);
                 }
                 else
                 {
@@ -826,7 +826,7 @@ namespace CrtSupport
         {
             try
             {
-                return aht((CRemoteImplBase*)e).GetRecovery();
+                return GetRemoteObjects((CRemoteImplBase*)e).GetRecovery();
             }
             catch (Exception ex)
             {
@@ -874,7 +874,7 @@ namespace CrtSupport
         {
             try
             {
-                return aht((CRemoteImplBase*)e).GetRegistry();
+                return GetRemoteObjects((CRemoteImplBase*)e).GetRegistry();
             }
             catch (Exception ex)
             {

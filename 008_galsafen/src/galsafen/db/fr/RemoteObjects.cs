@@ -1,5 +1,5 @@
 /*
- * The object behind a native CRemoteObjects (Module1.aht): for one server URL and a client config file
+ * The object behind a native CRemoteObjects (Module1.GetRemoteObjects): for one server URL and a client config file
  * it creates 007's image, registry, file-transfer and recovery clients with 003's
  * ConfigurableChannelCreator, and hands each one out once its service has answered the version that
  * the clients were built for.
