@@ -197,7 +197,7 @@ internal static unsafe partial class Module1
     [DllImport(Library, EntryPoint = "process_states", CallingConvention = CallingConvention.Cdecl)]
     internal static extern void* ProgressSignaler_States(std.NativeBlock16_106* A_0);
 
-    internal static Exception avn(std.exception_ptr* A_0) => new Exception(Marshal.PtrToStringAnsi(exception_what(A_0)));
+    internal static Exception ConvertExceptionPtrToException(std.exception_ptr* A_0) => new Exception(Marshal.PtrToStringAnsi(exception_what(A_0)));
 
     internal static string String(IntPtr A_0) => Marshal.PtrToStringAnsi(A_0);
 

@@ -2,7 +2,7 @@
  * Base for the links that carry native signals to managed code. It holds the delegates for next
  * values, completion and native errors, plus a pointer to a native signal link. InternalFinalizer
  * releases that link through Module1.bvh when the object is disposed. Its Binder turns a native
- * exception pointer into a managed Exception with Module1.avn and passes it to the stored
+ * exception pointer into a managed Exception with Module1.ConvertExceptionPtrToException and passes it to the stored
  * ErrorDelegate.
  */
 using System;
@@ -43,7 +43,7 @@ namespace bridge
                 bridge.al.CommonSignalLinkHelper.ErrorDelegate a = this.errorFn_;
                 // The conversion happens before the invoke, so the delegate always receives a
                 // managed Exception and never the native pointer.
-                System.Exception b = Module1.avn(eptr);
+                System.Exception b = Module1.ConvertExceptionPtrToException(eptr);
                 a.Invoke(b);
                 // Keeps the Binder, and with it errorFn_, reachable until the invoke has returned.
                 System.GC.KeepAlive(this);

@@ -1,5 +1,5 @@
 // Native layout: std::exception_ptr (16 bytes), handed to the error callbacks of the signal links;
-// Module1.avn turns it into a managed Exception.
+// Module1.ConvertExceptionPtrToException turns it into a managed Exception.
 using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 

@@ -108,5 +108,5 @@ internal static unsafe partial class Module1
     [DllImport(Library, CallingConvention = CallingConvention.Cdecl, EntryPoint = "acq_noop")] internal static extern void cit(Block64Slot71* callback);
 
     /// <summary>Turns a native exception into a managed one carrying its message.</summary>
-    internal static Exception cpu(exception_ptr* eptr) => new InvalidOperationException(Marshal.PtrToStringAnsi(ExceptionMessage(eptr)));
+    internal static Exception ConvertExceptionPtrToException(exception_ptr* eptr) => new InvalidOperationException(Marshal.PtrToStringAnsi(ExceptionMessage(eptr)));
 }

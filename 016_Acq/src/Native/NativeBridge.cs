@@ -55,5 +55,5 @@ internal static unsafe class NativeMethods
     internal static NativeBlock45* CopyNativeInstance(NativeBlock45* p) => (NativeBlock45*)Module1.SpCopy(p);
     internal static void ReleaseNativeSignalLink(bridge.bh.NativeSignalLink* link) => Module1.Disconnect(link);
     internal static void ReleaseNativeSignalLinkHandle(bridge.be.NativeSignalLinkHandle* link) => Module1.Disconnect(link);
-    internal static System.Exception ToManagedException(exception_ptr* eptr) => Module1.cpu(eptr);
+    internal static System.Exception ToManagedException(exception_ptr* eptr) => Module1.ConvertExceptionPtrToException(eptr);
 }

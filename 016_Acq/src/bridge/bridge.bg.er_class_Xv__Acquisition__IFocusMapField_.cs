@@ -69,9 +69,9 @@ namespace bridge
             public unsafe void OnError(NativeLayouts.exception_ptr* eptr)
             {
                 bg.CommonSignalLinkHelper.ErrorDelegate errorFn = this.errorFn_;
-                // Module1.cpu turns the native pointer into a managed Exception before errorFn
+                // Module1.ConvertExceptionPtrToException turns the native pointer into a managed Exception before errorFn
                 // runs, and KeepAlive holds the binder until that call has returned.
-                System.Exception a_0 = global::Module1.cpu(eptr);
+                System.Exception a_0 = global::Module1.ConvertExceptionPtrToException(eptr);
                 errorFn(a_0);
                 global::System.GC.KeepAlive((object)this);
             }

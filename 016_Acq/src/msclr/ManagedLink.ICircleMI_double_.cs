@@ -1,7 +1,7 @@
 /*
  * Holds msclr helper statics and the link that carries diameter signals. NativeSignalLink owns a
  * native link handle and the delegates that native code calls back, and Dispose frees that handle.
- * Its Binder turns a native exception pointer into a managed exception through Module1.cpu and
+ * Its Binder turns a native exception pointer into a managed exception through Module1.ConvertExceptionPtrToException and
  * then calls an error delegate. DiameterObservableBase.Binder relays values, completion and errors
  * to one observer.
  */
@@ -91,7 +91,7 @@ namespace bridge
                 bd.CommonSignalLinkHelper.ErrorDelegate errorFn = this.errorFn_;
                 // The native pointer becomes a managed Exception before the error delegate sees
                 // it. KeepAlive holds the binder until errorFn has returned.
-                System.Exception a_0 = global::Module1.cpu(eptr);
+                System.Exception a_0 = global::Module1.ConvertExceptionPtrToException(eptr);
                 errorFn(a_0);
                 global::System.GC.KeepAlive((object)this);
             }

@@ -162,7 +162,7 @@ namespace Galsafen.Acquisition
             global::Module1.FutureError(future, &error);
             try
             {
-                completionSource.SetException(global::Module1.cpu(&error));
+                completionSource.SetException(global::Module1.ConvertExceptionPtrToException(&error));
             }
             finally
             {

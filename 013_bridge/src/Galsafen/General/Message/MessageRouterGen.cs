@@ -343,10 +343,10 @@ namespace bridge {
       public unsafe void OnError(std.exception_ptr* eptr)
       {
         // Copies the delegate to a local, then converts the native exception pointer with
-        // Module1.avn before calling it. A null errorFn_ throws NullReferenceException at the
+        // Module1.ConvertExceptionPtrToException before calling it. A null errorFn_ throws NullReferenceException at the
         // call.
         ak.CommonSignalLinkHelper.ErrorDelegate __proxy_errorFn_ = this.errorFn_;
-        System.Exception __proxy_eptr = Module1.avn(eptr);
+        System.Exception __proxy_eptr = Module1.ConvertExceptionPtrToException(eptr);
         __proxy_errorFn_(__proxy_eptr); GC.KeepAlive(this);
       }
     }
