@@ -1,7 +1,7 @@
 /*
  * Wraps a native instance behind the stage object base so that its diameter can be observed and
  * its native memory is released. Diameter subscribers reach m_signalHandler through an adapter.
- * Disposal clears the handler, passes the native pointer to Module1.cjm and nulls it. The base
+ * Disposal clears the handler, passes the native pointer to Module1.ReleaseCircleMIAPtr and nulls it. The base
  * class disposes last, in a finally block, so that step runs even if the native release throws.
  */
 namespace Acq
@@ -32,7 +32,7 @@ namespace Acq
             // The handler is dropped before the native release, so later reads of Diameter no
             // longer bind to it.
             m_signalHandler = (CircleMIA_SignalHandler)null;
-            global::Module1.cjm(m_spNativeInstance);
+            global::Module1.ReleaseCircleMIAPtr(m_spNativeInstance);
             m_spNativeInstance = (NativeLayouts.NativeBlock41*)null;
             // This keeps the object reachable until the native call above has returned, so
             // collection cannot overlap the release.

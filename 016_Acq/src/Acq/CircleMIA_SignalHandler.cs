@@ -1,10 +1,10 @@
 /*
  * Relays a native circle's diameter signal to managed IObserver<double> subscribers. The
- * constructor gets a native instance from Module1.cmi and starts with zero links and an empty
+ * constructor gets a native instance from Module1.CreateCircleMIASignalInstance and starts with zero links and an empty
  * adapter set. Each subscriber is represented by a DiameterObservableAdapter held in that set.
  * Unsubscribe removes an adapter under m_signalSync. When the set becomes empty it calls
- * OnLinkRemoved, which decrements m_links and calls Module1.cmn with the NativeDomainHolder root
- * once the count reaches zero. ConnectInstanceToRoot calls Module1.cmm with that root only while
+ * OnLinkRemoved, which decrements m_links and calls Module1.DisconnectCircleMIASignalHandler with the NativeDomainHolder root
+ * once the count reaches zero. ConnectInstanceToRoot calls Module1.ConnectCircleMIASignalHandler with that root only while
  * m_links is positive.
  */
 using System;
@@ -37,7 +37,7 @@ namespace Acq
         {
             try
             {
-                m_instance = global::Module1.cmi((NativeBlock41*)(NativeBlock41*)nativeSource
+                m_instance = global::Module1.CreateCircleMIASignalInstance((NativeBlock41*)(NativeBlock41*)nativeSource
                 );
                 m_links = 0U;
                 m_signalSync = new object();
@@ -78,7 +78,7 @@ namespace Acq
         {
             try
             {
-                global::Module1.cmk((NativeBlock78*)m_instance);
+                global::Module1.DestroyCircleMIASignalInstance((NativeBlock78*)m_instance);
                 m_instance = null;
             }
             finally
@@ -92,11 +92,11 @@ namespace Acq
             try
             {
                 // Skipped when there are no links, so a handler with no links is never passed to
-                // Module1.cmm.
+                // Module1.ConnectCircleMIASignalHandler.
                 using (new msclr.@lock(this.m_signalSync))
                 {
                     if (m_links > 0U)
-                        global::Module1.cmm(bridge.NativeDomainHolder.Get(), (NativeBlock78*)m_instance, this);
+                        global::Module1.ConnectCircleMIASignalHandler(bridge.NativeDomainHolder.Get(), (NativeBlock78*)m_instance, this);
                 }
             }
             finally
@@ -159,11 +159,11 @@ namespace Acq
         {
             try
             {
-                // The decrement happens first, and the Module1.cmn call only when the result is
+                // The decrement happens first, and the Module1.DisconnectCircleMIASignalHandler call only when the result is
                 // zero; for example, 1 becomes 0 and the call is made, while 2 becomes 1 and
                 // nothing is called.
                 if ((m_links = m_links-1U) == 0U)
-                    global::Module1.cmn(bridge.NativeDomainHolder.Get(), (NativeBlock78*)m_instance);
+                    global::Module1.DisconnectCircleMIASignalHandler(bridge.NativeDomainHolder.Get(), (NativeBlock78*)m_instance);
             }
             finally
             {

@@ -1,7 +1,7 @@
 /*
  * Wraps a native stage object pointer for managed callers behind IStageObject and releases it when
- * disposed. The constructor passes the incoming pointer to Module1.eer and keeps the pointer it
- * returns. ActualCleanup hands that pointer to Module1.eet and then clears it. The static typemap
+ * disposed. The constructor passes the incoming pointer to Module1.CopyStageObjectPtr and keeps the pointer it
+ * returns. ActualCleanup hands that pointer to Module1.ReleaseStageObjectPtr and then clears it. The static typemap
  * helpers convert between native handles and the managed interface. GetWrapper and Wrap return
  * null when the first 64-bit word at the handle is zero, and otherwise ask Module1 for a wrapper
  * through the StageRegistry. Unwrap writes a wrapper's pointer into a native target.
@@ -15,7 +15,7 @@ namespace Acq
     public class StageObject : IStageObject, IDisposable
     {
         /// <summary>
-        /// Pointer returned by Module1.eer in the constructor; it is set to null once ActualCleanup
+        /// Pointer returned by Module1.CopyStageObjectPtr in the constructor; it is set to null once ActualCleanup
         /// has released it.
         /// </summary>
         private unsafe NativeBlock49* m_spNativeInstance;
@@ -24,7 +24,7 @@ namespace Acq
         {
             try
             {
-                m_spNativeInstance = global::Module1.eer(((global::NativeLayouts.NativeBlock49*)(global::NativeLayouts.NativeBlock49*)nativeObject)
+                m_spNativeInstance = global::Module1.CopyStageObjectPtr(((global::NativeLayouts.NativeBlock49*)(global::NativeLayouts.NativeBlock49*)nativeObject)
                 );
             }
             finally
@@ -50,8 +50,8 @@ namespace Acq
         {
             try
             {
-                global::Module1.eet(m_spNativeInstance);
-                // Cleared so the wrapper no longer holds the pointer after Module1.eet has been
+                global::Module1.ReleaseStageObjectPtr(m_spNativeInstance);
+                // Cleared so the wrapper no longer holds the pointer after Module1.ReleaseStageObjectPtr has been
                 // given it.
                 m_spNativeInstance = null;
             }
@@ -66,8 +66,8 @@ namespace Acq
             global::NativeLayouts.NativeBlock49 * nativeObject = (global::NativeLayouts.NativeBlock49 *)nativeHandle.ToPointer();
 
             // The first 64-bit word of the native block serves as the null test: zero yields a
-            // null interface, anything else is passed to Module1.eeh with the StageRegistry.
-            IStageObject __unmanaged = ((*(long*)((global::NativeLayouts.NativeBlock49*)(global::NativeLayouts.NativeBlock49*)nativeObject)) == 0L) ? null : global::Module1.eeh(global::bridge.StageRegistry.Get(), ((global::NativeLayouts.NativeBlock49*)(global::NativeLayouts.NativeBlock49*)nativeObject)
+            // null interface, anything else is passed to Module1.GetStageObjectWrapper with the StageRegistry.
+            IStageObject __unmanaged = ((*(long*)((global::NativeLayouts.NativeBlock49*)(global::NativeLayouts.NativeBlock49*)nativeObject)) == 0L) ? null : global::Module1.GetStageObjectWrapper(global::bridge.StageRegistry.Get(), ((global::NativeLayouts.NativeBlock49*)(global::NativeLayouts.NativeBlock49*)nativeObject)
             ) ;
 
             return __unmanaged;
@@ -78,7 +78,7 @@ namespace Acq
             global::NativeLayouts.NativeBlock49 * nativeObject = (global::NativeLayouts.NativeBlock49 *)nativeHandle.ToPointer();
 
             IStageObject unmanaged;
-            unmanaged = ((*(long*)((global::NativeLayouts.NativeBlock49*)(global::NativeLayouts.NativeBlock49*)nativeObject)) == 0L) ? null : global::Module1.eeg(global::bridge.StageRegistry.Get(), ((global::NativeLayouts.NativeBlock49*)(global::NativeLayouts.NativeBlock49*)nativeObject)
+            unmanaged = ((*(long*)((global::NativeLayouts.NativeBlock49*)(global::NativeLayouts.NativeBlock49*)nativeObject)) == 0L) ? null : global::Module1.WrapStageObject(global::bridge.StageRegistry.Get(), ((global::NativeLayouts.NativeBlock49*)(global::NativeLayouts.NativeBlock49*)nativeObject)
                 );
             return unmanaged;
         }
@@ -91,7 +91,7 @@ namespace Acq
 
             if (wrapper != null)
             {
-                global::Module1.eee((global::NativeLayouts.NativeBlock49*)nativeTarget.ToPointer(), wrapper.m_spNativeInstance);
+                global::Module1.AssignStageObjectPtr((global::NativeLayouts.NativeBlock49*)nativeTarget.ToPointer(), wrapper.m_spNativeInstance);
                 // Runs after the pointer has been copied into the native target; the base version
                 // does nothing.
                 wrapper.bridge__PassIntoNativeCode();

@@ -52,23 +52,23 @@ internal static unsafe partial class Module1
     internal static void ConnectMapScanningSignalHandler(bridge.PlatformResource* root, NativeBlock81* instance, Galsafen.Acquisition.MapScanningSettings_SignalHandler handler) => LinkHandler(root, instance, handler);
     internal static void DisconnectMapScanningSignalHandler(bridge.PlatformResource* root, NativeBlock81* instance) => UnlinkHandler(root, instance);
     internal static Galsafen.Acquisition.MapScanningSettings_SignalHandler FindMapScanningSignalHandler(bridge.PlatformResource* root, NativeBlock44* settings) => FindHandler<Galsafen.Acquisition.MapScanningSettings_SignalHandler>(root, settings);
-    internal static void cmm(NativeDomainState* root, NativeBlock78* instance, Acq.CircleMIA_SignalHandler handler) => LinkHandler(root, instance, handler);
-    internal static void cmn(NativeDomainState* root, NativeBlock78* instance) => UnlinkHandler(root, instance);
-    internal static void cwi(NativeStateHandle* root, NativeBlock79* instance, Galsafen.Acquisition.FocusMapSettings_SignalHandler handler) => LinkHandler(root, instance, handler);
-    internal static void cwj(NativeStateHandle* root, NativeBlock79* instance) => UnlinkHandler(root, instance);
-    internal static Galsafen.Acquisition.FocusMapSettings_SignalHandler ctg(NativeStateHandle* root, NativeBlock42* settings) => FindHandler<Galsafen.Acquisition.FocusMapSettings_SignalHandler>(root, settings);
+    internal static void ConnectCircleMIASignalHandler(NativeDomainState* root, NativeBlock78* instance, Acq.CircleMIA_SignalHandler handler) => LinkHandler(root, instance, handler);
+    internal static void DisconnectCircleMIASignalHandler(NativeDomainState* root, NativeBlock78* instance) => UnlinkHandler(root, instance);
+    internal static void ConnectFocusMapSignalHandler(NativeStateHandle* root, NativeBlock79* instance, Galsafen.Acquisition.FocusMapSettings_SignalHandler handler) => LinkHandler(root, instance, handler);
+    internal static void DisconnectFocusMapSignalHandler(NativeStateHandle* root, NativeBlock79* instance) => UnlinkHandler(root, instance);
+    internal static Galsafen.Acquisition.FocusMapSettings_SignalHandler FindFocusMapSignalHandler(NativeStateHandle* root, NativeBlock42* settings) => FindHandler<Galsafen.Acquisition.FocusMapSettings_SignalHandler>(root, settings);
 
     // Wrapper factories
     internal static Acq.IMacroImageModel GetMacroImageModelWrapper(bridge.types.NativeState* factory, NativeBlock43* model) => GetWrapper<Acq.IMacroImageModel>(factory, model, () => new Acq.MacroImageModel(model));
     internal static Acq.IMacroImageModel WrapMacroImageModel(bridge.types.NativeState* factory, NativeBlock43* model) => new Acq.MacroImageModel(model);
     internal static Galsafen.Acquisition.IMapScanningSettings GetMapScanningSettingsWrapper(bridge.types.PlatformState* factory, NativeBlock44* settings) => GetWrapper<Galsafen.Acquisition.IMapScanningSettings>(factory, settings, () => new Galsafen.Acquisition.MapScanningSettings(settings));
     internal static Galsafen.Acquisition.IMapScanningSettings WrapMapScanningSettings(bridge.types.PlatformState* factory, NativeBlock44* settings) => new Galsafen.Acquisition.MapScanningSettings(settings);
-    internal static Galsafen.Acquisition.IFocusMapSettings csj(bridge.types.NativePlatformState* factory, NativeBlock42* settings) => GetWrapper<Galsafen.Acquisition.IFocusMapSettings>(factory, settings, () => new Galsafen.Acquisition.FocusMapSettings(settings));
-    internal static Galsafen.Acquisition.IFocusMapSettings csi(bridge.types.NativePlatformState* factory, NativeBlock42* settings) => new Galsafen.Acquisition.FocusMapSettings(settings);
-    internal static Acq.IStageObject eeh(bridge.NativeBridgeContext* factory, NativeBlock49* stageObject) => GetWrapper(factory, stageObject, () => eeg(factory, stageObject));
+    internal static Galsafen.Acquisition.IFocusMapSettings GetFocusMapSettingsWrapper(bridge.types.NativePlatformState* factory, NativeBlock42* settings) => GetWrapper<Galsafen.Acquisition.IFocusMapSettings>(factory, settings, () => new Galsafen.Acquisition.FocusMapSettings(settings));
+    internal static Galsafen.Acquisition.IFocusMapSettings WrapFocusMapSettings(bridge.types.NativePlatformState* factory, NativeBlock42* settings) => new Galsafen.Acquisition.FocusMapSettings(settings);
+    internal static Acq.IStageObject GetStageObjectWrapper(bridge.NativeBridgeContext* factory, NativeBlock49* stageObject) => GetWrapper(factory, stageObject, () => WrapStageObject(factory, stageObject));
 
     /// <summary>A new wrapper of the class that matches the native object's type.</summary>
-    internal static Acq.IStageObject eeg(bridge.NativeBridgeContext* factory, NativeBlock49* stageObject)
+    internal static Acq.IStageObject WrapStageObject(bridge.NativeBridgeContext* factory, NativeBlock49* stageObject)
     {
         switch ((Galsafen.Acquisition.StageObjectType)StageObjectType(stageObject))
         {

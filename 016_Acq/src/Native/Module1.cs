@@ -26,20 +26,20 @@ internal static unsafe partial class Module1
     [DllImport(Library, CallingConvention = CallingConvention.Cdecl, EntryPoint = "acq_sp_copy")] internal static extern void* SpCopy(void* p);
     [DllImport(Library, CallingConvention = CallingConvention.Cdecl, EntryPoint = "acq_sp_release")] internal static extern void SpRelease(void* p);
     [DllImport(Library, CallingConvention = CallingConvention.Cdecl, EntryPoint = "acq_sp_assign")] internal static extern void SpAssign(void* dst, void* src);
-    internal static NativeBlock49* eer(NativeBlock49* p) => (NativeBlock49*)SpCopy(p);
-    internal static void eet(NativeBlock49* p) => SpRelease(p);
-    internal static void eee(NativeBlock49* dst, NativeBlock49* src) => SpAssign(dst, src);
+    internal static NativeBlock49* CopyStageObjectPtr(NativeBlock49* p) => (NativeBlock49*)SpCopy(p);
+    internal static void ReleaseStageObjectPtr(NativeBlock49* p) => SpRelease(p);
+    internal static void AssignStageObjectPtr(NativeBlock49* dst, NativeBlock49* src) => SpAssign(dst, src);
     internal static NativeBlock41* CopyCircleMIAPtr(NativeBlock41* p) => (NativeBlock41*)SpCopy(p);
-    internal static void cjm(NativeBlock41* p) => SpRelease(p);
+    internal static void ReleaseCircleMIAPtr(NativeBlock41* p) => SpRelease(p);
     internal static NativeBlock43* CopyMacroImageModelPtr(NativeBlock43* p) => (NativeBlock43*)SpCopy(p);
     internal static void ReleaseMacroImageModelPtr(NativeBlock43* p) => SpRelease(p);
     internal static void AssignMacroImageModelPtr(NativeBlock43* dst, NativeBlock43* src) => SpAssign(dst, src);
     internal static NativeBlock44* CopyMapScanningSettingsPtr(NativeBlock44* p) => (NativeBlock44*)SpCopy(p);
     internal static void ReleaseMapScanningSettingsPtr(NativeBlock44* p) => SpRelease(p);
     internal static void AssignMapScanningSettingsPtr(NativeBlock44* dst, NativeBlock44* src) => SpAssign(dst, src);
-    internal static NativeBlock42* cth(NativeBlock42* p) => (NativeBlock42*)SpCopy(p);
-    internal static void ctj(NativeBlock42* p) => SpRelease(p);
-    internal static void csf(NativeBlock42* dst, NativeBlock42* src) => SpAssign(dst, src);
+    internal static NativeBlock42* CopyFocusMapSettingsPtr(NativeBlock42* p) => (NativeBlock42*)SpCopy(p);
+    internal static void ReleaseFocusMapSettingsPtr(NativeBlock42* p) => SpRelease(p);
+    internal static void AssignFocusMapSettingsPtr(NativeBlock42* dst, NativeBlock42* src) => SpAssign(dst, src);
 
     // Signal instances: a dependent reference on the object whose signals they carry
     internal static NativeBlock82* CreatePositionListSignalInstance(NativeBlock46* p) => (NativeBlock82*)SpCopy(p);
@@ -48,17 +48,17 @@ internal static unsafe partial class Module1
     internal static void DestroyMacroImageSignalInstance(NativeBlock80* p) => SpRelease(p);
     internal static NativeBlock81* CreateMapScanningSignalInstance(NativeBlock44* p) => (NativeBlock81*)SpCopy(p);
     internal static void DestroyMapScanningSignalInstance(NativeBlock81* p) => SpRelease(p);
-    internal static NativeBlock78* cmi(NativeBlock41* p) => (NativeBlock78*)SpCopy(p);
-    internal static void cmk(NativeBlock78* p) => SpRelease(p);
-    internal static NativeBlock79* cwe(NativeBlock42* p) => (NativeBlock79*)SpCopy(p);
-    internal static void cwg(NativeBlock79* p) => SpRelease(p);
+    internal static NativeBlock78* CreateCircleMIASignalInstance(NativeBlock41* p) => (NativeBlock78*)SpCopy(p);
+    internal static void DestroyCircleMIASignalInstance(NativeBlock78* p) => SpRelease(p);
+    internal static NativeBlock79* CreateFocusMapSignalInstance(NativeBlock42* p) => (NativeBlock79*)SpCopy(p);
+    internal static void DestroyFocusMapSignalInstance(NativeBlock79* p) => SpRelease(p);
 
     // Signals and links
     [DllImport(Library, CallingConvention = CallingConvention.Cdecl, EntryPoint = "acq_signal")] internal static extern void* Signal(void* instance, int index);
     [DllImport(Library, CallingConvention = CallingConvention.Cdecl, EntryPoint = "acq_connect")] private static extern void* acq_connect(void* signal, IntPtr next, IntPtr complete, IntPtr error);
     [DllImport(Library, CallingConvention = CallingConvention.Cdecl, EntryPoint = "acq_disconnect")] internal static extern void Disconnect(void* link);
-    internal static void cmo(bridge.bd.NativeSignalLinkHandle* link) => Disconnect(link);
-    internal static void cwk(bridge.bg.NativeSignalBindingHandle* link) => Disconnect(link);
+    internal static void DisconnectCircleMIALink(bridge.bd.NativeSignalLinkHandle* link) => Disconnect(link);
+    internal static void DisconnectFocusMapLink(bridge.bg.NativeSignalBindingHandle* link) => Disconnect(link);
 
     /// <summary>Links the three callbacks to a native signal; the caller keeps the delegates alive.</summary>
     internal static void* Connect(void* signal, Delegate next, Delegate complete, Delegate error) =>
@@ -71,8 +71,8 @@ internal static unsafe partial class Module1
     [DllImport(Library, CallingConvention = CallingConvention.Cdecl, EntryPoint = "acq_list_set_must_acquire")] internal static extern void SetMustAcquire(NativeBlock46* list, int[] ids, int count, int mustAcquire);
 
     // Futures and exceptions
-    [DllImport(Library, CallingConvention = CallingConvention.Cdecl, EntryPoint = "acq_future_copy")] internal static extern void csd(galsafen.concurrency.FocusMapDensityFuture* dst, galsafen.concurrency.FocusMapDensityFuture* src);
-    [DllImport(Library, CallingConvention = CallingConvention.Cdecl, EntryPoint = "acq_noop")] internal static extern void csc(galsafen.concurrency.FocusMapDensityFuture* p);
+    [DllImport(Library, CallingConvention = CallingConvention.Cdecl, EntryPoint = "acq_future_copy")] internal static extern void CopyFocusMapDensityFuture(galsafen.concurrency.FocusMapDensityFuture* dst, galsafen.concurrency.FocusMapDensityFuture* src);
+    [DllImport(Library, CallingConvention = CallingConvention.Cdecl, EntryPoint = "acq_noop")] internal static extern void DestroyFocusMapDensityFuture(galsafen.concurrency.FocusMapDensityFuture* p);
     [DllImport(Library, CallingConvention = CallingConvention.Cdecl, EntryPoint = "acq_future_then")] internal static extern xv.signal.CLink* FutureThen(galsafen.concurrency.FocusMapDensityFuture* future, IntPtr onReady);
     [DllImport(Library, CallingConvention = CallingConvention.Cdecl, EntryPoint = "acq_future_failed")] internal static extern int FutureFailed(galsafen.concurrency.FocusMapDensityFuture* future);
     [DllImport(Library, CallingConvention = CallingConvention.Cdecl, EntryPoint = "acq_future_error")] internal static extern void FutureError(galsafen.concurrency.FocusMapDensityFuture* future, exception_ptr* error);
@@ -83,10 +83,10 @@ internal static unsafe partial class Module1
     // Focus-map settings and their state
     [DllImport(Library, CallingConvention = CallingConvention.Cdecl, EntryPoint = "acq_fm_activate")] internal static extern void ActivateFocusMap(NativeBlock42* settings, int active, galsafen.concurrency.FocusMapDensityFuture* result);
     [DllImport(Library, CallingConvention = CallingConvention.Cdecl, EntryPoint = "acq_fm_set_density")] internal static extern void SetFocusMapDensity(NativeBlock42* settings, int density, galsafen.concurrency.FocusMapDensityFuture* result);
-    [DllImport(Library, CallingConvention = CallingConvention.Cdecl, EntryPoint = "acq_fm_clone")] internal static extern NativeAcquisition.FocusMapDensityState* cqx(NativeAcquisition.FocusMapDensityState* p);
-    [DllImport(Library, CallingConvention = CallingConvention.Cdecl, EntryPoint = "acq_free")] internal static extern void cqz(NativeAcquisition.FocusMapDensityState* p);
-    [DllImport(Library, CallingConvention = CallingConvention.Cdecl, EntryPoint = "acq_fm_clone")] internal static extern xv.type.NativeBlock92* crr(xv.type.NativeBlock92* p);
-    [DllImport(Library, CallingConvention = CallingConvention.Cdecl, EntryPoint = "acq_free")] internal static extern void crt(xv.type.NativeBlock92* p);
+    [DllImport(Library, CallingConvention = CallingConvention.Cdecl, EntryPoint = "acq_fm_clone")] internal static extern NativeAcquisition.FocusMapDensityState* CloneFocusMapDensityState(NativeAcquisition.FocusMapDensityState* p);
+    [DllImport(Library, CallingConvention = CallingConvention.Cdecl, EntryPoint = "acq_free")] internal static extern void DeleteFocusMapDensityState(NativeAcquisition.FocusMapDensityState* p);
+    [DllImport(Library, CallingConvention = CallingConvention.Cdecl, EntryPoint = "acq_fm_clone")] internal static extern xv.type.NativeBlock92* CloneFocusMapDensityStateParameter(xv.type.NativeBlock92* p);
+    [DllImport(Library, CallingConvention = CallingConvention.Cdecl, EntryPoint = "acq_free")] internal static extern void DeleteFocusMapDensityStateParameter(xv.type.NativeBlock92* p);
     [DllImport(Library, CallingConvention = CallingConvention.Cdecl, EntryPoint = "acq_fm_value")] internal static extern int FocusMapDensityValue(xv.type.NativeBlock92* p);
     [DllImport(Library, CallingConvention = CallingConvention.Cdecl, EntryPoint = "acq_fm_active")] internal static extern int FocusMapActive(xv.type.NativeBlock92* p);
 

@@ -1,6 +1,6 @@
 /*
  * Follows the same link pattern as the diameter link, but for focus-map density state.
- * NativeSignalLinkBase owns a native binding handle, frees it through Module1.cwk on either
+ * NativeSignalLinkBase owns a native binding handle, frees it through Module1.DisconnectFocusMapLink on either
  * Dispose path, and turns native errors into managed ones for an error delegate.
  * StateObservableBase.Binder pairs an OnNext delegate with one observer of IFocusMapDensityState,
  * and passes completion and errors straight to that observer.
@@ -33,7 +33,7 @@ namespace bridge
         {
             // The handle is released and then nulled, and KeepAlive holds this object until the
             // native call has returned.
-            global::Module1.cwk(m_nativeLink);
+            global::Module1.DisconnectFocusMapLink(m_nativeLink);
             m_nativeLink = (bg.NativeSignalBindingHandle*)null;
             global::System.GC.KeepAlive((object)this);
         }

@@ -50,9 +50,9 @@ namespace bridge
 
         private unsafe void Dispose_nativeptr()
         {
-            // The handle is passed to Module1.cmo and then nulled, so the object keeps no pointer
+            // The handle is passed to Module1.DisconnectCircleMIALink and then nulled, so the object keeps no pointer
             // to released memory.
-            global::Module1.cmo(m_nativeLink);
+            global::Module1.DisconnectCircleMIALink(m_nativeLink);
             m_nativeLink = (bd.NativeSignalLinkHandle*)null;
             global::System.GC.KeepAlive((object)this);
         }

@@ -1,7 +1,7 @@
 /*
  * Wraps a native focus-map density state for managed code behind IFocusMapDensityState. The
- * constructor passes the incoming handle through Module1.cqx and keeps the returned pointer.
- * ActualCleanup hands that pointer to Module1.cqz and then clears it. Density builds a new
+ * constructor passes the incoming handle through Module1.CloneFocusMapDensityState and keeps the returned pointer.
+ * ActualCleanup hands that pointer to Module1.DeleteFocusMapDensityState and then clears it. Density builds a new
  * FocusMapDensityStateParameter from the same native pointer on every read.
  */
 using System;
@@ -16,7 +16,7 @@ namespace Galsafen.Acquisition
     public class FocusMapDensityState : IFocusMapDensityState, IDisposable
     {
         /// <summary>
-        /// Pointer returned by Module1.cqx; it is null after ActualCleanup.
+        /// Pointer returned by Module1.CloneFocusMapDensityState; it is null after ActualCleanup.
         /// </summary>
         private unsafe global::NativeAcquisition.FocusMapDensityState * m_pNativeInstance;
 
@@ -24,7 +24,7 @@ namespace Galsafen.Acquisition
         {
             try
             {
-                m_pNativeInstance = (global::NativeAcquisition.FocusMapDensityState *)global::Module1.cqx((global::NativeAcquisition.FocusMapDensityState *)(global::NativeAcquisition.FocusMapDensityState *)nativeHandle.ToPointer()
+                m_pNativeInstance = (global::NativeAcquisition.FocusMapDensityState *)global::Module1.CloneFocusMapDensityState((global::NativeAcquisition.FocusMapDensityState *)(global::NativeAcquisition.FocusMapDensityState *)nativeHandle.ToPointer()
                 );
             }
             finally
@@ -48,7 +48,7 @@ namespace Galsafen.Acquisition
         {
             try
             {
-                global::Module1.cqz((global::NativeAcquisition.FocusMapDensityState *)m_pNativeInstance);
+                global::Module1.DeleteFocusMapDensityState((global::NativeAcquisition.FocusMapDensityState *)m_pNativeInstance);
                 m_pNativeInstance = null;
             }
             finally
@@ -70,11 +70,11 @@ namespace Galsafen.Acquisition
             get
             {
                 // The parameter wrapper is built from this object's own state pointer, and its
-                // constructor converts that pointer through Module1.crr.
+                // constructor converts that pointer through Module1.CloneFocusMapDensityStateParameter.
                 global::System.IntPtr nativeState = new global::System.IntPtr((void*)m_pNativeInstance);
 
                 // A new wrapper is created on each access, so repeated reads return distinct
-                // objects, each holding its own pointer from Module1.crr and released by its own
+                // objects, each holding its own pointer from Module1.CloneFocusMapDensityStateParameter and released by its own
                 // Dispose.
                 global::Galsafen.Acquisition.IFocusMapDensityStateParameter __unmanaged = new global::Galsafen.Acquisition.FocusMapDensityStateParameter(nativeState
                     );

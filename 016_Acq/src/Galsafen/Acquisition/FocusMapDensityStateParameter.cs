@@ -1,7 +1,7 @@
 /*
  * Wraps a native density-parameter block for managed code behind IFocusMapDensityStateParameter.
- * The constructor converts the incoming handle with Module1.crr and keeps the result.
- * ActualCleanup releases that pointer through Module1.crt and sets the field to null.
+ * The constructor converts the incoming handle with Module1.CloneFocusMapDensityStateParameter and keeps the result.
+ * ActualCleanup releases that pointer through Module1.DeleteFocusMapDensityStateParameter and sets the field to null.
  * gen__get_native_object exposes the held pointer as an IntPtr.
  */
 using System;
@@ -16,7 +16,7 @@ namespace Galsafen.Acquisition
     public class FocusMapDensityStateParameter : IFocusMapDensityStateParameter, IDisposable
     {
         /// <summary>
-        /// Pointer returned by Module1.crr; it is cleared once Module1.crt has been given it.
+        /// Pointer returned by Module1.CloneFocusMapDensityStateParameter; it is cleared once Module1.DeleteFocusMapDensityStateParameter has been given it.
         /// </summary>
         private unsafe global::xv.type.NativeBlock92 * m_pNativeInstance;
 
@@ -24,7 +24,7 @@ namespace Galsafen.Acquisition
         {
             try
             {
-                m_pNativeInstance = (global::xv.type.NativeBlock92 *)global::Module1.crr((global::xv.type.NativeBlock92 *)(global::xv.type.NativeBlock92 *)nativeHandle.ToPointer()
+                m_pNativeInstance = (global::xv.type.NativeBlock92 *)global::Module1.CloneFocusMapDensityStateParameter((global::xv.type.NativeBlock92 *)(global::xv.type.NativeBlock92 *)nativeHandle.ToPointer()
                 );
             }
             finally
@@ -48,7 +48,7 @@ namespace Galsafen.Acquisition
         {
             try
             {
-                global::Module1.crt((global::xv.type.NativeBlock92 *)m_pNativeInstance);
+                global::Module1.DeleteFocusMapDensityStateParameter((global::xv.type.NativeBlock92 *)m_pNativeInstance);
                 m_pNativeInstance = null;
             }
             finally

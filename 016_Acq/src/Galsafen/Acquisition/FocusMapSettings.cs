@@ -1,11 +1,11 @@
 /*
  * Wraps native focus-map settings behind IFocusMapSettings and exposes their state changes as an
- * observable. The constructor keeps a pointer from Module1.cth and asks Module1.ctg for a signal
+ * observable. The constructor keeps a pointer from Module1.CopyFocusMapSettingsPtr and asks Module1.FindFocusMapSignalHandler for a signal
  * handler under the NativeStateHolder2 root. It creates a new FocusMapSettings_SignalHandler only
  * when that call returns null. State wraps the handler's Subscribe in an
  * ObservablePropertyAdapter, and typemap__Unwrap reconnects the handler to its root after writing
  * the settings pointer into native code. ActualCleanup drops the handler reference before
- * releasing the native pointer through Module1.ctj.
+ * releasing the native pointer through Module1.ReleaseFocusMapSettingsPtr.
  */
 using System;
 using NativeLayouts;
@@ -24,11 +24,11 @@ namespace Galsafen.Acquisition
             try
             {
                 // A handler built locally uses this stored pointer, not the raw argument.
-                this.m_spNativeInstance = global::Module1.cth((global::NativeLayouts.NativeBlock42*)(global::NativeLayouts.NativeBlock42*)nativeSettings);
+                this.m_spNativeInstance = global::Module1.CopyFocusMapSettingsPtr((global::NativeLayouts.NativeBlock42*)(global::NativeLayouts.NativeBlock42*)nativeSettings);
                 global::NativeStateHandle* unmanaged;
                 unmanaged = bridge.NativeStateHolder2.Get();
-                this.m_signalHandler = global::Module1.ctg(unmanaged, (NativeBlock42*)(NativeBlock42*)nativeSettings);
-                // A null result means ctg returned no handler, so this wrapper builds its own from
+                this.m_signalHandler = global::Module1.FindFocusMapSignalHandler(unmanaged, (NativeBlock42*)(NativeBlock42*)nativeSettings);
+                // A null result means FindFocusMapSignalHandler returned no handler, so this wrapper builds its own from
                 // the stored pointer.
                 if (this.m_signalHandler == null)
                     this.m_signalHandler = new global::Galsafen.Acquisition.FocusMapSettings_SignalHandler((global::NativeLayouts.NativeBlock42*)this.m_spNativeInstance);
@@ -56,10 +56,10 @@ namespace Galsafen.Acquisition
             {
                 {
                     // The handler reference is cleared before the settings pointer is passed to
-                    // Module1.ctj.
+                    // Module1.ReleaseFocusMapSettingsPtr.
                     this.m_signalHandler = null;
                 }
-                global::Module1.ctj((global::NativeLayouts.NativeBlock42*)m_spNativeInstance);
+                global::Module1.ReleaseFocusMapSettingsPtr((global::NativeLayouts.NativeBlock42*)m_spNativeInstance);
                 m_spNativeInstance = null;
             }
             finally
@@ -72,12 +72,12 @@ namespace Galsafen.Acquisition
         {
             NativeBlock42* nativeSettings = (NativeBlock42*)nativeHandle.ToPointer();
 
-            // A zero first 64-bit word in the native block yields null; otherwise Module1.csj is
+            // A zero first 64-bit word in the native block yields null; otherwise Module1.GetFocusMapSettingsWrapper is
             // asked for the wrapper through PlatformStateHolder2.
             global::Galsafen.Acquisition.IFocusMapSettings __unmanaged
                 = ((*(long*)((global::NativeLayouts.NativeBlock42*)(global::NativeLayouts.NativeBlock42*)nativeSettings)) == 0L)
                 ? null
-                : global::Module1.csj(bridge.PlatformStateHolder2.Get(), ((global::NativeLayouts.NativeBlock42*)(global::NativeLayouts.NativeBlock42*)nativeSettings)
+                : global::Module1.GetFocusMapSettingsWrapper(bridge.PlatformStateHolder2.Get(), ((global::NativeLayouts.NativeBlock42*)(global::NativeLayouts.NativeBlock42*)nativeSettings)
                 )
                 ;
 
@@ -90,9 +90,9 @@ namespace Galsafen.Acquisition
 
             nativeSettings = (NativeBlock42*)nativeHandle.ToPointer();
             global::Galsafen.Acquisition.IFocusMapSettings unmanaged;
-            // Same null test as GetWrapper, but a non-null block goes to Module1.csi instead of
-            // Module1.csj.
-            unmanaged = ((*(long*)((global::NativeLayouts.NativeBlock42*)(global::NativeLayouts.NativeBlock42*)nativeSettings)) == 0L) ? null : global::Module1.csi(bridge.PlatformStateHolder2.Get(), ((global::NativeLayouts.NativeBlock42*)(global::NativeLayouts.NativeBlock42*)nativeSettings)
+            // Same null test as GetWrapper, but a non-null block goes to Module1.WrapFocusMapSettings instead of
+            // Module1.GetFocusMapSettingsWrapper.
+            unmanaged = ((*(long*)((global::NativeLayouts.NativeBlock42*)(global::NativeLayouts.NativeBlock42*)nativeSettings)) == 0L) ? null : global::Module1.WrapFocusMapSettings(bridge.PlatformStateHolder2.Get(), ((global::NativeLayouts.NativeBlock42*)(global::NativeLayouts.NativeBlock42*)nativeSettings)
                 );
             return unmanaged;
         }
@@ -105,7 +105,7 @@ namespace Galsafen.Acquisition
 
             if (wrapper != null)
             {
-                global::Module1.csf((NativeBlock42*)nativeTarget.ToPointer(), wrapper.m_spNativeInstance);
+                global::Module1.AssignFocusMapSettingsPtr((NativeBlock42*)nativeTarget.ToPointer(), wrapper.m_spNativeInstance);
                 // After the pointer is written, the override below asks the signal handler to
                 // reconnect to its root, which has an effect only while the handler has links.
                 wrapper.bridge__PassIntoNativeCode();

@@ -1,10 +1,10 @@
 /*
  * Relays a native focus-map settings signal to managed observers of IFocusMapDensityState. The
- * constructor gets a native instance from Module1.cwe and starts with zero links and an empty
+ * constructor gets a native instance from Module1.CreateFocusMapSignalInstance and starts with zero links and an empty
  * adapter set. Each subscriber is represented by a StateObservableAdapter kept in that set.
  * Unsubscribe removes an adapter under m_signalSync. When the set empties it calls OnLinkRemoved,
- * which decrements m_links and calls Module1.cwj with the NativeStateHolder2 root at zero.
- * ConnectInstanceToRoot calls Module1.cwi with that root only while links remain.
+ * which decrements m_links and calls Module1.DisconnectFocusMapSignalHandler with the NativeStateHolder2 root at zero.
+ * ConnectInstanceToRoot calls Module1.ConnectFocusMapSignalHandler with that root only while links remain.
  */
 using System;
 using NativeLayouts;
@@ -19,7 +19,7 @@ namespace Galsafen.Acquisition
     internal class FocusMapSettings_SignalHandler : IDisposable
     {
         /// <summary>
-        /// Pointer returned by Module1.cwe; it is released through Module1.cwg and then cleared.
+        /// Pointer returned by Module1.CreateFocusMapSignalInstance; it is released through Module1.DestroyFocusMapSignalInstance and then cleared.
         /// </summary>
         private unsafe NativeBlock79* m_instance;
         /// <summary>
@@ -37,7 +37,7 @@ namespace Galsafen.Acquisition
         {
             try
             {
-                m_instance = global::Module1.cwe((NativeBlock42*)(NativeBlock42*)nativeSettings
+                m_instance = global::Module1.CreateFocusMapSignalInstance((NativeBlock42*)(NativeBlock42*)nativeSettings
                 );
                 m_links = 0U;
                 m_signalSync = new object();
@@ -73,7 +73,7 @@ namespace Galsafen.Acquisition
         {
             try
             {
-                global::Module1.cwg((NativeBlock79*)m_instance);
+                global::Module1.DestroyFocusMapSignalInstance((NativeBlock79*)m_instance);
                 m_instance = null;
             }
             finally
@@ -87,11 +87,11 @@ namespace Galsafen.Acquisition
             try
             {
                 // Skipped when there are no links, so an unused handler is never passed to
-                // Module1.cwi.
+                // Module1.ConnectFocusMapSignalHandler.
                 using (new msclr.@lock(this.m_signalSync))
                 {
                     if (m_links > 0U)
-                        global::Module1.cwi(bridge.NativeStateHolder2.Get(), (NativeBlock79*)m_instance, this);
+                        global::Module1.ConnectFocusMapSignalHandler(bridge.NativeStateHolder2.Get(), (NativeBlock79*)m_instance, this);
                 }
             }
             finally
@@ -151,9 +151,9 @@ namespace Galsafen.Acquisition
             try
             {
                 // The decrement happens before the comparison; for example, 1 becomes 0 and
-                // Module1.cwj is called, while 3 becomes 2 and nothing happens.
+                // Module1.DisconnectFocusMapSignalHandler is called, while 3 becomes 2 and nothing happens.
                 if ((m_links = m_links-1U) == 0U)
-                    global::Module1.cwj(bridge.NativeStateHolder2.Get(), (NativeBlock79*)m_instance);
+                    global::Module1.DisconnectFocusMapSignalHandler(bridge.NativeStateHolder2.Get(), (NativeBlock79*)m_instance);
             }
             finally
             {

@@ -1,6 +1,6 @@
 /*
  * An opaque 208-byte value for a native focus-map density future, whose assignment and destruction
- * go through Module1.csd and Module1.csc.
+ * go through Module1.CopyFocusMapDensityFuture and Module1.DestroyFocusMapDensityFuture.
  */
 namespace galsafen.concurrency
 {
@@ -17,13 +17,13 @@ namespace galsafen.concurrency
         {
             // A null destination skips the assignment, but the source is passed on unchecked.
             if (A_0 != null)
-                global::Module1.csd(A_0, A_1);
+                global::Module1.CopyFocusMapDensityFuture(A_0, A_1);
         }
 
         [global::System.Runtime.CompilerServices.SpecialName]
         public static unsafe void op_Destructor(FocusMapDensityFuture* A_0)
         {
-            global::Module1.csc(A_0);
+            global::Module1.DestroyFocusMapDensityFuture(A_0);
         }
     }
 }
