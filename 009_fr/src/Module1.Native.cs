@@ -50,17 +50,17 @@ internal unsafe partial class Module1
     internal static ulong iy;
 
     // the module's lock object, held by a GC handle in lockHandle
-    internal static void ry(object value)
+    internal static void AllocLockHandle(object value)
     {
         lockHandle = GCHandle.ToIntPtr(GCHandle.Alloc(value)).ToPointer();
     }
 
-    internal static object rz()
+    internal static object GetLockHandleTarget()
     {
         return lockHandle == null ? null : GCHandle.FromIntPtr(new IntPtr(lockHandle)).Target;
     }
 
-    internal static void sa()
+    internal static void FreeLockHandle()
     {
         GCHandle.FromIntPtr(new IntPtr(lockHandle)).Free();
         lockHandle = null;

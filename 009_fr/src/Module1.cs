@@ -1015,7 +1015,7 @@ internal partial class Module1
    {
       {
          lockHandle = null;
-         ry(value); 
+         AllocLockHandle(value); 
       }
    }
    [DebuggerStepThrough()]
@@ -1025,7 +1025,7 @@ internal partial class Module1
    {
       {
          int v0;
-         if (rz() == null)
+         if (GetLockHandleTarget() == null)
          {
             v0 = 0;
          }
@@ -1054,20 +1054,20 @@ internal partial class Module1
       lockRefCount = lockRefCount + -1;
       if (lockRefCount == 0)
       {
-         sa();
+         FreeLockHandle();
       }
    }
    [SecurityCritical()]
    [DebuggerStepThrough()]
    internal static void EnterLock()
    {
-      System.Threading.Monitor.Enter(rz());
+      System.Threading.Monitor.Enter(GetLockHandleTarget());
    }
    [DebuggerStepThrough()]
    [SecurityCritical()]
    internal static void ExitLock()
    {
-      System.Threading.Monitor.Exit(rz());
+      System.Threading.Monitor.Exit(GetLockHandleTarget());
    }
    [DebuggerStepThrough()]
    [SecurityCritical()]

@@ -21,17 +21,17 @@ internal partial class Module1
     internal unsafe static void* ahs, wg;
 
     // The module's managed handle (SetManagedHandleValue, HasManagedHandle, DecrementAtexitDepth).
-    internal unsafe static void cuw(object value)
+    internal unsafe static void AllocManagedHandle(object value)
     {
         Module1.ManagedHandleValue = GCHandle.ToIntPtr(GCHandle.Alloc(value)).ToPointer();
     }
 
-    internal unsafe static object cux()
+    internal unsafe static object GetManagedHandleTarget()
     {
         return Module1.ManagedHandleValue == null ? null : GCHandle.FromIntPtr(new System.IntPtr(Module1.ManagedHandleValue)).Target;
     }
 
-    internal unsafe static void cuy()
+    internal unsafe static void FreeManagedHandle()
     {
         if (Module1.ManagedHandleValue != null)
         {

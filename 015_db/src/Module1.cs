@@ -2772,7 +2772,7 @@ internal partial class Module1
     internal unsafe static void SetManagedHandleValue(object value)
     {
         Module1.ManagedHandleValue = null;
-        cuw(value);
+        AllocManagedHandle(value);
     }
 
     [DebuggerStepThrough]
@@ -2781,7 +2781,7 @@ internal partial class Module1
     internal unsafe static bool HasManagedHandle()
     {
         int num;
-        if (cux() == null)
+        if (GetManagedHandleTarget() == null)
         {
             num = 0;
         }
@@ -2811,7 +2811,7 @@ internal partial class Module1
         Module1.AtexitNestingCount--;
         if (Module1.AtexitNestingCount == 0)
         {
-            cuy();
+            FreeManagedHandle();
         }
     }
 
@@ -2819,14 +2819,14 @@ internal partial class Module1
     [SecurityCritical]
     internal static void EnterAtexitMonitor()
     {
-        System.Threading.Monitor.Enter(cux());
+        System.Threading.Monitor.Enter(GetManagedHandleTarget());
     }
 
     [DebuggerStepThrough]
     [SecurityCritical]
     internal static void ExitAtexitMonitor()
     {
-        System.Threading.Monitor.Exit(cux());
+        System.Threading.Monitor.Exit(GetManagedHandleTarget());
     }
 
     [DebuggerStepThrough]

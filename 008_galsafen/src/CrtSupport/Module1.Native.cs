@@ -101,17 +101,17 @@ namespace CrtSupport
         }
 
         // the module's lock object, held by a GC handle in lockHandle
-        internal static void amp(object value)
+        internal static void AllocLockHandle(object value)
         {
             lockHandle = GCHandle.ToIntPtr(GCHandle.Alloc(value)).ToPointer();
         }
 
-        internal static object amq()
+        internal static object GetLockHandleTarget()
         {
             return lockHandle == null ? null : GCHandle.FromIntPtr(new IntPtr(lockHandle)).Target;
         }
 
-        internal static void amr()
+        internal static void FreeLockHandle()
         {
             GCHandle.FromIntPtr(new IntPtr(lockHandle)).Free();
             lockHandle = null;

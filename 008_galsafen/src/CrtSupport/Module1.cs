@@ -1176,7 +1176,7 @@ namespace CrtSupport
         internal unsafe static void SetLockObject(object value)
         {
             lockHandle = null;
-            amp(value);
+            AllocLockHandle(value);
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
@@ -1185,7 +1185,7 @@ namespace CrtSupport
         internal static bool IsLockCreated()
         {
             int result;
-            if (amq() == null)
+            if (GetLockHandleTarget() == null)
             {
                 result = 0;
             }
@@ -1217,7 +1217,7 @@ namespace CrtSupport
             lockRefCount = lockRefCount + -1;
             if (lockRefCount == 0)
             {
-                amr();
+                FreeLockHandle();
             }
         }
 
@@ -1225,14 +1225,14 @@ namespace CrtSupport
         [SecurityCritical]
         internal static void EnterLock()
         {
-            Monitor.Enter(amq());
+            Monitor.Enter(GetLockHandleTarget());
         }
 
         [DebuggerStepThrough]
         [SecurityCritical]
         internal static void ExitLock()
         {
-            Monitor.Exit(amq());
+            Monitor.Exit(GetLockHandleTarget());
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
