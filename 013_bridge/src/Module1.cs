@@ -204,31 +204,31 @@ internal static unsafe partial class Module1
     // typemap Wrap / GetWrapper with their wrapper roots
     internal static IPackageDefinition bph(bridge.types.NativeLinkHandle* A_0, std.NativeBlock16_103* A_1) => BridgeGlue.Wrap<IPackageDefinition>(A_0, A_1, p => new PackageDefinition((std.NativeBlock16_103*)p));
     internal static IPackageDefinition bpi(bridge.types.NativeLinkHandle* A_0, std.NativeBlock16_103* A_1) => BridgeGlue.GetWrapper<IPackageDefinition>(A_0, A_1, p => new PackageDefinition((std.NativeBlock16_103*)p));
-    internal static ISessionSettings cas(bridge.types.NativeSessionHandle* A_0, std.NativeBlock16_105* A_1) => BridgeGlue.Wrap<ISessionSettings>(A_0, A_1, p => new SessionSettings((std.NativeBlock16_105*)p));
-    internal static ISessionSettings cat(bridge.types.NativeSessionHandle* A_0, std.NativeBlock16_105* A_1) => BridgeGlue.GetWrapper<ISessionSettings>(A_0, A_1, p => new SessionSettings((std.NativeBlock16_105*)p));
-    internal static IResourceTerminologyManager byf(bridge.types.NativeTerminologyHandle* A_0, std.NativeBlock16_99* A_1) => BridgeGlue.Wrap<IResourceTerminologyManager>(A_0, A_1, p => new ResourceTerminologyManager((std.NativeBlock16_99*)p));
-    internal static IResourceTerminologyManager byg(bridge.types.NativeTerminologyHandle* A_0, std.NativeBlock16_99* A_1) => BridgeGlue.GetWrapper<IResourceTerminologyManager>(A_0, A_1, p => new ResourceTerminologyManager((std.NativeBlock16_99*)p));
-    internal static IModalContextManager bhd(bridge.types.ModalContextManagerBridgeNative* A_0, std.NativeBlock16_97* A_1) => BridgeGlue.Wrap<IModalContextManager>(A_0, A_1, p => new ModalContextManager((std.NativeBlock16_97*)p));
-    internal static IModalContextManager bhe(bridge.types.ModalContextManagerBridgeNative* A_0, std.NativeBlock16_97* A_1) => BridgeGlue.GetWrapper<IModalContextManager>(A_0, A_1, p => new ModalContextManager((std.NativeBlock16_97*)p));
-    internal static IModalContextScope bng(bridge.types.NativePackageHandle* A_0, std.NativeBlock16_94* A_1) => BridgeGlue.Wrap<IModalContextScope>(A_0, A_1, p => new ModalContextScope((std.NativeBlock16_94*)p));
-    internal static IModalContextScope bnh(bridge.types.NativePackageHandle* A_0, std.NativeBlock16_94* A_1) => BridgeGlue.GetWrapper<IModalContextScope>(A_0, A_1, p => new ModalContextScope((std.NativeBlock16_94*)p));
-    internal static IMessageRouter azt(bridge.types.MessageRouterBridgeNative* A_0, std.NativeBlock16_100* A_1) => BridgeGlue.Wrap<IMessageRouter>(A_0, A_1, p => new MessageRouter((std.NativeBlock16_100*)p));
-    internal static IMessageRouter azu(bridge.types.MessageRouterBridgeNative* A_0, std.NativeBlock16_100* A_1) => BridgeGlue.GetWrapper<IMessageRouter>(A_0, A_1, p => new MessageRouter((std.NativeBlock16_100*)p));
-    internal static IMessageData axr(bridge.types.MessageDataBridgeNative* A_0, std.NativeBlock16_101* A_1) => BridgeGlue.Wrap<IMessageData>(A_0, A_1, p => new MessageData((std.NativeBlock16_101*)p));
-    internal static IMessageData axs(bridge.types.MessageDataBridgeNative* A_0, std.NativeBlock16_101* A_1) => BridgeGlue.GetWrapper<IMessageData>(A_0, A_1, p => new MessageData((std.NativeBlock16_101*)p));
-    internal static IProcessMonitor brr(bridge.types.NativeProcessHandle* A_0, std.NativeBlock16_96* A_1) => BridgeGlue.Wrap<IProcessMonitor>(A_0, A_1, p => new ProcessMonitor((std.NativeBlock16_96*)p));
-    internal static IProcessMonitor brs(bridge.types.NativeProcessHandle* A_0, std.NativeBlock16_96* A_1) => BridgeGlue.GetWrapper<IProcessMonitor>(A_0, A_1, p => new ProcessMonitor((std.NativeBlock16_96*)p));
+    internal static ISessionSettings WrapSessionSettings(bridge.types.NativeSessionHandle* A_0, std.NativeBlock16_105* A_1) => BridgeGlue.Wrap<ISessionSettings>(A_0, A_1, p => new SessionSettings((std.NativeBlock16_105*)p));
+    internal static ISessionSettings GetSessionSettingsWrapper(bridge.types.NativeSessionHandle* A_0, std.NativeBlock16_105* A_1) => BridgeGlue.GetWrapper<ISessionSettings>(A_0, A_1, p => new SessionSettings((std.NativeBlock16_105*)p));
+    internal static IResourceTerminologyManager WrapResourceTerminologyManager(bridge.types.NativeTerminologyHandle* A_0, std.NativeBlock16_99* A_1) => BridgeGlue.Wrap<IResourceTerminologyManager>(A_0, A_1, p => new ResourceTerminologyManager((std.NativeBlock16_99*)p));
+    internal static IResourceTerminologyManager GetResourceTerminologyManagerWrapper(bridge.types.NativeTerminologyHandle* A_0, std.NativeBlock16_99* A_1) => BridgeGlue.GetWrapper<IResourceTerminologyManager>(A_0, A_1, p => new ResourceTerminologyManager((std.NativeBlock16_99*)p));
+    internal static IModalContextManager WrapModalContextManager(bridge.types.ModalContextManagerBridgeNative* A_0, std.NativeBlock16_97* A_1) => BridgeGlue.Wrap<IModalContextManager>(A_0, A_1, p => new ModalContextManager((std.NativeBlock16_97*)p));
+    internal static IModalContextManager GetModalContextManagerWrapper(bridge.types.ModalContextManagerBridgeNative* A_0, std.NativeBlock16_97* A_1) => BridgeGlue.GetWrapper<IModalContextManager>(A_0, A_1, p => new ModalContextManager((std.NativeBlock16_97*)p));
+    internal static IModalContextScope WrapModalContextScope(bridge.types.NativePackageHandle* A_0, std.NativeBlock16_94* A_1) => BridgeGlue.Wrap<IModalContextScope>(A_0, A_1, p => new ModalContextScope((std.NativeBlock16_94*)p));
+    internal static IModalContextScope GetModalContextScopeWrapper(bridge.types.NativePackageHandle* A_0, std.NativeBlock16_94* A_1) => BridgeGlue.GetWrapper<IModalContextScope>(A_0, A_1, p => new ModalContextScope((std.NativeBlock16_94*)p));
+    internal static IMessageRouter WrapMessageRouter(bridge.types.MessageRouterBridgeNative* A_0, std.NativeBlock16_100* A_1) => BridgeGlue.Wrap<IMessageRouter>(A_0, A_1, p => new MessageRouter((std.NativeBlock16_100*)p));
+    internal static IMessageRouter GetMessageRouterWrapper(bridge.types.MessageRouterBridgeNative* A_0, std.NativeBlock16_100* A_1) => BridgeGlue.GetWrapper<IMessageRouter>(A_0, A_1, p => new MessageRouter((std.NativeBlock16_100*)p));
+    internal static IMessageData WrapMessageData(bridge.types.MessageDataBridgeNative* A_0, std.NativeBlock16_101* A_1) => BridgeGlue.Wrap<IMessageData>(A_0, A_1, p => new MessageData((std.NativeBlock16_101*)p));
+    internal static IMessageData GetMessageDataWrapper(bridge.types.MessageDataBridgeNative* A_0, std.NativeBlock16_101* A_1) => BridgeGlue.GetWrapper<IMessageData>(A_0, A_1, p => new MessageData((std.NativeBlock16_101*)p));
+    internal static IProcessMonitor WrapProcessMonitor(bridge.types.NativeProcessHandle* A_0, std.NativeBlock16_96* A_1) => BridgeGlue.Wrap<IProcessMonitor>(A_0, A_1, p => new ProcessMonitor((std.NativeBlock16_96*)p));
+    internal static IProcessMonitor GetProcessMonitorWrapper(bridge.types.NativeProcessHandle* A_0, std.NativeBlock16_96* A_1) => BridgeGlue.GetWrapper<IProcessMonitor>(A_0, A_1, p => new ProcessMonitor((std.NativeBlock16_96*)p));
 
     // signal handlers connected in the signal roots
-    internal static object bhq(ModalContextRootBridgeNative* A_0, std.NativeBlock16_97* A_1) => BridgeGlue.GetSignalHandler<ModalContextManager_SignalHandler>(A_0, A_1);
-    internal static object bam(MessageRootBridgeNative* A_0, std.NativeBlock16_100* A_1) => BridgeGlue.GetSignalHandler<MessageRouter_SignalHandler>(A_0, A_1);
-    internal static ProcessMonitor_SignalHandler bse(NativeSignalHandle* A_0, std.NativeBlock16_96* A_1) => BridgeGlue.GetSignalHandler<ProcessMonitor_SignalHandler>(A_0, A_1);
-    internal static void bkt(ModalContextRootBridgeNative* A_0, std.NativeBlock16_117* A_1, ModalContextManager_SignalHandler A_2) => Connect(A_0, A_1, A_2);
-    internal static void bdz(MessageRootBridgeNative* A_0, std.NativeBlock16_119* A_1, MessageRouter_SignalHandler A_2) => Connect(A_0, A_1, A_2);
-    internal static void bvf(NativeSignalHandle* A_0, std.NativeBlock16_116* A_1, ProcessMonitor_SignalHandler A_2) => Connect(A_0, A_1, A_2);
-    internal static void bku(ModalContextRootBridgeNative* A_0, std.NativeBlock16_117* A_1) => Disconnect(A_0, A_1);
-    internal static void bea(MessageRootBridgeNative* A_0, std.NativeBlock16_119* A_1) => Disconnect(A_0, A_1);
-    internal static void bvg(NativeSignalHandle* A_0, std.NativeBlock16_116* A_1) => Disconnect(A_0, A_1);
+    internal static object FindModalContextManagerSignalHandler(ModalContextRootBridgeNative* A_0, std.NativeBlock16_97* A_1) => BridgeGlue.GetSignalHandler<ModalContextManager_SignalHandler>(A_0, A_1);
+    internal static object FindMessageRouterSignalHandler(MessageRootBridgeNative* A_0, std.NativeBlock16_100* A_1) => BridgeGlue.GetSignalHandler<MessageRouter_SignalHandler>(A_0, A_1);
+    internal static ProcessMonitor_SignalHandler FindProcessMonitorSignalHandler(NativeSignalHandle* A_0, std.NativeBlock16_96* A_1) => BridgeGlue.GetSignalHandler<ProcessMonitor_SignalHandler>(A_0, A_1);
+    internal static void ConnectModalContextManagerSignalHandler(ModalContextRootBridgeNative* A_0, std.NativeBlock16_117* A_1, ModalContextManager_SignalHandler A_2) => Connect(A_0, A_1, A_2);
+    internal static void ConnectMessageRouterSignalHandler(MessageRootBridgeNative* A_0, std.NativeBlock16_119* A_1, MessageRouter_SignalHandler A_2) => Connect(A_0, A_1, A_2);
+    internal static void ConnectProcessMonitorSignalHandler(NativeSignalHandle* A_0, std.NativeBlock16_116* A_1, ProcessMonitor_SignalHandler A_2) => Connect(A_0, A_1, A_2);
+    internal static void DisconnectModalContextManagerSignalHandler(ModalContextRootBridgeNative* A_0, std.NativeBlock16_117* A_1) => Disconnect(A_0, A_1);
+    internal static void DisconnectMessageRouterSignalHandler(MessageRootBridgeNative* A_0, std.NativeBlock16_119* A_1) => Disconnect(A_0, A_1);
+    internal static void DisconnectProcessMonitorSignalHandler(NativeSignalHandle* A_0, std.NativeBlock16_116* A_1) => Disconnect(A_0, A_1);
 
     private static void Connect(void* root, void* instance, object handler)
     {

@@ -1,6 +1,6 @@
 /*
  * Owns the shared NativeProcessHandle that ProcessMonitor's __Wrap and __GetWrapper hand to
- * Module1.brr and brs. Module1.bsk creates it in the static constructor, which runs before the
+ * Module1.WrapProcessMonitor and GetProcessMonitorWrapper. Module1.bsk creates it in the static constructor, which runs before the
  * first Get. StaticClass_Dtor tears it down when the current AppDomain unloads.
  */
 using System;

@@ -1,5 +1,5 @@
 /*
- * Supplies the native NativeSessionHandle that SessionSettings passes to Module1.cat and cas when
+ * Supplies the native NativeSessionHandle that SessionSettings passes to Module1.GetSessionSettingsWrapper and WrapSessionSettings when
  * wrapping native blocks. The pointer comes from Module1.cbd when the class is first used. On
  * DomainUnload, StaticClass_Dtor passes it to Module1.cbf, deletes the block and resets the field.
  */

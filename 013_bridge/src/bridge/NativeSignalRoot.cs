@@ -1,7 +1,7 @@
 /*
  * Provides the one native NativeSignalHandle shared by ProcessMonitor and
- * ProcessMonitor_SignalHandler. ProcessMonitor queries it through Module1.bse, and the handler
- * attaches to and detaches from it with Module1.bvf and bvg. Module1.bsi creates it when the class
+ * ProcessMonitor_SignalHandler. ProcessMonitor queries it through Module1.FindProcessMonitorSignalHandler, and the handler
+ * attaches to and detaches from it with Module1.ConnectProcessMonitorSignalHandler and DisconnectProcessMonitorSignalHandler. Module1.bsi creates it when the class
  * initialises, and StaticClass_Dtor frees it at domain unload.
  */
 using System;

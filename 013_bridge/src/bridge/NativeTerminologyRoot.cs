@@ -1,6 +1,6 @@
 /*
  * Creates, through Module1.byr, the native NativeTerminologyHandle that ResourceTerminologyManager
- * passes to Module1.byg and byf when it wraps native blocks. The instance lives until the current
+ * passes to Module1.GetResourceTerminologyManagerWrapper and WrapResourceTerminologyManager when it wraps native blocks. The instance lives until the current
  * AppDomain unloads. Then StaticClass_Dtor hands it to Module1.byt, deletes its 16 bytes and
  * clears the field.
  */

@@ -1,7 +1,7 @@
 /*
  * Managed face of a native process monitor behind IProcessMonitor. It keeps a native instance
  * obtained from Module1.bsf and a ProcessMonitor_SignalHandler. That handler is either returned by
- * Module1.bse for the native block through the shared NativeSignalRoot or created here. Processes
+ * Module1.FindProcessMonitorSignalHandler for the native block through the shared NativeSignalRoot or created here. Processes
  * exposes the handler's Subscribe as an IObservable of IProgressSignaler. Passing the monitor into
  * native code through __Unwrap also connects the handler to the signal root, while the other
  * typemap functions use NativeProcessRoot to wrap native blocks.
@@ -40,7 +40,7 @@ namespace Galsafen.Concurrency
             bridge.NativeSignalHandle* a = bridge.NativeSignalRoot.Get();
             // The signal root is queried with the caller's original block, not the stored
             // instance; only when this yields null is a new handler built.
-            this.m_signalHandler = Module1.bse(a, A_0);
+            this.m_signalHandler = Module1.FindProcessMonitorSignalHandler(a, A_0);
             if (this.m_signalHandler == null)
             {
                 // The new handler receives m_spNativeInstance, which is why that field is assigned
@@ -85,9 +85,9 @@ namespace Galsafen.Concurrency
             {
                 return null;
             }
-            // Here Module1.brs is used with the NativeProcessRoot instance, whereas __Wrap below
-            // uses Module1.brr with the same root.
-            return Module1.brs(bridge.NativeProcessRoot.Get(), 
+            // Here Module1.GetProcessMonitorWrapper is used with the NativeProcessRoot instance, whereas __Wrap below
+            // uses Module1.WrapProcessMonitor with the same root.
+            return Module1.GetProcessMonitorWrapper(bridge.NativeProcessRoot.Get(), 
                                a);
         }
 
@@ -101,7 +101,7 @@ namespace Galsafen.Concurrency
             {
                 return null;
             }
-            return Module1.brr(bridge.NativeProcessRoot.Get(), 
+            return Module1.WrapProcessMonitor(bridge.NativeProcessRoot.Get(), 
                                a);
         }
 

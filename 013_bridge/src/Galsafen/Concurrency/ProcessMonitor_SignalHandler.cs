@@ -2,8 +2,8 @@
  * Bridges a native process monitor's signal to managed observers of IProgressSignaler. The handler
  * keeps its own native instance from Module1.bva, a link counter, a lock object and the set of
  * ProcessesObservableAdapter subscriptions. ConnectInstanceToRoot registers the handler with the
- * shared NativeSignalRoot through Module1.bvf while the link count is positive. When the last
- * adapter is unsubscribed, OnLinkRemoved lowers the count and, at zero, detaches with Module1.bvg.
+ * shared NativeSignalRoot through Module1.ConnectProcessMonitorSignalHandler while the link count is positive. When the last
+ * adapter is unsubscribed, OnLinkRemoved lowers the count and, at zero, detaches with Module1.DisconnectProcessMonitorSignalHandler.
  * Disposing releases the native instance with Module1.bvc.
  */
 using System;
@@ -94,7 +94,7 @@ namespace Galsafen.Concurrency
                 {
                     // Hands the shared NativeSignalRoot both the native instance and this managed
                     // handler object.
-                    Module1.bvf(bridge.NativeSignalRoot.Get(), 
+                    Module1.ConnectProcessMonitorSignalHandler(bridge.NativeSignalRoot.Get(), 
                                 this.m_instance, 
                                 this);
                 }
@@ -169,13 +169,13 @@ namespace Galsafen.Concurrency
         private unsafe void OnLinkRemoved()
         {
             // Decrements before testing, so the native detach happens on the step to zero. With
-            // m_links at 1 the new value is 0 and Module1.bvg is called; at 2 it becomes 1 and
+            // m_links at 1 the new value is 0 and Module1.DisconnectProcessMonitorSignalHandler is called; at 2 it becomes 1 and
             // nothing else happens.
             uint a = this.m_links - 1u;
             this.m_links = a;
             if (a == 0u)
             {
-                Module1.bvg(bridge.NativeSignalRoot.Get(), 
+                Module1.DisconnectProcessMonitorSignalHandler(bridge.NativeSignalRoot.Get(), 
                             this.m_instance);
             }
             System.GC.KeepAlive(this);

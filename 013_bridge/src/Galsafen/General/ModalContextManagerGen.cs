@@ -30,7 +30,7 @@ namespace Galsafen.General {
       // Reuses the handler the root bridge already holds for this native object and builds one
       // only when the result is null. The cast throws if the returned object is not a
       // ModalContextManager_SignalHandler.
-      this.m_signalHandler = ((ModalContextManager_SignalHandler)(Module1.bhq(__proxy_provider, A_0)));
+      this.m_signalHandler = ((ModalContextManager_SignalHandler)(Module1.FindModalContextManagerSignalHandler(__proxy_provider, A_0)));
       if ((this.m_signalHandler is null)) {
         this.m_signalHandler = new ModalContextManager_SignalHandler(this.m_spNativeInstance);
       }
@@ -52,13 +52,13 @@ namespace Galsafen.General {
     {
       std.NativeBlock16_97* p_this = ((std.NativeBlock16_97*)(A_0.ToPointer()));
       // An empty block, with zero in its first 8 bytes, returns null. Any other block is wrapped
-      // by Module1.bhe with the ModalContextManagerBridge singleton.
-      return ((byte)(((*((long*)p_this) != 0) ? 1 : 0)) != 0 ? Module1.bhe(global::bridge.ModalContextManagerBridge.Get(), p_this) : null);
+      // by Module1.GetModalContextManagerWrapper with the ModalContextManagerBridge singleton.
+      return ((byte)(((*((long*)p_this) != 0) ? 1 : 0)) != 0 ? Module1.GetModalContextManagerWrapper(global::bridge.ModalContextManagerBridge.Get(), p_this) : null);
     }
     public static unsafe IModalContextManager typemap__Wrap(System.IntPtr A_0)
     {
       std.NativeBlock16_97* instance = ((std.NativeBlock16_97*)(A_0.ToPointer()));
-      return ((byte)(((*((long*)instance) != 0) ? 1 : 0)) != 0 ? Module1.bhd(global::bridge.ModalContextManagerBridge.Get(), instance) : null);
+      return ((byte)(((*((long*)instance) != 0) ? 1 : 0)) != 0 ? Module1.WrapModalContextManager(global::bridge.ModalContextManagerBridge.Get(), instance) : null);
     }
     public static unsafe void typemap__Unwrap(IModalContextManager A_0, System.IntPtr A_1)
     {
@@ -157,7 +157,7 @@ namespace Galsafen.General {
       using (msclr.@lock sync_ = new msclr.@lock(this.m_signalSync))
       {
         if ((this.m_links > 0)) {
-          Module1.bkt(global::bridge.ModalContextRootBridge.Get(), this.m_instance, this);
+          Module1.ConnectModalContextManagerSignalHandler(global::bridge.ModalContextRootBridge.Get(), this.m_instance, this);
         }
       }
       GC.KeepAlive(this);
@@ -207,12 +207,12 @@ namespace Galsafen.General {
     }
     private unsafe void OnLinkRemoved()
     {
-      // Decrements, and at zero removes the handler from the root bridge through Module1.bku. For
+      // Decrements, and at zero removes the handler from the root bridge through Module1.DisconnectModalContextManagerSignalHandler. For
       // example, 1 becomes 0 and the removal runs, while 3 becomes 2 and it does not.
       uint __ref = (this.m_links - 1);
       this.m_links = __ref;
       if ((__ref == 0)) {
-        Module1.bku(global::bridge.ModalContextRootBridge.Get(), this.m_instance);
+        Module1.DisconnectModalContextManagerSignalHandler(global::bridge.ModalContextRootBridge.Get(), this.m_instance);
       }
       GC.KeepAlive(this);
     }
@@ -272,13 +272,13 @@ namespace Galsafen.General {
     {
       std.NativeBlock16_94* p_this = ((std.NativeBlock16_94*)(A_0.ToPointer()));
       // Returns null for a block whose first 8 bytes are zero. Otherwise it wraps the block
-      // through Module1.bnh with the NativeRootHolder instance.
-      return ((byte)(((*((long*)p_this) != 0) ? 1 : 0)) != 0 ? Module1.bnh(global::bridge.NativeRootHolder.Get(), p_this) : null);
+      // through Module1.GetModalContextScopeWrapper with the NativeRootHolder instance.
+      return ((byte)(((*((long*)p_this) != 0) ? 1 : 0)) != 0 ? Module1.GetModalContextScopeWrapper(global::bridge.NativeRootHolder.Get(), p_this) : null);
     }
     public static unsafe IModalContextScope typemap__Wrap(System.IntPtr A_0)
     {
       std.NativeBlock16_94* instance = ((std.NativeBlock16_94*)(A_0.ToPointer()));
-      return ((byte)(((*((long*)instance) != 0) ? 1 : 0)) != 0 ? Module1.bng(global::bridge.NativeRootHolder.Get(), instance) : null);
+      return ((byte)(((*((long*)instance) != 0) ? 1 : 0)) != 0 ? Module1.WrapModalContextScope(global::bridge.NativeRootHolder.Get(), instance) : null);
     }
     public static unsafe void typemap__Unwrap(IModalContextScope A_0, System.IntPtr A_1)
     {

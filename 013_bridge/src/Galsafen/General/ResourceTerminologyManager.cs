@@ -1,8 +1,8 @@
 /*
  * Wraps a native resource terminology manager behind IResourceTerminologyManager. The managed
  * object gets its native instance from Module1.bym when constructed and releases it with
- * Module1.byo on Dispose. Native to managed goes through __Wrap (Module1.byf) or __GetWrapper
- * (Module1.byg), both with the NativeTerminologyRoot instance and both returning null for an empty
+ * Module1.byo on Dispose. Native to managed goes through __Wrap (Module1.WrapResourceTerminologyManager) or __GetWrapper
+ * (Module1.GetResourceTerminologyManagerWrapper), both with the NativeTerminologyRoot instance and both returning null for an empty
  * block. Managed to native goes through __Unwrap: Module1.byc fills the caller's block from this
  * wrapper, then the empty bridge__PassIntoNativeCode hook runs.
  */
@@ -66,7 +66,7 @@ namespace Galsafen.General
             {
                 return null;
             }
-            return Module1.byg(bridge.NativeTerminologyRoot.Get(), 
+            return Module1.GetResourceTerminologyManagerWrapper(bridge.NativeTerminologyRoot.Get(), 
                                a);
         }
 
@@ -80,9 +80,9 @@ namespace Galsafen.General
             {
                 return null;
             }
-            // Same null rule as __GetWrapper; only the Module1 function differs, byf here against
-            // byg there.
-            return Module1.byf(bridge.NativeTerminologyRoot.Get(), 
+            // Same null rule as __GetWrapper; only the Module1 function differs, WrapResourceTerminologyManager here against
+            // GetResourceTerminologyManagerWrapper there.
+            return Module1.WrapResourceTerminologyManager(bridge.NativeTerminologyRoot.Get(), 
                                a);
         }
 

@@ -101,13 +101,13 @@ namespace Galsafen.General.Message {
     {
       std.NativeBlock16_101* p_this = ((std.NativeBlock16_101*)(A_0.ToPointer()));
       // A zero in the block's first 8 bytes returns null without calling Module1. Any other value
-      // is wrapped by Module1.axs with the MessageDataBridge singleton.
-      return ((byte)(((*((long*)p_this) != 0) ? 1 : 0)) != 0 ? Module1.axs(global::bridge.MessageDataBridge.Get(), p_this) : null);
+      // is wrapped by Module1.GetMessageDataWrapper with the MessageDataBridge singleton.
+      return ((byte)(((*((long*)p_this) != 0) ? 1 : 0)) != 0 ? Module1.GetMessageDataWrapper(global::bridge.MessageDataBridge.Get(), p_this) : null);
     }
     public static unsafe IMessageData typemap__Wrap(System.IntPtr A_0)
     {
       std.NativeBlock16_101* instance = ((std.NativeBlock16_101*)(A_0.ToPointer()));
-      return ((byte)(((*((long*)instance) != 0) ? 1 : 0)) != 0 ? Module1.axr(global::bridge.MessageDataBridge.Get(), instance) : null);
+      return ((byte)(((*((long*)instance) != 0) ? 1 : 0)) != 0 ? Module1.WrapMessageData(global::bridge.MessageDataBridge.Get(), instance) : null);
     }
     public static unsafe void typemap__Unwrap(IMessageData A_0, System.IntPtr A_1)
     {

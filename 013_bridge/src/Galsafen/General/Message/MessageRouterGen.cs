@@ -1,6 +1,6 @@
 /*
  * Carries native message signals to managed IObservable subscribers. A MessageRouter wraps a
- * native router pointer and holds a MessageRouter_SignalHandler. It reuses the handler Module1.bam
+ * native router pointer and holds a MessageRouter_SignalHandler. It reuses the handler Module1.FindMessageRouterSignalHandler
  * returns for the native object or creates one, and its Messages property subscribes through that
  * handler. The handler keeps a set of observer adapters and a link count. Unsubscribing removes an
  * adapter under a lock; when the set empties the count drops, and at zero the handler is detached
@@ -60,7 +60,7 @@ namespace Galsafen.General.Message {
       using (msclr.@lock sync_ = new msclr.@lock(this.m_signalSync))
       {
         if ((this.m_links > 0)) {
-          Module1.bdz(global::bridge.MessageRootBridge.Get(), this.m_instance, this);
+          Module1.ConnectMessageRouterSignalHandler(global::bridge.MessageRootBridge.Get(), this.m_instance, this);
         }
       }
       GC.KeepAlive(this);
@@ -111,12 +111,12 @@ namespace Galsafen.General.Message {
     }
     private unsafe void OnLinkRemoved()
     {
-      // Decrements and detaches through Module1.bea at zero. From 1 the count becomes 0 and the
+      // Decrements and detaches through Module1.DisconnectMessageRouterSignalHandler at zero. From 1 the count becomes 0 and the
       // detach runs; from 2 it becomes 1 and nothing more happens.
       uint __ref = (this.m_links - 1);
       this.m_links = __ref;
       if ((__ref == 0)) {
-        Module1.bea(global::bridge.MessageRootBridge.Get(), this.m_instance);
+        Module1.DisconnectMessageRouterSignalHandler(global::bridge.MessageRootBridge.Get(), this.m_instance);
       }
       GC.KeepAlive(this);
     }
@@ -165,7 +165,7 @@ namespace Galsafen.General.Message {
       // Asks the root bridge for a handler already tied to the caller's native object, and the
       // cast throws if anything else comes back. A new handler is built only when the result is
       // null, and it receives the stored pointer rather than A_0.
-      this.m_signalHandler = ((MessageRouter_SignalHandler)(Module1.bam(__proxy_provider, A_0)));
+      this.m_signalHandler = ((MessageRouter_SignalHandler)(Module1.FindMessageRouterSignalHandler(__proxy_provider, A_0)));
       if ((this.m_signalHandler is null)) {
         this.m_signalHandler = new MessageRouter_SignalHandler(this.m_spNativeInstance);
       }
@@ -186,14 +186,14 @@ namespace Galsafen.General.Message {
     public static unsafe IMessageRouter typemap__GetWrapper(System.IntPtr A_0)
     {
       std.NativeBlock16_100* p_this = ((std.NativeBlock16_100*)(A_0.ToPointer()));
-      // A zero first 8 bytes gives null. Otherwise Module1.azu wraps the block with the
+      // A zero first 8 bytes gives null. Otherwise Module1.GetMessageRouterWrapper wraps the block with the
       // MessageRouterBridge singleton.
-      return ((byte)(((*((long*)p_this) != 0) ? 1 : 0)) != 0 ? Module1.azu(global::bridge.MessageRouterBridge.Get(), p_this) : null);
+      return ((byte)(((*((long*)p_this) != 0) ? 1 : 0)) != 0 ? Module1.GetMessageRouterWrapper(global::bridge.MessageRouterBridge.Get(), p_this) : null);
     }
     public static unsafe IMessageRouter typemap__Wrap(System.IntPtr A_0)
     {
       std.NativeBlock16_100* instance = ((std.NativeBlock16_100*)(A_0.ToPointer()));
-      return ((byte)(((*((long*)instance) != 0) ? 1 : 0)) != 0 ? Module1.azt(global::bridge.MessageRouterBridge.Get(), instance) : null);
+      return ((byte)(((*((long*)instance) != 0) ? 1 : 0)) != 0 ? Module1.WrapMessageRouter(global::bridge.MessageRouterBridge.Get(), instance) : null);
     }
     public static unsafe void typemap__Unwrap(IMessageRouter A_0, System.IntPtr A_1)
     {

@@ -2,7 +2,7 @@
  * Wraps native session settings behind ISessionSettings with the same lifetime as
  * PackageDefinition. Module1.caz supplies the native instance at construction, and Module1.cbb
  * releases it from InternalFinalizer, which both Dispose branches call. __Wrap and __GetWrapper
- * build the managed interface from a native block with Module1.cas or cat and the
+ * build the managed interface from a native block with Module1.WrapSessionSettings or GetSessionSettingsWrapper and the
  * NativeSessionRoot instance, returning null when the block is empty. __Unwrap copies the
  * wrapper's instance into a target block via Module1.cap.
  */
@@ -67,7 +67,7 @@ namespace Galsafen.General.Session
             {
                 return null;
             }
-            return Module1.cat(bridge.NativeSessionRoot.Get(), 
+            return Module1.GetSessionSettingsWrapper(bridge.NativeSessionRoot.Get(), 
                                a);
         }
 
@@ -81,8 +81,8 @@ namespace Galsafen.General.Session
             {
                 return null;
             }
-            // Mirrors __GetWrapper except that Module1.cas is called in place of cat.
-            return Module1.cas(bridge.NativeSessionRoot.Get(), 
+            // Mirrors __GetWrapper except that Module1.WrapSessionSettings is called in place of GetSessionSettingsWrapper.
+            return Module1.WrapSessionSettings(bridge.NativeSessionRoot.Get(), 
                                a);
         }
 
