@@ -750,7 +750,7 @@ internal partial class Module1
    {
       object v0 = int.MaxValue;
       {
-         System.GC.KeepAlive((object) v0);
+         System.GC.KeepAlive(v0);
          return 0;
       }
    }

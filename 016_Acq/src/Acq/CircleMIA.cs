@@ -36,7 +36,7 @@ namespace Acq
             m_spNativeInstance = (NativeLayouts.NativeBlock41*)null;
             // This keeps the object reachable until the native call above has returned, so
             // collection cannot overlap the release.
-            System.GC.KeepAlive((object)this);
+            System.GC.KeepAlive(this);
         }
 
         protected override void bridge__PassIntoNativeCode()

@@ -116,7 +116,7 @@ namespace Acq
 
         private void Unsubscribe(DiameterObservableAdapter adapter)
         {
-            msclr.@lock l = new msclr.@lock((object)this.m_signalSync);
+            msclr.@lock l = new msclr.@lock(this.m_signalSync);
             try
             {
                 // OnLinkRemoved runs only when this call really removed the adapter and left the

@@ -35,7 +35,7 @@ namespace bridge
             // native call has returned.
             global::Module1.DisconnectFocusMapLink(m_nativeLink);
             m_nativeLink = (bg.NativeSignalBindingHandle*)null;
-            global::System.GC.KeepAlive((object)this);
+            global::System.GC.KeepAlive(this);
         }
 
         [global::System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptions]
@@ -53,7 +53,7 @@ namespace bridge
         public void Dispose()
         {
             Dispose(true);
-            global::System.GC.SuppressFinalize((object)this);
+            global::System.GC.SuppressFinalize(this);
         }
 
 
@@ -73,7 +73,7 @@ namespace bridge
                 // runs, and KeepAlive holds the binder until that call has returned.
                 System.Exception a_0 = global::Module1.ConvertExceptionPtrToException(eptr);
                 errorFn(a_0);
-                global::System.GC.KeepAlive((object)this);
+                global::System.GC.KeepAlive(this);
             }
         }
 

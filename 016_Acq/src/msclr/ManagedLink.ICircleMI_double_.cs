@@ -54,7 +54,7 @@ namespace bridge
             // to released memory.
             global::Module1.DisconnectCircleMIALink(m_nativeLink);
             m_nativeLink = (bd.NativeSignalLinkHandle*)null;
-            global::System.GC.KeepAlive((object)this);
+            global::System.GC.KeepAlive(this);
         }
 
         [global::System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptions]
@@ -73,7 +73,7 @@ namespace bridge
         {
             Dispose(true);
             // After an explicit dispose, the runtime is told not to finalize this object.
-            global::System.GC.SuppressFinalize((object)this);
+            global::System.GC.SuppressFinalize(this);
         }
 
 
@@ -93,7 +93,7 @@ namespace bridge
                 // it. KeepAlive holds the binder until errorFn has returned.
                 System.Exception a_0 = global::Module1.ConvertExceptionPtrToException(eptr);
                 errorFn(a_0);
-                global::System.GC.KeepAlive((object)this);
+                global::System.GC.KeepAlive(this);
             }
         }
 

@@ -109,7 +109,7 @@ namespace Galsafen.Acquisition
 
         private void Unsubscribe(StateObservableAdapter adapter)
         {
-            msclr.@lock l = new msclr.@lock((object)this.m_signalSync);
+            msclr.@lock l = new msclr.@lock(this.m_signalSync);
             try
             {
                 // The link count is touched only when this removal succeeded and left the set

@@ -43,7 +43,7 @@ namespace bridge.detail
         {
             Dispose(true);
             // After an explicit dispose, the runtime is told not to finalize this object.
-            global::System.GC.SuppressFinalize((object)this);
+            global::System.GC.SuppressFinalize(this);
         }
 
         private delegate void SignalDelegate();
