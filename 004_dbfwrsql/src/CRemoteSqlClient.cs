@@ -202,6 +202,16 @@ namespace db.fw.rsql
 			}
 		}
 
+		// Ends an abandoned call once it finishes, so that its result and wait handle are released.
+		protected static void EndAbandonedCall(IAsyncResult ar, Action<IAsyncResult> endInvoke)
+		{
+			ThreadPool.RegisterWaitForSingleObject(ar.AsyncWaitHandle, delegate
+			{
+				try { endInvoke(ar); }
+				catch (Exception) { }
+			}, null, Timeout.Infinite, true);
+		}
+
 		protected bool IsCompleted()
 		{
 			return m_bCompleted;
@@ -379,11 +389,7 @@ namespace db.fw.rsql
 			else
 			{
 				hRetVal = -1002; // RC_COMMAND_USER_ABORT
-				ThreadPool.RegisterWaitForSingleObject(ar.AsyncWaitHandle, delegate
-				{
-					try { bt.EndInvoke(ar); }
-					catch (Exception) { }
-				}, null, Timeout.Infinite, true);
+				EndAbandonedCall(ar, a => bt.EndInvoke(a));
 				// Adding url to list...
 				InvalidURLList.Instance.AddInvalidURL(m_strServerURL);
 			}
@@ -482,11 +488,7 @@ namespace db.fw.rsql
 			else
 			{
 				hRetVal = -1002; // RC_COMMAND_USER_ABORT
-				ThreadPool.RegisterWaitForSingleObject(ar.AsyncWaitHandle, delegate
-				{
-					try { cq.EndInvoke(ar); }
-					catch (Exception) { }
-				}, null, Timeout.Infinite, true);
+				EndAbandonedCall(ar, a => cq.EndInvoke(a));
 				// Adding url to list...
 				InvalidURLList.Instance.AddInvalidURL(m_strServerURL);
 			}
@@ -594,11 +596,7 @@ namespace db.fw.rsql
 			else
 			{
 				hRetVal = -1002; // RC_COMMAND_USER_ABORT
-				ThreadPool.RegisterWaitForSingleObject(ar.AsyncWaitHandle, delegate
-				{
-					try { ct.EndInvoke(ar); }
-					catch (Exception) { }
-				}, null, Timeout.Infinite, true);
+				EndAbandonedCall(ar, a => ct.EndInvoke(a));
 				// Adding url to list...
 				InvalidURLList.Instance.AddInvalidURL(m_strServerURL);
 			}
@@ -761,11 +759,7 @@ namespace db.fw.rsql
 			else
 			{
 				hRetVal = -1002; // RC_COMMAND_USER_ABORT
-				ThreadPool.RegisterWaitForSingleObject(ar.AsyncWaitHandle, delegate
-				{
-					try { co.EndInvoke(ar); }
-					catch (Exception) { }
-				}, null, Timeout.Infinite, true);
+				EndAbandonedCall(ar, a => co.EndInvoke(a));
 				// Adding url to list...
 				InvalidURLList.Instance.AddInvalidURL(m_strServerURL);
 			}
@@ -852,11 +846,7 @@ namespace db.fw.rsql
 			else
 			{
 				hRetVal = -1002; // RC_COMMAND_USER_ABORT
-				ThreadPool.RegisterWaitForSingleObject(ar.AsyncWaitHandle, delegate
-				{
-					try { co.EndInvoke(ar); }
-					catch (Exception) { }
-				}, null, Timeout.Infinite, true);
+				EndAbandonedCall(ar, a => co.EndInvoke(a));
 				// Adding url to list...
 				InvalidURLList.Instance.AddInvalidURL(m_strServerURL);
 			}
@@ -1078,11 +1068,8 @@ namespace db.fw.rsql
 			else
 			{
 				hRetVal = -1002; // RC_COMMAND_USER_ABORT
-				ThreadPool.RegisterWaitForSingleObject(ar.AsyncWaitHandle, delegate
-				{
-					Queue qLate = null; try { cqro.EndInvoke(ref qLate, ar); }
-					catch (Exception) { }
-				}, null, Timeout.Infinite, true);
+				Queue qLate = null;
+				EndAbandonedCall(ar, a => cqro.EndInvoke(ref qLate, a));
 				// Adding url to list...
 				InvalidURLList.Instance.AddInvalidURL(m_strServerURL);
 			}
@@ -1148,11 +1135,7 @@ namespace db.fw.rsql
 			else
 			{
 				hRetVal = -1002; // RC_COMMAND_USER_ABORT
-				ThreadPool.RegisterWaitForSingleObject(ar.AsyncWaitHandle, delegate
-				{
-					try { ds.EndInvoke(ar); }
-					catch (Exception) { }
-				}, null, Timeout.Infinite, true);
+				EndAbandonedCall(ar, a => ds.EndInvoke(a));
 				// Adding url to list...
 				InvalidURLList.Instance.AddInvalidURL(m_strServerURL);
 			}
@@ -1251,11 +1234,7 @@ namespace db.fw.rsql
 			else
 			{
 				hRetVal = -1002; // RC_COMMAND_USER_ABORT
-				ThreadPool.RegisterWaitForSingleObject(ar.AsyncWaitHandle, delegate
-				{
-					try { co.EndInvoke(ar); }
-					catch (Exception) { }
-				}, null, Timeout.Infinite, true);
+				EndAbandonedCall(ar, a => co.EndInvoke(a));
 				// Adding url to list...
 				InvalidURLList.Instance.AddInvalidURL(m_strServerURL);
 			}
@@ -1354,11 +1333,7 @@ namespace db.fw.rsql
 			else
 			{
 				hRetVal = -1002; // RC_COMMAND_USER_ABORT
-				ThreadPool.RegisterWaitForSingleObject(ar.AsyncWaitHandle, delegate
-				{
-					try { dqro.EndInvoke(ar); }
-					catch (Exception) { }
-				}, null, Timeout.Infinite, true);
+				EndAbandonedCall(ar, a => dqro.EndInvoke(a));
 				// Adding url to list...
 				InvalidURLList.Instance.AddInvalidURL(m_strServerURL);
 			}

@@ -96,11 +96,7 @@ namespace db.fw.rsql
                 IsCompleted();
                 nRetVal = -1002;
                 InvalidURLList.Instance.AddInvalidURL(m_strServerURL);
-                ThreadPool.RegisterWaitForSingleObject(handle.AsyncWaitHandle, delegate
-                {
-                    try { methodToCall.EndInvoke(handle); }
-                    catch (Exception) { }
-                }, null, Timeout.Infinite, true);
+                EndAbandonedCall(handle, a => methodToCall.EndInvoke(a));
             }
 
             return nRetVal;

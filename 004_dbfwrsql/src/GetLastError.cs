@@ -98,11 +98,7 @@ namespace db.fw.rsql
 				IsCompleted();
 				int nLateCode = 0, nLateGroup = 0;
 				string strLateMsg = null;
-				ThreadPool.RegisterWaitForSingleObject(handle.AsyncWaitHandle, delegate
-				{
-					try { methodToCall.EndInvoke(ref nLateCode, ref nLateGroup, ref strLateMsg, handle); }
-					catch (Exception) { }
-				}, null, Timeout.Infinite, true);
+				EndAbandonedCall(handle, a => methodToCall.EndInvoke(ref nLateCode, ref nLateGroup, ref strLateMsg, a));
 				nRetVal = -1002;	
 			    InvalidURLList.Instance.AddInvalidURL(m_strServerURL);
 			}

@@ -140,12 +140,8 @@ namespace db.fw.rsql
                 IsCompleted();
                 nRetVal = -1002;
                 InvalidURLList.Instance.AddInvalidURL(m_strServerURL);
-                ThreadPool.RegisterWaitForSingleObject(handle.AsyncWaitHandle, delegate
-                {
-                    bool bLate = false;
-                    try { methodToCall.EndInvoke(ref bLate, handle); }
-                    catch (Exception) { }
-                }, null, Timeout.Infinite, true);
+                bool bLate = false;
+                EndAbandonedCall(handle, a => methodToCall.EndInvoke(ref bLate, a));
             }
 
             return nRetVal;

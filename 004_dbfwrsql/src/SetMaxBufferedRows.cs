@@ -82,11 +82,7 @@ namespace db.fw.rsql
 			{
 				// user Aborted, stop waiting for execution end !!
 				IsCompleted();	
-				ThreadPool.RegisterWaitForSingleObject(t.AsyncWaitHandle, delegate
-				{
-					try { del.EndInvoke(t); }
-					catch (Exception) { }
-				}, null, Timeout.Infinite, true);
+				EndAbandonedCall(t, a => del.EndInvoke(a));
 
 				res = -1002;	
 				InvalidURLList.Instance.AddInvalidURL(m_strServerURL);
