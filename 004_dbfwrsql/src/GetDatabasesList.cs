@@ -98,18 +98,8 @@ namespace db.fw.rsql
 				IsCompleted();
 				nRetVal = -1002;	
 			    InvalidURLList.Instance.AddInvalidURL(m_strServerURL);
-				// end the pending call in the background once it finishes
-				ThreadPool.QueueUserWorkItem(delegate(object state)
-				{
-					string[] arrIgnored = null;
-					try
-					{
-						methodToCall.EndInvoke(ref arrIgnored, handle);
-					}
-					catch (Exception)
-					{
-					}
-				});
+				string[] arrIgnored = null;
+				EndAbandonedCall(handle, a => methodToCall.EndInvoke(ref arrIgnored, a));
 			}
 
 			return nRetVal;

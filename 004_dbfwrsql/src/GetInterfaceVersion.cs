@@ -96,18 +96,8 @@ namespace db.fw.rsql
                 IsCompleted();
                 nRetVal = -1002;
                 InvalidURLList.Instance.AddInvalidURL(m_strServerURL);
-                ThreadPool.QueueUserWorkItem(delegate(object state)
-                {
-                    int nMajor = 0, nMinor = 0, nMicro = 0;
-                    try
-                    {
-                        methodToCall.EndInvoke(ref nMajor, ref nMinor, ref nMicro, handle);
-                    }
-                    catch (Exception)
-                    {
-                        // the caller has already been answered with a timeout
-                    }
-                });
+                int nMajor = 0, nMinor = 0, nMicro = 0;
+                EndAbandonedCall(handle, a => methodToCall.EndInvoke(ref nMajor, ref nMinor, ref nMicro, a));
             }
 
             return nRetVal;
