@@ -48,14 +48,15 @@ namespace db.fw.rsql
 
         private void StopKeepAlive()
         {
-            KeepAliveTimer.Dispose();
+            KeepAliveTimer?.Dispose();
         }
 
         private void Ping(Object stateInfo)
         {
-            if (IsInit())
+            IRemoteSqlService pServer = m_pServer;
+            if (pServer != null)
             {
-                lock (m_pServer)
+                lock (pServer)
                 {
                     Trace.WriteLine("KEEPALIVE: Sending keepalive client " + GetID().ToString() + " to server");
                     KeepAlive keepAlive = new KeepAlive(m_pServer, m_strServerURL, TimeoutManager.Instance.GetTimeoutForServer(m_strServerURL));
@@ -175,6 +176,7 @@ namespace db.fw.rsql
                 }
 
                 m_pServer = null;
+                m_nServerVersionMajor = m_nServerVersionMinor = m_nServerVersionMicro = -1;
             }
 
             return 0;
@@ -589,7 +591,8 @@ namespace db.fw.rsql
 
                     if (availableQueryResults.Count > 0)
                     {
-                        m_AvailableQueryResults = availableQueryResults;
+                        foreach (object queryResult in availableQueryResults)
+                            m_AvailableQueryResults.Enqueue(queryResult);
                         if (m_AvailableQueryResults.Count > 0)
                             nQueryResult = (int)m_AvailableQueryResults.Dequeue();
                     }

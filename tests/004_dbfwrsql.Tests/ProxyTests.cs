@@ -65,7 +65,11 @@ namespace dbfwrsql.Tests
             host.Open();
             try
             {
-                Assert.Equal(-1006, new RemoteSqlClient().CreateProxy("http://127.0.0.1:" + port));
+                var client = new RemoteSqlClient();
+                Assert.Equal(-1006, client.CreateProxy("http://127.0.0.1:" + port));
+                Assert.Equal(0, client.DestroyProxy());
+                Assert.Equal(0, client.CreateProxy(server.Url));
+                Assert.Equal(0, client.DestroyProxy());
             }
             finally
             {
