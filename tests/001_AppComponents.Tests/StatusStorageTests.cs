@@ -1,5 +1,7 @@
 using System;
+using System.Globalization;
 using System.IO;
+using System.Windows;
 using AppComponents.StatusStorage;
 using Xunit;
 
@@ -60,6 +62,27 @@ namespace AppComponents.Tests
             persistor.ResetProperties();
 
             Assert.Equal(7, settings.Count);
+        }
+
+        [Fact]
+        public void ARectStoredUnderOneCultureIsReadBackUnderAnother()
+        {
+            var folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            var culture = CultureInfo.CurrentCulture;
+            try
+            {
+                CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+                new SimpleXmlStatusStorage(folder, "status.xml").Set("Window", "Bounds", new Rect(1.5, 2.5, 3.25, 4));
+                CultureInfo.CurrentCulture = new CultureInfo("en-US");
+                Assert.True(new SimpleXmlStatusStorage(folder, "status.xml").TryGetValue("Window", "Bounds", out Rect bounds));
+                Assert.Equal(new Rect(1.5, 2.5, 3.25, 4), bounds);
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+                Directory.Delete(folder, true);
+            }
         }
 
         [Fact]

@@ -272,10 +272,10 @@ namespace AppComponents.StatusStorage
 
         private string RectToString(Rect rect) {
             return
-                rect.Left.ToString() + ";" +
-                rect.Top.ToString() + ";" +
-                rect.Width.ToString() + ";" +
-                rect.Height.ToString();
+                rect.Left.ToString( CultureInfo.InvariantCulture ) + ";" +
+                rect.Top.ToString( CultureInfo.InvariantCulture ) + ";" +
+                rect.Width.ToString( CultureInfo.InvariantCulture ) + ";" +
+                rect.Height.ToString( CultureInfo.InvariantCulture );
         }
 
 
@@ -285,10 +285,10 @@ namespace AppComponents.StatusStorage
                 return Rect.Empty;
             }
 
-            var left = double.Parse( strings[ 0 ] );
-            var top = double.Parse( strings[ 1 ] );
-            var width = double.Parse( strings[ 2 ] );
-            var height = double.Parse( strings[ 3 ] );
+            var left = double.Parse( strings[ 0 ], CultureInfo.InvariantCulture );
+            var top = double.Parse( strings[ 1 ], CultureInfo.InvariantCulture );
+            var width = double.Parse( strings[ 2 ], CultureInfo.InvariantCulture );
+            var height = double.Parse( strings[ 3 ], CultureInfo.InvariantCulture );
 
             return new Rect() { X = left, Y = top, Width = width, Height = height };
         }
