@@ -419,7 +419,7 @@ namespace LogExporter
 				newString = newString.Replace(keyValPair.Key, keyValPair.Value);
 			}
 
-			newString = newString.Replace("\\\\", "\\");
+			newString = (newString.StartsWith("\\\\") ? "\\" : "") + newString.Replace("\\\\", "\\");
 
 			return newString;
 		}

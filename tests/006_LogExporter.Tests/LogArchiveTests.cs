@@ -90,6 +90,11 @@ namespace LogExporter.Tests
             string zip = Configure().GetZipFileName();
             Assert.Equal(Path.GetTempPath().TrimEnd('/', '\\'), Path.GetDirectoryName(zip));
             Assert.Matches("^L_" + Regex.Escape(Environment.UserName) + @"_\d{4}-\d\d-\d\dT\d{6}\.zip$", Path.GetFileName(zip));
+
+            _root.Write("share.config", @"<LogLibrary><LogFiles /><ZipFileName>{APPNAME}.zip</ZipFileName><ZipFilePath>\\server\logs\</ZipFilePath></LogLibrary>");
+            var archive = new LogArchive(_root.Dir, P("share.config"));
+            Assert.Equal(LogArchive.ERROR_SUCCESS, archive.ConfigureLogArchive());
+            Assert.StartsWith(@"\\server\logs\", archive.GetZipFileName());
         }
 
         [Fact]
