@@ -80,6 +80,8 @@ namespace AppComponents.Tests
             Assert.True(moving.IsMoving && !states.Last.IsMoving);
             Assert.Equal(ActionState.Idle, _host.ZStage.State.ActionState);
             Assert.Equal((true, false, 300.0), (moves.Last.IsAvailable, moves.Last.IsFixed, moves.Last.ZPosition));
+            _host.ZStage.Change(s => s.ActionState = ActionState.Locked);
+            Assert.True(states.Last.IsLocked && !states.Last.IsMoving);
         }
 
         [Fact]
